@@ -1,0 +1,10 @@
+public class APPnextlevel : APPlaunchlevel
+{
+	/// <summary>
+	/// The level to launch is the next level, so its play count starts again at zero.
+	/// </summary>
+	public APPnextlevel(string forceInterAppName = "") : base(LevelSetup.GetNextLevelInfo(), forceInterAppName)
+	{
+		LevelSetup.CurrentLevelPlayCount = 0;
+	}
+}

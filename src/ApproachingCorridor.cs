@@ -1,0 +1,21 @@
+using UnityEngine.Analytics;
+using Utilities.CameraEffects;
+using LocalisationFramework;
+
+public class ApproachingCorridor : ApproachingBase
+{
+
+    void Start()
+    {
+        InitTimeline();
+        InitSpeakLab();
+
+		AddPrompterToSpeakLab (LocalizationAccessHelperExtensions.T ("ApproachingCorridor.01.E_VEREACHEDTHEPYAIDW4"));
+
+        EndSpeakLab ();
+
+        AddNextLevelPhase();
+    }
+
+
+}

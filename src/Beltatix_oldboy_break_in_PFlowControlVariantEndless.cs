@@ -1,0 +1,21 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+using NodeCanvas.Framework.Internal;
+
+
+	/// <summary>
+	/// Endless variant: only fades in and hands control to endless mode.
+	/// </summary>
+	public class Beltatix_oldboy_break_in_PFlowControlVariantEndless : LevelTimeline{
+
+		void Start ()
+		{
+			Init();
+		
+			WaitForLevelLoad();
+		
+			StandardFadeIn(1f);
+		
+			InitEndless();
+		}
+	}

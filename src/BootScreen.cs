@@ -1,0 +1,16 @@
+using Utilities.CameraEffects;
+using LocalisationFramework;
+
+public class BootScreen : ConsoleScriptBase
+{
+    void Start()
+    {
+        CameraEffectsManager.Instance["BlackMenuIn"].Play();
+        SHGUI.current.AddViewToQueue(new APPbootscreen(false));
+        SHGUI.current.AddViewToQueue(new APPnextlevel(string.Empty));
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+using NodeCanvas.Framework.Internal;
+
+	/// <summary>
+	/// Fades in and goes straight to the kill-all ending.
+	/// </summary>
+	public class OilTank2FlowControl : LevelTimeline{
+		
+		void Start () {
+			Init();
+			
+			WaitForLevelLoad();
+			
+			StandardFadeIn(1f);
+			
+			KillemAllEnding();
+		}
+	}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaves exactly like SimpleAIWeaponGun; only the type differs.
+/// </summary>
+public class SimpleAIWeaponMachineGun : SimpleAIWeaponGun {
+}
