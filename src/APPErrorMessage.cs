@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 /// <summary>

@@ -13,7 +13,7 @@ public class APPbootscreen : APPscrollconsole
         this.broken = broken;
         AddAction(delegate {
             string sound = broken ? "piOSLaunchBroken" : "piOSLaunch";
-			AudioManager.Instance.PlayClip(AudioManager.AudioClips[sound], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, fire: true, md: false, uiSound: true);
+			AudioManager.Instance.PlayClip(AudioManager.AudioClips[sound], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, true, false, true);
         });
 
         AddPrompterToQueue("^Cw^m9Initializing piOS v2.1.01p", 0.3f, false);
@@ -42,7 +42,7 @@ public class APPbootscreen : APPscrollconsole
 
 		AddAction(delegate {
             string sound = broken ? "piOSShowLogoBroken" : "piOSShowLogo";
-			AudioManager.Instance.PlayClip(AudioManager.AudioClips[sound], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, fire: true, md: false, uiSound: true);
+			AudioManager.Instance.PlayClip(AudioManager.AudioClips[sound], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, true, false, true);
 		});
 
 		AsciiArtLineByLine(this, "piOS_logo", delay, 'w');

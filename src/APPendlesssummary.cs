@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Database;
 
 /// <summary>
 /// Endless-mode result screen. Set the public fields before calling Show. Top lines stack downward

@@ -1,7 +1,5 @@
 using System;
-using Assets.Scripts.Level;
-using Assets.Scripts.Menu;
-using Assets.Scripts.Utilities.CameraEffects;
+using Utilities.CameraEffects;
 using UnityEngine;
 
 public class APPlaunchlevel : SHGUIview

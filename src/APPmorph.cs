@@ -38,8 +38,8 @@ public class APPmorph : SHGUIview
         // a goal.
         SetupMorph();
         CameraEffectsManager.Instance["RedTextPunch"].Play();
-        AudioManager.Instance.PlayClip(AudioManager.AudioClips["MorphStart"], volume: 1f, mixerGroup: AudioManager.Instance.mixerInterfaceSFX);
-        morphSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["Morph"], volume: 0.5f, mixerGroup: AudioManager.Instance.mixerInterfaceSFX);
+        AudioManager.Instance.PlayClip(AudioManager.AudioClips["MorphStart"], volume: 1f, channel: AudioManager.Instance.mixerInterfaceSFX);
+        morphSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["Morph"], volume: 0.5f, channel: AudioManager.Instance.mixerInterfaceSFX);
     }
 
     public void CreateParticlesFromCurrentView()
@@ -191,7 +191,7 @@ public class APPmorph : SHGUIview
             {
                 morphSound.gameObject.AddComponent<AudioFadeOutAndDestroy>();
             }
-            AudioManager.Instance.PlayClip(AudioManager.AudioClips["MorphEnd"], volume: 1f, mixerGroup: AudioManager.Instance.mixerInterfaceSFX);
+            AudioManager.Instance.PlayClip(AudioManager.AudioClips["MorphEnd"], volume: 1f, channel: AudioManager.Instance.mixerInterfaceSFX);
         }
     }
 

@@ -28,7 +28,7 @@ public class APPtunnelsgeneric : SHGUIanimationtimeline
         autoEnd = true;
     }
 
-    public APPtunnelsgeneric(bool goingIn, bool longVersion, bool endWithScramble = false, bool withConsoleIntro = false)
+    public APPtunnelsgeneric(bool goingIn, bool longVersion = false, bool endWithScramble = false, bool withConsoleIntro = false)
     {
         // autoEnd keeps its field default of true, so the short way in always ends right after the
         // tunnel; withConsoleIntro is accepted but not used in the timeline.

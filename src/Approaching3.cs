@@ -109,7 +109,7 @@ public class Approaching3 : ApproachingBase {
 			-1, -1, 25, 10, 'z');
 		SHGUIrect brainBg = new SHGUIrect(0,
 			0, 25, 10, '0',
-			SHGUI.NonBreakingSpace, colorIndex: 2);
+			SHGUI.NonBreakingSpace, Mode: 2);
 		brainBg.AddSubView(brainFrameFrame);
 		brainFrame.AddSubView(brainBg);
 		scanFinish

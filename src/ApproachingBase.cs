@@ -5,7 +5,6 @@ using UnityEngine;
 using Utilities.CameraEffects;
 using Assets.Scripts.Utilities;
 using Random = UnityEngine.Random;
-using LocalisationFramework;
 
 public class ApproachingBase : ConsoleScriptBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine.Analytics;
 using Utilities.CameraEffects;
-using LocalisationFramework;
 
 public class ApproachingCorridor : ApproachingBase
 {

@@ -1,4 +1,3 @@
-using LocalisationFramework;
 public class ApproachingPassword : ApproachingBase
 {
     void Start()

@@ -1,5 +1,3 @@
-using GraphLogic;
-using LocalisationFramework;
 public class AreWeSupposedToGoOn : ConsoleScriptBase
 {
 		void Start ()

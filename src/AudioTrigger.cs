@@ -15,7 +15,7 @@ public class AudioTrigger : MonoBehaviour
 			if (Audio != null)
 			{
 				if (!fadeOutAudio)
-					AudioManager.Instance.PlayClip(Audio, mixer: AudioManager.Instance.mixerInterfaceVoice);
+					AudioManager.Instance.PlayClip(Audio, channel: AudioManager.Instance.mixerInterfaceVoice);
 				else
 				{
 					// In fade mode the clip is not played; a playing object named like the clip is

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SUPERHOT.Localization;
-using SUPERHOT.Utils;
 
 /// <summary>
 /// Level script built as a sequence of timeline steps queued in Start; each call below appends a

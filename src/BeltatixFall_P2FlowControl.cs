@@ -3,7 +3,6 @@ using UnityEngine;
 using Utilities.CameraEffects;
 using Assets.Scripts.Utilities;
 using SUPERHOT.Localization;
-using SUPERHOT.Serialization;
 
 public class BeltatixFall_P2FlowControl : LevelTimeline
 {

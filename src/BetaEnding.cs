@@ -1,5 +1,4 @@
 using UnityEngine;
-using LocalisationFramework;
 
 public class BetaEnding : MonoBehaviour {
 

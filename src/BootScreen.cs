@@ -1,5 +1,4 @@
 using Utilities.CameraEffects;
-using LocalisationFramework;
 
 public class BootScreen : ConsoleScriptBase
 {

@@ -1,4 +1,3 @@
-using LocalisationFramework;
 using UnityEngine;
 public class BrainCopyingStub : ConsoleScriptBase
 {

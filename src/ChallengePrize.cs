@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LocalisationFramework;
 
 public class ChallengePrize : ConsoleScriptBase
 {

@@ -2,7 +2,6 @@ using System;
 using Utilities;
 using Utilities.CameraEffects;
 using Random = UnityEngine.Random;
-using LocalisationFramework;
 
 public class ClearingTheServer : ConsoleScriptBase
 

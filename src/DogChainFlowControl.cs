@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using NodeCanvas.Tasks;
 using System;
-using Assets.Scripts.Actors.Player;
 using System.Collections.Generic;
 
 public class DogChainFlowControl : MonoBehaviour

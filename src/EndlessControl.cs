@@ -2,14 +2,11 @@ using UnityEngine;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Linq;
-using SUPERHOT.Modloader;
 using System.Xml;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using Utilities.CameraEffects;
-using AssemblyCSharp;
 using Assets.Scripts.Utilities;
-using Assets.Scripts.Database.Tables;
 using Assets.Scripts.Utilities.Replays;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Entities.Scriptables;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Core;
 using Holoville.HOTween;
 using UnityEngine;
 using Object = UnityEngine.Object;

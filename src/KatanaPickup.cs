@@ -1,4 +1,3 @@
-using Assets.Scripts.Core;
 using System.Collections.Generic;
 using Assets.Scripts.Utilities;
 using UnityEngine;

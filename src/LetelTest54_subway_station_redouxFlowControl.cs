@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using UnityEngine.Video;
-using Menus;
 using NodeCanvas.Framework;
-using Tutorial;
-using SHGUI;
 using Utilities.CameraEffects;
 
 	/// <summary>

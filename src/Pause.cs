@@ -1,6 +1,4 @@
-using Assets.Scripts.Common;
 using Assets.Scripts.Utilities;
-using Gameplay;
 using UnityEngine;
 
 

@@ -4,7 +4,6 @@ using Holoville.HOTween;
 using InControl;
 using RootMotion.FinalIK;
 using SHReplays;
-using SHStates.Core;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using DelayedInvokeMarshal = Assets.Scripts.Utilities.DelayedInvokeMarshal;

@@ -2,7 +2,6 @@ using UnityEngine;
 using NodeCanvas.Framework;
 using NodeCanvas.Framework.Internal;
 using Pathfinding;
-using SUPERHOT.Serialization;
 using ParadoxNotion.Serialization;
 using ParadoxNotion;
 

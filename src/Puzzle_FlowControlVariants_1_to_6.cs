@@ -1,5 +1,4 @@
 using NodeCanvas;
-using SUPERHOT.HGUI;
 using UnityEngine;
 
 /// <summary>

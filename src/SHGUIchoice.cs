@@ -17,7 +17,7 @@ public class SHGUIchoice : SHGUIview {
 	private Action 						CustomOnYes;
 	private Action 						CustomOnNo;
 
-	public SHGUIchoice(string question, int x, int y) {
+	public SHGUIchoice(string question, int x = 32, int y = 10) {
 		questionString = question;
 
 		var yOffset = 3;

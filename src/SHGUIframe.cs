@@ -10,7 +10,7 @@ public class SHGUIframe : SHGUIview {
 	/// Style holds six characters: four corners (top-left, top-right, bottom-left, bottom-right),
 	/// then the vertical and horizontal fill; a shorter string throws.
 	/// </summary>
-	public SHGUIframe(int Startx, int Starty, int Endx, int Endy, char Col, string style = null)
+	public SHGUIframe(int Startx, int Starty, int Endx, int Endy, char Col = 'w', string style = null)
 	{
 		Init ();
 

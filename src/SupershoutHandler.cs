@@ -3,7 +3,6 @@ using Assets.Scripts.Utilities;
 using Steamworks;
 using Assets.Scripts.Utilities.Replays;
 using ParadoxNotion.Serialization;
-using Assets.Scripts.Utilities.Preferences;
 
 
 public class SupershoutHandler : MonoBehaviour

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets.Scripts.Utilities;
-using SHGUI;
 using NodeCanvas.Tasks.Actions;
-using Steam;
 using Utilities.CameraEffects;
 
 /// <summary>

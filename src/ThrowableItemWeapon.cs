@@ -1,5 +1,4 @@
 using System;
-using Ui;
 using UnityEngine;
 using Random = System.Random;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SHGUI;
 using UnityEngine;
 using NodeCanvas.Framework;
 using NodeCanvas.Tasks.Actions;

@@ -2,7 +2,6 @@ using SHReplays;
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets.Scripts.Utilities;
-using SHGUI;
 using NodeCanvas.Tasks.Actions;
 
 /// <summary>

@@ -4,7 +4,6 @@ using NodeCanvas.Framework.Internal;
 using ParadoxNotion.Serialization;
 using Pathfinding;
 using ParadoxNotion;
-using SUPERHOT.Serialization;
 
 	/// <summary>
 	/// Bar level: slowed start, four doors open, two enemies and a spawner join.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Utilities.Audio;
 
 /// <summary>
 /// The credits level turns on the ASCII filter, scrolls the credits console inside it, and shows a

@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using Assets.Scripts.Levels.Nodes.Conditions;
 using Assets;
 using NodeCanvas.Tasks.Conditions;
 using Assets.Scripts.Utilities;

@@ -1,5 +1,3 @@
-using SUPERHOT.Application;
-using SUPERHOT.Desktop;
 using UnityEngine;
 
 

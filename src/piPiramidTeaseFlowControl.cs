@@ -1,4 +1,3 @@
-using SUPERHOT_plugins;
 using UnityEngine;
 using NodeCanvas;
 

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.Scripts.Utilities
+{
+    /// <summary>
+    /// Runs actions after a delay. The delay counts real time, so the actions run while time is
+    /// stopped, unless fromTimeControlScale asks for game time. Created on first use and kept across
+    /// scene loads.
+    /// </summary>
+    public class DelayedInvokeMarshal : MonoBehaviour
+    {
+        private class DelayedAction
+        {
+            public Guid Handle;
+            public Action Action;
+            public float TimeLeft;
+            public bool FromTimeControlScale;
+        }
+
+        private static DelayedInvokeMarshal instance;
+
+        private List<DelayedAction> actions = new List<DelayedAction>();
+
+        public static DelayedInvokeMarshal Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    GameObject holder = new GameObject("DelayedInvokeMarshal");
+                    DontDestroyOnLoad(holder);
+                    instance = holder.AddComponent<DelayedInvokeMarshal>();
+                }
+                return instance;
+            }
+        }
+
+        public Guid Enqueue(Action action, float timeout = 0f, bool fromTimeControlScale = false)
+        {
+            DelayedAction delayed = new DelayedAction
+            {
+                Handle = Guid.NewGuid(),
+                Action = action,
+                TimeLeft = timeout,
+                FromTimeControlScale = fromTimeControlScale
+            };
+            actions.Add(delayed);
+            return delayed.Handle;
+        }
+
+        public void Cancel(Guid handle)
+        {
+            actions.RemoveAll(a => a.Handle == handle);
+        }
+
+        public void CancelAll()
+        {
+            actions.Clear();
+        }
+
+        void Update()
+        {
+            // Works on a copy, since an action may enqueue or cancel others while it runs.
+            List<DelayedAction> due = new List<DelayedAction>();
+            foreach (DelayedAction delayed in actions)
+            {
+                delayed.TimeLeft -= delayed.FromTimeControlScale ? Time.deltaTime : Time.unscaledDeltaTime;
+                if (delayed.TimeLeft <= 0f)
+                {
+                    due.Add(delayed);
+                }
+            }
+            foreach (DelayedAction delayed in due)
+            {
+                if (actions.Remove(delayed))
+                {
+                    delayed.Action();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+// Holds the values and textures that all shaders share and hands the values to them every frame.
+public class GlobalShaderValueControl : MonoBehaviour
+{
+	public static GlobalShaderValueControl Instance;
+
+	// The camera image that monitors in the level show.
+	public RenderTexture GlobalMonitorTexture;
+	public Texture GlobalCloudMap;
+	// How far the black bars at the screen edges are pulled away.
+	public float GlobalKaszetaX;
+	public float GlobalKaszetaY;
+	public bool GlobalIsDisconnect;
+
+	public Material GoldenBulletMaterial;
+	public Material GlassInsideMaterial;
+
+	void Awake()
+	{
+		Instance = this;
+		if (GlobalMonitorTexture == null)
+		{
+			GlobalMonitorTexture = new RenderTexture(Screen.width, Screen.height, 24);
+		}
+		if (GoldenBulletMaterial == null)
+		{
+			GoldenBulletMaterial = new Material((Shader)null);
+		}
+		if (GlassInsideMaterial == null)
+		{
+			GlassInsideMaterial = new Material((Shader)null);
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+
+	void Update()
+	{
+		publicUpdate();
+	}
+
+	public void publicUpdate()
+	{
+		Shader.SetGlobalFloat("_KaszetaRemovalX", GlobalKaszetaX);
+		Shader.SetGlobalFloat("_KaszetaRemovalY", GlobalKaszetaY);
+		Shader.SetGlobalFloat("_GlobalIsDisconnect", GlobalIsDisconnect ? 1f : 0f);
+		Shader.SetGlobalFloat("_Gamma", Settings.Instance.Gamma);
+	}
+}

@@ -1,0 +1,7 @@
+public enum ImageScreenMode
+{
+	Crop,
+	Fill,
+	Stretch,
+	CustomRect
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of object a LanridorObjectGenericKeyFrame was recorded from. No file names a kind.
+/// </summary>
+public enum LanridorMimicType
+{
+}

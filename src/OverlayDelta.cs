@@ -1,0 +1,5 @@
+public enum OverlayDelta
+{
+	Scaled,
+	Unscaled
+}

@@ -1,0 +1,7 @@
+public enum OverlayType
+{
+	Text,
+	Image,
+	Movie,
+	TextMeshPro
+}

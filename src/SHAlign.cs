@@ -1,0 +1,5 @@
+public enum SHAlign {
+	Left,
+	Center,
+	Right
+}

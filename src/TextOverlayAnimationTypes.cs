@@ -1,0 +1,7 @@
+/// <summary>
+/// How an on-screen word appears.
+/// </summary>
+public enum TextOverlayAnimationTypes
+{
+    NoEffect
+}

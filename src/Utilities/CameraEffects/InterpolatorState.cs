@@ -1,0 +1,8 @@
+namespace Utilities.CameraEffects
+{
+	public enum InterpolatorState
+	{
+		Stopped,
+		Playing
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+public class ComponentTests
+{
+    [Fact]
+    public void RotateTransformBehaviourSpinsWithGameTime()
+    {
+        TestSetup.Init();
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        RotateTransformBehaviour spin = new GameObject("Spinner").AddComponent<RotateTransformBehaviour>();
+        spin.Amount = new Vector3(0f, 90f, 0f);
+        for (int i = 0; i < 30; i++)
+            EngineLoop.Step(1f / 60f);
+        float full = spin.transform.eulerAngles.y;
+        Assert.InRange(full, 40f, 50f);
+
+        // Slow motion slows the spin with it (once the smoothed frame time has settled).
+        Time.timeScale = 0.1f;
+        for (int i = 0; i < 60; i++)
+            EngineLoop.Step(1f / 60f);
+        float settled = spin.transform.eulerAngles.y;
+        for (int i = 0; i < 60; i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.InRange(spin.transform.eulerAngles.y - settled, 8.5f, 9.5f);
+    }
+}

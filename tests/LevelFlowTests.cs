@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using Assets.Scripts.Levels;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// A level scene as the host builds it, with a level script whose steps go through LevelFlowControl.
+public class GameCoreTestLevelFlowControl : LevelTimeline
+{
+    public static List<KeyValuePair<string, float>> Steps = new List<KeyValuePair<string, float>>();
+
+    public override void Start()
+    {
+        Init();
+        WaitForLevelLoad();
+        Record("loaded");
+        ExecuteFunction(() => flow.DisplayOverlayTextIgnorePlayersDeath("ONE|TWO", 0.5f));
+        WaitUntilNoTextOnScreen();
+        Record("text gone");
+        Wait(1f);
+        Record("scaled wait over");
+        WaitRealtime(1f);
+        Record("real wait over");
+        ImplementedAction(() => flow.LoadNextLevel());
+    }
+
+    void Record(string step)
+    {
+        ExecuteFunction(() => Steps.Add(new KeyValuePair<string, float>(step, Time.unscaledTime)));
+    }
+}
+
+public class LevelFlowTests
+{
+    const string Scene = "GameCoreTestLevel";
+
+    static void BuildLevel()
+    {
+        new GameObject("LevelSetup").AddComponent<LevelSetup>();
+        new GameObject("_TextOverlay").AddComponent<TextManager>();
+        new GameObject("SHGUI").AddComponent<SHGUI>();
+        // Its Update follows the player, whom this scene has none of; its sounds still play.
+        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+        new GameObject("TutorialManager").AddComponent<TutorialManager>();
+        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
+        GameObject holder = new GameObject("FlowControl");
+        GameObject flow = new GameObject("LevelFlowControl");
+        flow.transform.parent = holder.transform;
+        flow.AddComponent<LevelFlowControl>();
+        flow.AddComponent<GameCoreTestLevelFlowControl>();
+    }
+
+    [Fact]
+    public void StepsRunInOrderShowTheirTextWaitInScaledAndRealTimeAndLoadTheNextLevel()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamecore-flow-" + System.Guid.NewGuid()));
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        MainDebug.AnalyticsActive = false;
+        LevelSetup.CurrentLevelInfo = null;
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        GameCoreTestLevelFlowControl.Steps.Clear();
+        List<string> loaded = new List<string>();
+        SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            if (name == Scene)
+            {
+                BuildLevel();
+            }
+        };
+        SceneManager.LoadScene(Scene);
+        EngineLoop.Step(1f / 60f);
+        Time.timeScale = 0.5f;
+
+        List<string> shown = new List<string>();
+        for (int frame = 0; frame < 60 * 12 && loaded.Count < 2; frame++)
+        {
+            EngineLoop.Step(1f / 60f);
+            string text = TextManager.THIS != null ? TextManager.THIS.MainText.text : string.Empty;
+            if (text != string.Empty && (shown.Count == 0 || shown[shown.Count - 1] != text))
+            {
+                shown.Add(text);
+            }
+        }
+
+        List<KeyValuePair<string, float>> steps = GameCoreTestLevelFlowControl.Steps;
+        Assert.Equal(new[] { "loaded", "text gone", "scaled wait over", "real wait over" }, steps.ConvertAll(s => s.Key));
+        Assert.Equal(new[] { "ONE", "TWO" }, shown);
+        // One second of game time at half speed takes two seconds.
+        Assert.InRange(steps[2].Value - steps[1].Value, 1.9f, 2.2f);
+        Assert.InRange(steps[3].Value - steps[2].Value, 0.95f, 1.2f);
+        // A scene that GameData does not list counts as the start, so the next level is the second story level.
+        Assert.Equal(new[] { Scene, LevelSetup.Levels[1].SceneFileName }, loaded);
+    }
+}

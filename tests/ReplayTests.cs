@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using SHReplays;
+using UnityEngine;
+using Xunit;
+
+public class ReplayTests
+{
+    // A light moved along a curve while LanridorThis records it, with kills marked for slow motion;
+    // played back through SHReplaysManager its copy is where the light was at each recorded time.
+    [Fact]
+    public void RecordedObjectIsPlayedBackAtItsRecordedPlacesAndSlowerWhereSlowed()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        SHReplaysManager.Instance.StopPlayback();
+        new GameObject("Replays").AddComponent<SHReplays.SHReplays>();
+        new GameObject("Recorder").AddComponent<BralarixRecorder>();
+        SHReplaysManager.Instance.StartRecording();
+
+        GameObject lamp = new GameObject("Lamp");
+        lamp.SetActive(false);
+        lamp.AddComponent<Light>();
+        LanridorThis lanridor = lamp.AddComponent<LanridorThis>();
+        lanridor.mode = LanridorThis.PiotringMode.Light;
+        lamp.SetActive(true);
+
+        List<KeyValuePair<float, Vector3>> recorded = new List<KeyValuePair<float, Vector3>>();
+        recorded.Add(new KeyValuePair<float, Vector3>(0f, lamp.transform.position));
+        float levelStart = Time.timeSinceLevelLoad;
+        for (int frame = 1; frame <= 120; frame++)
+        {
+            float s = frame * 0.02f;
+            lamp.transform.position = new Vector3(s * s, 2f * s, -s * s * s);
+            if (frame % 20 == 0)
+            {
+                BralarixRecorder.Current.MarkCurrentFrameForSlowdownEvent(LanridorSlowdownEvent.MeleeKill);
+            }
+            EngineLoop.Step(0.02f);
+            if (lanridor.MimicObject.Timelines[0].Timeline.Last.Value.Time == SHReplaysManager.Instance.CurrentTime)
+            {
+                recorded.Add(new KeyValuePair<float, Vector3>(SHReplaysManager.Instance.CurrentTime, lamp.transform.position));
+            }
+        }
+        float levelTime = Time.timeSinceLevelLoad - levelStart;
+        SHMimicObject mimic = lanridor.MimicObject;
+        SHReplaysManager.Instance.StopRecording();
+
+        Assert.True(recorded.Count > 10);
+        // Each slowed moment takes more replay time than level time.
+        Assert.True(SHReplaysManager.Instance.ReplayTotalTime > levelTime + 0.3f);
+
+        SHReplaysManager.Instance.StartPlayback();
+        foreach (KeyValuePair<float, Vector3> point in recorded)
+        {
+            SHReplaysManager.Instance.SetPlaybackTime(point.Key);
+            Assert.True(mimic.MimicObject.activeSelf);
+            Assert.InRange((mimic.MimicObject.transform.position - point.Value).magnitude, 0f, 0.01f);
+        }
+        SHReplaysManager.Instance.StopPlayback();
+    }
+}
