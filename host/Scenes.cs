@@ -1,6 +1,11 @@
 // The start: the scenes that the host builds, holding only the objects that the game's code looks up in them.
+// Scripts are named as a scene names them and added by reflection, so the host builds whatever part of the
+// game is compiled; a script whose class is missing is reported once and left out.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using UnityEngine;
 
 static class Scenes
@@ -10,17 +15,262 @@ static class Scenes
 
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
-        // The first scene: SettingsInit and what the code finds there (filled when the game's core compiles).
-        ["PCFirst"] = () => { },
-        // The menu: the terminal GUI and its launcher, audio, time control, camera (filled when the game's core compiles).
-        ["SHMenu"] = () => { },
+        // SettingsInit loads the save and settings, then loads "SHMenu"; what it calls (SaveManager, Settings,
+        // LocalizationLanguageSelector's statics, QualitySettings) finds nothing in the scene.
+        ["PCFirst"] = () => Obj("SettingsInit", null, "SettingsInit"),
+        // piOsMenuLauncher opens the first boot (SHGUI.current) or adds piOsMenu beside itself.
+        ["SHMenu"] = () =>
+        {
+            Terminal();
+            Obj("piOsMenuLauncher", null, "piOsMenuLauncher");
+            // Reloads the menu when the settings page changes the language.
+            Obj("LocalizationLanguageSelector", null, "LocalizationLanguageSelector");
+        },
     };
+
+    static readonly Assembly[] assemblies = { Load("Assembly-CSharp"), typeof(GameObject).Assembly, Load("Plugins") };
+    static readonly HashSet<string> reported = new HashSet<string>();
+    static XDocument gameData;
+    static List<Type> types;
 
     public static void Build(string sceneName)
     {
         if (table.TryGetValue(sceneName, out Action build))
             build();
+        else if (ListedLevels().Any(level => level.Attribute("scene").Value == sceneName))
+            Level(sceneName);
         else
             Debug.LogError("The host has no scene named " + sceneName);
+    }
+
+    // What every scene after the first holds: the terminal GUI and the managers that its apps and the level
+    // flow reach through their statics.
+    static void Terminal()
+    {
+        // SHGUI.current: every app, launcher and console script draws through it; it makes its own Text.
+        Obj("SHGUI", null, "SHGUI");
+        // AudioManager.Instance: the terminal's, menu's and levels' sounds.
+        Obj("AudioManager", null, "AudioManager");
+        // CameraEffectsManager.Instance["BlackMenuIn"] and the other named effects.
+        Obj("CameraEffectsManager", null, "Utilities.CameraEffects.CameraEffectsManager");
+        // GlobalShaderValueControl.Instance: the settings pages and the monitors.
+        Obj("GlobalShaderValueControl", null, "GlobalShaderValueControl");
+        // TextManager.THIS: the launchers clear it, segues and levels show their words through it.
+        Obj("_TextOverlay", null, "TextManager");
+        // LevelSetup.Awake reads GameData.xml into Levels (the menu's level list) and sets CurrentLevelInfo.
+        Obj("LevelSetup", null, "LevelSetup");
+        // TutorialManager.CURRENT: LevelSetup.PrepareForLoadingLevel resets its knowledge when a level launches.
+        Obj("TutorialManager", null, "TutorialManager");
+    }
+
+    // A scene that GameData.xml lists. A segue's script sits on "_SegwayOmni" (LevelSetup and PlayerActions
+    // tell a segue by that name), a talking scene's beside the Prompter (Prompter.CURRENT), a console
+    // script's on its own object; the other scenes are levels.
+    static void Level(string sceneName)
+    {
+        Terminal();
+        XElement listed = ListedLevels().First(level => level.Attribute("scene").Value == sceneName);
+        if (sceneName.StartsWith("SEG_") || sceneName.StartsWith("_SEGWAY"))
+            Obj("_SegwayOmni", null, Scripts(sceneName));
+        else if (listed.Attribute("talking") != null)
+            Obj("Prompter", null, new[] { "Prompter" }.Concat(Scripts(sceneName)).ToArray());
+        else if (listed.Attribute("intermission") != null && LevelScripts(sceneName).Length == 0)
+            Obj(sceneName, null, Scripts(sceneName));
+        else
+        {
+            PlayerRig();
+            FlowControl(sceneName);
+        }
+    }
+
+    // The class named after the scene; a segue stub has none (LevelSetup adds the script that GameData names).
+    static string[] Scripts(string sceneName)
+    {
+        return sceneName.StartsWith("_SEGWAYSTUB") ? new string[0] : new[] { sceneName };
+    }
+
+    // LevelTimeline.SpecialCheck: the level's script is "<scene>FlowControl" or "<scene>FlowControlVariant<x>",
+    // with blanks made '_' and '#' dropped.
+    static string[] LevelScripts(string sceneName)
+    {
+        string expected = sceneName.Replace(' ', '_').Replace("#", string.Empty) + "FlowControl";
+        return Types().Where(t => t.Name == expected || t.Name.StartsWith(expected + "Variant")).Select(t => t.Name).ToArray();
+    }
+
+    // The object tagged "FlowControl" (LevelSetup.Awake, SwitchToFlowControl). A level with variants has one
+    // inactive child per variant, named as GameData.xml's flowControl and SwitchToFlowControl name them
+    // ("LevelFlowControl<x>", in TowerTop3 "LevelFlowControlLevel<x>"), and LevelSetup turns the level's one on;
+    // otherwise one child carries the script. The script's LevelFlowControl sits beside it (LevelTimeline.Init).
+    static void FlowControl(string sceneName)
+    {
+        GameObject holder = Obj("FlowControl", "FlowControl");
+        string[] scripts = LevelScripts(sceneName);
+        string expected = sceneName.Replace(' ', '_').Replace("#", string.Empty) + "FlowControl";
+        if (!scripts.Contains(expected) && scripts.Length > 0)
+        {
+            bool levelNames = ListedLevels().Any(l => l.Attribute("scene").Value == sceneName
+                && ((string)l.Attribute("flowControl") ?? string.Empty).StartsWith("LevelFlowControlLevel"));
+            foreach (string script in scripts)
+            {
+                string variant = script.Substring(expected.Length + "Variant".Length);
+                GameObject child = Child(holder, (levelNames ? "LevelFlowControlLevel" : "LevelFlowControl") + variant, null, "LevelFlowControl", script);
+                if (variant == "Endless")
+                    Endless(child);
+                child.SetActive(false);
+            }
+        }
+        else
+        {
+            Child(holder, "LevelFlowControl", null, "LevelFlowControl", expected);
+            if (!ListedLevels().Any(l => l.Parent.Name == "Story" && l.Attribute("scene").Value == sceneName))
+                Endless(null);
+        }
+    }
+
+    // LevelSetup.Awake tells an endless level by an active object named "EndlessControl" (in a level that is also
+    // a story level, under its Endless variant, which LevelSetup turns on first) and sets its mode;
+    // EndlessControl.Start finds the "SummaryCamera".
+    static void Endless(GameObject parent)
+    {
+        Child(parent, "EndlessControl", null, "EndlessControl");
+        Child(parent, "SummaryCamera", null, "UnityEngine.Camera");
+    }
+
+    // The player and the managers that the level's code reaches. TimeControl comes first: its Awake starts the
+    // time shifters' registry afresh, and the player's scripts register theirs in their own Awake.
+    static void PlayerRig()
+    {
+        Obj("TimeControl", null, "TimeControl");
+        // AchievementManager.Instance: guns, katana and enemies count kills into it.
+        Obj("AchievementManager", null, "AchievementManager");
+        // CameraManager.Awake finds "UICamera" and "_Camera", whose StandardCameraPrefab hands over the cameras.
+        Obj("UICamera", null, "UnityEngine.Camera");
+        GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab");
+        GameObject standard = Child(cameras, "Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener");
+        GameObject blackness = Child(cameras, "BlacknessCamera", null, "UnityEngine.Camera");
+        Set(cameras, "StandardCameraPrefab", "StandardCamera", Get(standard, "UnityEngine.Camera"));
+        Set(cameras, "StandardCameraPrefab", "BlacknessCamera", Get(blackness, "UnityEngine.Camera"));
+        // "_Player" (AppMainMenu), tagged "Player" (AudioManager, BriraroAiManager and the enemies): PlayerController
+        // finds CharacterController, CameraManager and HandManager beside it and the child "Forward"; HandManager
+        // the children "Hands/Standard"; PlayerActions a CustomCollider below it and two CameraLooks, the root's for
+        // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
+        GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions");
+        Child(player, "Forward", null);
+        GameObject head = Child(player, "Head", null, "CameraLook");
+        Set(head, "CameraLook", "axes", 2);
+        Set(player, "CameraManager", "Container", head.transform);
+        Child(Child(player, "Hands", null), "Standard", null);
+        Child(player, "Collider", null, "CustomCollider");
+        // HandManager.Start gives the player the takedown (bare hands) weapon from this prefab; the weapon sets the
+        // state of its PlayerHand every frame.
+        Set(player, "HandManager", "takedownWeapon", Prefab("TakedownWeapon", () =>
+        {
+            GameObject weapon = Obj("TakedownWeapon", null, "TakedownWeapon");
+            Set(weapon, "TakedownWeapon", "PlayerHand", Get(Child(weapon, "Hand", null, "UnityEngine.Animator", "PlayerHand"), "PlayerHand"));
+            return weapon;
+        }));
+        // Crosshair2D.Instance: weapons and the level flow set the crosshair; it shows HotswitchCrosshair.Instance.
+        Child(Obj("Crosshair2D", null, "Crosshair2D"), "HotswitchCrosshair", null, "HotswitchCrosshair");
+        // BriraroAiManager.CURRENT: enemies and their factories register with it; its Awake finds the player.
+        Obj("BriraroAiManager", null, "BriraroAiManager");
+        // AIEnvironment.Instance: the enemies' cover and paths (BriraroAiManager, PlayerActions).
+        Obj("AIEnvironment", null, "AIEnvironment");
+        // TeleportPower.Instance: the hotswitch (PlayerActions, the level scripts); its Awake copies the particles.
+        GameObject hotswitch = Obj("TeleportPower", null, "TeleportPower");
+        Set(hotswitch, "TeleportPower", "ParticlesPrefab", Prefab("HotswitchParticles", () => Obj("HotswitchParticles", null)));
+        // BralarixRecorder.Current: the replay marks throws, pickups and kills (PlayerActions, HandManager, enemies).
+        Obj("BralarixRecorder", null, "BralarixRecorder");
+        // Pause.Instance: PlayerActions leaves to the menu through it. BralarixPlayer.Current: the replay after a
+        // level; Pause and APPrestartlevel read it.
+        Obj("Pause", null, "Pause");
+        Obj("BralarixPlayer", null, "BralarixPlayer");
+        // PoolerScript.Instance: bullets and trails; StaticParticles.CURRENT: hits and glass; MaterialDefinitions.Instance:
+        // the materials that renderers and replays look up.
+        Obj("PoolerScript", null, "PoolerScript");
+        Obj("StaticParticles", null, "StaticParticles");
+        Obj("MaterialDefinitions", null, "MaterialDefinitions");
+    }
+
+    // A prefab (an asset, outside the scene) that a scene script holds, built through Resources.PrefabBuilders.
+    static GameObject Prefab(string name, Func<GameObject> build)
+    {
+        string path = "Host/" + name;
+        Resources.PrefabBuilders[path] = build;
+        return Resources.Load<GameObject>(path);
+    }
+
+    static IEnumerable<XElement> ListedLevels()
+    {
+        if (gameData == null)
+            gameData = XDocument.Parse(Resources.Load<TextAsset>("GameData").text);
+        return gameData.Descendants("Level");
+    }
+
+    // A scene object with the named scripts (tag null: untagged).
+    static GameObject Obj(string name, string tag, params string[] scripts)
+    {
+        return Child(null, name, tag, scripts);
+    }
+
+    static GameObject Child(GameObject parent, string name, string tag, params string[] scripts)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        if (tag != null)
+            go.tag = tag;
+        foreach (string script in scripts)
+            Add(go, script);
+        return go;
+    }
+
+    static Component Add(GameObject go, string script)
+    {
+        Type type = Find(script);
+        return type == null ? null : go.GetComponent(type) ?? go.AddComponent(type);
+    }
+
+    static Component Get(GameObject go, string script)
+    {
+        Type type = Find(script);
+        return type == null ? null : go.GetComponent(type);
+    }
+
+    // A serialized value that the scene sets on a script and the code relies on.
+    static void Set(GameObject go, string script, string field, object value)
+    {
+        Component component = Get(go, script);
+        FieldInfo info = component?.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (info != null)
+            info.SetValue(component, info.FieldType.IsEnum ? Enum.ToObject(info.FieldType, value) : value);
+    }
+
+    static IEnumerable<Type> Types()
+    {
+        if (types == null)
+            types = assemblies.Where(a => a != null).SelectMany(a => a.GetTypes()).Where(t => typeof(Component).IsAssignableFrom(t)).ToList();
+        return types;
+    }
+
+    static Type Find(string name)
+    {
+        Type type = Types()
+            .OrderBy(t => t.FullName == name ? 0 : 1)
+            .FirstOrDefault(t => t.FullName == name || t.Name == name);
+        if (type == null && reported.Add(name))
+            Debug.LogWarning("The host leaves out " + name + ": no such script is built");
+        return type;
+    }
+
+    static Assembly Load(string name)
+    {
+        try
+        {
+            return Assembly.Load(name);
+        }
+        catch (Exception)
+        {
+            return null;
+        }
     }
 }

@@ -5,11 +5,7 @@ public class ASCIIMusicVideo : ConsoleScriptBase {
 	void Start () {
 		SHGUIcommanderview commanderView =
 		AddMenuWithExploitSuggestion(
-			"We have to get back and stop them! Use \"H4CK.exe\" to log in again.", 0.7f,
-			takeFocus: false,
-			lowerPossibilityNote: null,
-			additionalFinalMessage: null,
-			sensitivity: 1.0f);
+			"We have to get back and stop them! Use \"H4CK.exe\" to log in again.", 0.7f);
 		commanderView.AddSubView(new SHGUIqueuepop());
 
 		APPmessage announcement = new APPmessage().SetQueueSkips(2);
@@ -30,11 +26,7 @@ public class ASCIIMusicVideo : ConsoleScriptBase {
 		// A second, longer suggestion comes before the login console so the hacking ending follows
 		// it in the queue.
 		AddMenuWithExploitSuggestion(
-			"\"H4CK.exe\" is your new crack. Try it out.", 4f,
-			takeFocus: false,
-			lowerPossibilityNote: null,
-			additionalFinalMessage: null,
-			sensitivity: 1.0f);
+			"\"H4CK.exe\" is your new crack. Try it out.", 4f);
 		APPscrollconsole loginConsole = new APPscrollconsole();
 		SHGUI.current.AddViewToQueue(loginConsole);
 		// The next-level view is queued last, so it runs only after the hacking ending on the

@@ -73,7 +73,7 @@ public class AppTunnelsServer : SHGUIanimationtimeline
 			// The BlacknessCamera is turned back on in the final going-out phase.
 			CameraManager.Instance.BlacknessCamera.enabled = false;
 			AudioManager.Instance.AudioFadeOutSubmasterChannel();
-			PyramidTunnelsInStartSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["PyramidTunnelsInStart"], mixer: AudioManager.Instance.mixerInterfaceSFX, volume: 0.06f, loop: false);
+			PyramidTunnelsInStartSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["PyramidTunnelsInStart"], channel: AudioManager.Instance.mixerInterfaceSFX, volume: 0.06f, isLooped: false);
 			PyramidTunnelsInStartSound.gameObject.AddComponent<RandomizePitchOnStart>().PitchRandomization = 0.2f;
 		}).EndInstantly();
 
@@ -130,7 +130,7 @@ public class AppTunnelsServer : SHGUIanimationtimeline
 
 	void GoingOutTimeline() {
 		NewPhase ().OnStart (() => { 
-			PyramidTunnelsOutStartSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["PyramidTunnelsOutStart"], mixer: AudioManager.Instance.mixerInterfaceSFX, volume: 0.1f, loop: false);
+			PyramidTunnelsOutStartSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["PyramidTunnelsOutStart"], channel: AudioManager.Instance.mixerInterfaceSFX, volume: 0.1f, isLooped: false);
 			if (glitchView != null)
 				glitchView.KillInstant ();
 			if (popupView != null)

@@ -78,7 +78,7 @@ public class Approaching3 : ApproachingBase {
 		})
 		.EndCondition(() => { return (console.isEmptyAndFinished || skipSpoilers); })
 		.OnUpdate(() => {
-			lastSpeakLab.Punch(broken: true, beep: false);
+			lastSpeakLab.Punch(true);
 			// Blank prompters are added each update until the lab holds 32 views.
 			if (lastSpeakLab.views.Count < 32) {
 				lastSpeakLab.AddPrompter("                                                                                                                                                                                                ");
@@ -131,7 +131,7 @@ public class Approaching3 : ApproachingBase {
 		.OnUpdate(() => {
 			speakLabTimerDuringBrainScan -= Time.unscaledDeltaTime;
 			if (speakLabTimerDuringBrainScan < 0) {
-				lab.Punch(broken: false, beep: true);
+				lab.Punch();
 				// Beeping punches repeat every 0.2 to 0.7 seconds during the scan.
 				speakLabTimerDuringBrainScan = 0.2f + UnityEngine.Random.Range(0f, 0.5f);
 			}
@@ -152,7 +152,7 @@ public class Approaching3 : ApproachingBase {
 		.OnUpdate(() => {
 			speakLabTimerDuringBrainScan -= Time.unscaledDeltaTime;
 			if (speakLabTimerDuringBrainScan < 0) {
-				lab.Punch(broken: false, beep: false);
+				lab.Punch(true);
 				// In the second phase the punches are silent and faster, every 0.1 to 0.15
 				// seconds.
 				speakLabTimerDuringBrainScan = 0.1f + UnityEngine.Random.Range(0f, 0.05f);

@@ -70,7 +70,7 @@ public class BeltatixAddictIntro_PFlowControl : LevelTimeline
 			flow.RequestTutorialMessageLongDelay("SHOOT_TUTORIAL_INPUT", "shooting", 0.0f);
 		});
 		Wait(0.75f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 		ExecuteFunction(() => {
 			LevelSetup.UnlockCurrentLevel();
 		});

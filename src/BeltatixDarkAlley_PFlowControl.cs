@@ -27,6 +27,6 @@ public class BeltatixDarkAlley_PFlowControl : LevelTimeline
 		SpawnEnemy(EnemiesToSpawn);
 		DisplayText("BeltatixDarkAlley.02.IT_WAS_A_SETUP".T(), 0.40f);
 		Wait(0.1f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

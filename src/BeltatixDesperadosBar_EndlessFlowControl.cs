@@ -12,6 +12,6 @@ public class BeltatixDesperadosBar_EndlessFlowControl : LevelTimeline
 		WaitForLevelLoad();
 		StandardFadeIn();
 
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

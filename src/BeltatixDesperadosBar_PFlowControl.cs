@@ -18,6 +18,6 @@ public class BeltatixDesperadosBar_PFlowControl : LevelTimeline
 		EnemyCountBelow(2);
 		SpawnEnemy(EnemiesToSpawn);
 		DisplayText("BeltatixDesperadosBar.02.ASKING_FOR_TROUBLE".T(), 0.40f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -25,6 +25,6 @@ public class BeltatixDonutAlleyFlowControl : LevelTimeline
 		// cleared.
 		Activate(Spawner);
 		DisplayText("BeltatixDonutAlleyFlowControl.02.THEY_NEVER_SAW_IT_COMING".T(), 0.20f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

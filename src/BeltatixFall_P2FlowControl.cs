@@ -89,6 +89,6 @@ public class BeltatixFall_P2FlowControl : LevelTimeline
 		DisplayText("BeltatixFall_P2FlowControl.02.ROOM_SERVICE".T(), 0.5f);
 		EnemyCountBelow(1);
 		WaitRealtime(1.0f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -18,6 +18,6 @@ public class BeltatixSuperHotOffice_PFlowControlVariantNormal : LevelTimeline
 		SpawnEnemy(ThirdWave);
 		DisplayText("BeltatixSuperHotOffice.02.YOU_RE_FIRED".T(), 0.40f);
 		WaitRealtime(0.50f);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -46,6 +46,6 @@ public class BeltatixSurrenderOrDie_Van_PFlowControl : LevelTimeline
 		SpawnEnemy(police);
 		EnemyCountBelow(2);
 		SpawnEnemy(carpack);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}		
 }

@@ -15,6 +15,6 @@ public class BeltatixTower00b_2_PFlowControl : LevelTimeline
 		// The wave spawns while up to two enemies are still alive.
 		EnemyCountBelow(3);
 		SpawnEnemy(EnemiesToSpawn);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -29,6 +29,6 @@ public class BeltatixTraitorHospital_PFlowControl : LevelTimeline
 		// The second security group arrives 3 s of real time after the spawner, with no wait for a
 		// kill count.
 		SpawnEnemy(Security2);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -30,6 +30,6 @@ public class Beltatix_dog_ballroom_PFlowControl : LevelTimeline
 		WaitRealtime(1);
 
 		EnemyCountBelow(1);
-		KillemAllEnding(withSlowdown: false);
+		KillemAllEnding();
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 	/// <summary>
 	/// Normal variant: starts in slowed time, breaks the opening glass and gives a melee weapon.

@@ -95,7 +95,7 @@ public class BodyMeshCutter : MonoBehaviour
 		for (int i = 0; i < bodyPartMeshCutters.Count; ++i)
 		{
 			BodyPartMeshCutter bodyPartMeshCutter = bodyPartMeshCutters[i];
-			bodyPartMeshCutter.Init(this, shatter: false);
+			bodyPartMeshCutter.Init(this);
 		}
 	}
 
@@ -250,7 +250,7 @@ public class BodyMeshCutter : MonoBehaviour
 		
 		if (bp.IsArmored)
 		{
-			bp.RemoveBodyPart(BodyPartMeshCutter.CutMode.BreakArmor, armorCut: false, instantly: false, timeOffset: timeOffset);
+			bp.RemoveBodyPart(BodyPartMeshCutter.CutMode.BreakArmor, timeOffset: timeOffset);
 			// A part is marked visited only after its removal has been started.
 			bodyParts.Add(bodyPartId);
 			

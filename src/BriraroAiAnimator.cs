@@ -593,11 +593,11 @@ public class BriraroAiAnimator : MonoBehaviour
 
         switch (movement)
         {
-            case (int) BriraroAiController.Movement.Walk:
+            case (int) BriraroAiController.Movement.Walking:
                 targetAnimSpeed = WalkSpeedToAnimSpeed.Evaluate(normalizedSpeed);
                 break;
 
-            case (int) BriraroAiController.Movement.Run:
+            case (int) BriraroAiController.Movement.Running:
                 targetAnimSpeed = RunSpeedToAnimSpeed.Evaluate(normalizedSpeed);
                 break;
             case (int) BriraroAiController.Movement.Boost:
@@ -716,7 +716,7 @@ public class BriraroAiAnimator : MonoBehaviour
 
                 GunfightLayerBlend.Update();
 
-                if (GunfightLayerBlend.State == AnimationCurveEx.CalcType.Result)
+                if (GunfightLayerBlend.State == AnimationCurveExState.Playing)
                 {
                     gunFightLayerWeight = GunfightLayerBlend.Value;
                 }
@@ -949,7 +949,7 @@ public class BriraroAiAnimator : MonoBehaviour
         animator.SetBool("TurnLeft", false);
         animator.SetBool("TurnRight", false);
         
-        if(mind.MovementType == BriraroAiController.Movement.Stop)
+        if(mind.MovementType == BriraroAiController.Movement.Standing)
         {
             if (turnRight)
             {
@@ -1350,7 +1350,7 @@ public class BriraroAiAnimator : MonoBehaviour
 
             animator.SetFloat("AimMoveDirX", 0);
             animator.SetFloat("AimMoveDirY", 0);
-            animator.SetInteger("MovementState", (int) BriraroAiController.Movement.Stop);
+            animator.SetInteger("MovementState", (int) BriraroAiController.Movement.Standing);
         }
     }
 

@@ -88,9 +88,9 @@ public class BriraroAiBody : MonoBehaviour
 			ReplaceHead(PumpkinHeadPrefab);
 		}
 		// Gathers the colliders and rigidbodies of every child body part.
-		for (int i = 0; i < base.gameObject.GetComponentsInChildren<BodyPart>().Length; i++)
+		for (int i = 0; i < base.gameObject.GetComponentsInChildren<BriraroAiBodyPart>().Length; i++)
 		{
-			BodyPart bodyPart = base.gameObject.GetComponentsInChildren<BodyPart>()[i];
+			BriraroAiBodyPart bodyPart = base.gameObject.GetComponentsInChildren<BriraroAiBodyPart>()[i];
 			LimbColliders.AddRange(bodyPart.GetComponents<Collider>());
 			LimbRigidbodies.AddRange(bodyPart.GetComponents<Rigidbody>());
 		}
@@ -252,7 +252,7 @@ public class BriraroAiBody : MonoBehaviour
 		{
 			BodyPartMeshCutter bodyPartMeshCutter = list[i];
 			// About nine parts in ten shatter on surface hit and the rest shatter at once.
-			bodyPartMeshCutter.RemoveBodyPart((Random.value <= 0.9f) ? BodyPartMeshCutter.CutMode.ShatterOnNormalSurfaceHit : BodyPartMeshCutter.CutMode.Shatter, true, !controller.IsCivilian(), 0f);
+			bodyPartMeshCutter.RemoveBodyPart((Random.value <= 0.9f) ? BodyPartMeshCutter.CutMode.Shatter : BodyPartMeshCutter.CutMode.Shatter, true, !controller.IsCivilian(), 0f);
 		}
 		if (animator != null)
 		{

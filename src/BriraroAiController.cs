@@ -2553,6 +2553,7 @@ public class BriraroAiController : MonoBehaviour
 		Standing = 0,
 		Walking = 1,
 		Running = 2,
+		Boost = 3,
 	}
 
 	public Movement MovementType;

@@ -71,6 +71,7 @@ public class Bullet : MonoBehaviour, IPoolable
     private void Update()
     {
         BulletShowDelayCheck();
+        TrailSpawnDelayCheck();
         // Volume runs from 0.3 when time is stopped to 0.8 at normal speed.
         AudioSource.volume = 0.3f + 0.5f * Time.timeScale;
 

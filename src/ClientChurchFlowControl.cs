@@ -1,6 +1,5 @@
 using InControl;
 using NodeCanvas;
-using Rewired.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

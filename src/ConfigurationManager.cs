@@ -24,8 +24,7 @@ public class ConfigurationManager
 
     public ConfigurationManager()
     {
-        // Load always returns false here, so the settings start at their defaults unless a
-        // subclass loads them.
+        // With no config.json yet, the settings start at their defaults.
         if (!Load())
         {
             Config = new SHConfiguration();
@@ -41,7 +40,12 @@ public class ConfigurationManager
 
     public virtual bool Load()
     {
-        return false;
+        if (!File.Exists(Application.persistentDataPath + fileName))
+        {
+            return false;
+        }
+        Config = Newtonsoft.Json.JsonConvert.DeserializeObject<SHConfiguration>(File.ReadAllText(Application.persistentDataPath + fileName));
+        return Config != null;
     }
 
     public class SHConfiguration

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 
 /// <summary>
 /// Kills the player or enemies, or breaks glass, when this moving crusher touches them.

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using KopiLua;
 using Debug = UnityEngine.Debug;
 using Math = System.Math;
 

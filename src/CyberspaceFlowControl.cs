@@ -1,12 +1,8 @@
 using System;
 using UnityEngine;
-using NodeCanvas.Tasks;
 using Assets.Scripts;
-using KopiLua;
 using Assets.Scripts.Utilities;
-using DarkTonic.MasterAudio;
 using SUPERHOT;
-using UnityStandardAssets.Effects;
 using UnityStandardAssets.ImageEffects;
 using Utilities.CameraEffects;
 
@@ -264,8 +260,8 @@ public class CyberspaceFlowControl : MonoBehaviour
         GlobalShaderValueControl.Instance.GlobalCloudMap = null;
         rr.CaptureWithPostProcesses = true;
 
-        // Depth of field stays off on mobile quality.
-        if (Settings.Instance.QualitySettings != QualitySettings.Mobile)
+        // Depth of field stays off on the fast quality preset.
+        if (Settings.Instance.QualitySettings != SHQuality.SHQualityOption.Fast)
         {
             dof.enabled = true;
         }

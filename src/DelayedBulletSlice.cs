@@ -30,7 +30,7 @@ public class DelayedBulletSlice : MonoBehaviour
 		if (Time.time - startTime > delayTime)
 		{
 			Bullet component = base.gameObject.GetComponent<Bullet>();
-			component.SliceInHalf(tangent, 0f, affectPlayerCamera: true);
+			component.SliceInHalf(tangent, 0f);
 			PlayerActions.ShakeGlowReaction();
 			// Removes only this helper so the slice runs exactly once.
 			Object.Destroy(this);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using NodeCanvas.Tasks;
 using System;
 using System.Collections.Generic;
 

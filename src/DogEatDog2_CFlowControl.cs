@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 	/// <summary>
 	/// Three waves, each spawned after the previous one is fully cleared.

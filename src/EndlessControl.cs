@@ -150,7 +150,7 @@ public class EndlessControl : MonoBehaviour
 					// rebuilds the list so the same entry is not announced again.
 					if (!l.endlessInfo.isLocked)
 					{
-                        if ((int)l.Mode == (int)LevelInfo.GameMode.Standard)
+                        if ((int)l.Mode == (int)EndlessControl.EndlessMode.Standard)
                         {
                             TextManager.DisplayQuick("EndlessControl.01.NEW_ENDLESS_ARENA_UNLOCKED".T(), 1.5f);
                             this.EndlessUnlocked = true;

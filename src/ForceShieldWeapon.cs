@@ -21,7 +21,7 @@ public class ForceShieldWeapon : Weapon
 			SpeedupWeaponDraw();
 			TimeControl.GetNewSimplifiedTimeShifter(attackTimeShiftDurationAmount.x, attackTimeShiftDurationAmount.y);
 
-			AudioManager.Instance.PlayClip (SFXAttack, GameObject.FindWithTag ("Player").transform.position, mixer: AudioManager.Instance.mixerSfxEnvironment);
+			AudioManager.Instance.PlayClip (SFXAttack, GameObject.FindWithTag ("Player").transform.position, channel: AudioManager.Instance.mixerSfxEnvironment);
 		}
 	}
 

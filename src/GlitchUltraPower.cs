@@ -225,7 +225,7 @@ internal class GlitchUltraPower
 				// meanwhile.
 				if (!PlayerActions.CURRENT.ULTRA) return;
 
-				if (withSound) UltraKillFlightReturnSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["UltraKillFlightReturn"], null, mixer: AudioManager.Instance.mixerInterfaceSFX);
+				if (withSound) UltraKillFlightReturnSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["UltraKillFlightReturn"], null, channel: AudioManager.Instance.mixerInterfaceSFX);
 				PlayerController.Instance.Stop();
 
 				PlayerActions.duration = 0.75f;

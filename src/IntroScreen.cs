@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using InControl;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using Assets.Scripts.Utilities;
 
 public class IntroScreen : MenuScreen 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 	/// <summary>
 	/// Adds one wave once fewer than two starting enemies are left.

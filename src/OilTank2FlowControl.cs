@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 	/// <summary>
 	/// Fades in and goes straight to the kill-all ending.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MP;
 
 [RequireComponent(typeof(AudioSource))]
 [RequireComponent(typeof(MoviePlayer))]

@@ -39,7 +39,7 @@ public class PistolTutorialScript : MonoBehaviour {
 		// Displayed makes the hint show only once per object.
 		if (HadWeapon && NoAmmo < 0 && !Displayed)
 		{
-			TutorialManager.CURRENT.RequestTutorialMessage("THROW_TUTORIAL_INPUT", "weaponthrow");
+			TutorialManager.CURRENT.RequestTutorialMessage("THROW_TUTORIAL_INPUT", "weaponthrow", 0f, 0f);
 			Displayed = true;
 		}
 	}

@@ -8,7 +8,7 @@ public class PlayerKiller : MonoBehaviour
 		{
 			// Touching this trigger kills the player at this object's position. It assumes the
 			// Player-tagged object has PlayerActions.
-			col.gameObject.GetComponent<PlayerActions>().Kill(base.transform.position, countHit: false, inArena: true);
+			col.gameObject.GetComponent<PlayerActions>().Kill(base.transform.position);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 
 	/// <summary>
 	/// Starts endless mode, then queues the kill-all ending after it.

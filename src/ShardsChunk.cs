@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DecalSystem;
-using DG.Tweening;
 
 /// <summary>
 /// A chunk shows one combined mesh whose shard children can be revealed, thrown as physics debris,

@@ -1,7 +1,5 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using Pathfinding;
 using ParadoxNotion.Serialization;
 using ParadoxNotion;
 

@@ -1,5 +1,4 @@
 using NodeCanvas;
-using Rewired;
 using SUPERHOT;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets.Scripts.Utilities;
-using NodeCanvas.Tasks.Actions;
 using Utilities.CameraEffects;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets.Scripts.Utilities;
-using NodeCanvas.Tasks.Actions;
 using Utilities.CameraEffects;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Tasks.Actions;
 using Utilities.CameraEffects;
 
 /// <summary>
@@ -24,7 +23,7 @@ public class TirAlleyFlowControl : LevelTimeline
     {
         Init();
         // Opens in slow motion, at 0.1 time scale for 1 second.
-        Timeshift(timeScale:0.1f, duration:1f);
+        Timeshift(duration:1f, amount:0.1f);
         WaitRealtime(0.1f);
         StandardFadeIn(1);
         DisplayText(LocalizationAccessHelperExtensions.T("TirAlleyFlowControl.01.WRONG_TURN"), 0.4f);
@@ -40,7 +39,7 @@ public class TirAlleyFlowControl : LevelTimeline
         // The second wave spawns only once no enemies are left.
         EnemyCountBelow(1);
         SpawnEnemy(EnemiesToSpawn2);
-        KillemAllEnding(hidePlayer: true);
+        KillemAllEnding();
 
         ExecuteFunction(() =>
         {
@@ -153,7 +152,7 @@ public class TirAlleyFlowControl : LevelTimeline
 
         SHGUItempview view = new SHGUItempview(0.1f);
         view.allowCursorDraw = false;
-        RunSHApp(view, doStaticFadeOut: true, restoreFromHdd: true);
+        RunSHApp(view);
 
         ImplementedAction(() =>
         {

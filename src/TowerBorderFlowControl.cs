@@ -1,9 +1,6 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using Pathfinding;
 using ParadoxNotion;
-using ParadoxNotion.Events;
 
 	/// <summary>
 	/// Two-phase level where the second phase comes in while spawners are still running.

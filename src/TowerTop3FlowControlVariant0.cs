@@ -2,7 +2,6 @@ using SHReplays;
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets.Scripts.Utilities;
-using NodeCanvas.Tasks.Actions;
 
 /// <summary>
 /// Tower top level: the player must hotswitch into the server, and killing enemies brings up a

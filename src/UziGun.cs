@@ -85,7 +85,7 @@ public class UziGun : Gun
             Vector3 randomAimDirection = aimDirection + Random.insideUnitSphere / 40;
             Vector3 endResult = randomAimDirection.normalized;
 
-            SpawnPooledBullet(endResult, bulletPrefab);
+            SpawnPooledBullet(endResult, bulletPrefab, false, this);
 
             ammoCount--;
             SpawnMuzzleFlash();

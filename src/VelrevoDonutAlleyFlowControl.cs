@@ -1,9 +1,6 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using Pathfinding;
 using ParadoxNotion;
-using ParadoxNotion.Events;
 
 	/// <summary>
 	/// Level script that fades in, shows text and turns on god mode.

@@ -1,5 +1,4 @@
 using Utilities;
-using UnityEngine.CrossPlatformInput;
 using UnityEngine;
 using Utilities.CameraEffects;
 

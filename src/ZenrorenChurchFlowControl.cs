@@ -3,7 +3,6 @@ using Holoville.HOTween;
 using NodeCanvas;
 using NodeCanvas.Framework;
 using Utilities.CameraEffects;
-using NodeCanvas.Tasks.Actions;
 
 using Assets.Scripts.Utilities;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
-using Pathfinding;
 using ParadoxNotion;
-using ParadoxNotion.Events;
 
 	/// <summary>
 	/// Level script with god mode, a text line, then one activated group and the kill-all ending.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using NodeCanvas.Framework;
-using NodeCanvas.Framework.Internal;
 using ParadoxNotion.Serialization;
-using Pathfinding;
 using ParadoxNotion;
 
 	/// <summary>

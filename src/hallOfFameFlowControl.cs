@@ -1,6 +1,4 @@
 using System;
-using HutongGames.PlayMaker;
-using NodeCanvas.StateMachines;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using NodeCanvas.Framework;
 using Assets;
-using NodeCanvas.Tasks.Conditions;
 using Assets.Scripts.Utilities;
 using UnityEngine.UI;
 using UnityEngine.Audio;

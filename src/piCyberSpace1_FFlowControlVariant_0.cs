@@ -1,7 +1,6 @@
 using UnityEngine;
 using NodeCanvas;
 using NodeCanvas.Framework;
-using NodeCanvas.Tasks.Conditions;
 using Assets;
 using Utilities.CameraEffects;
 

@@ -1,3 +1,4 @@
+using Assets.Scripts.Levels;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -18,6 +18,11 @@ namespace SHReplays
             SHReplaysManager.Instance.UpdateTime();
         }
 
+        public void OnEnable()
+        {
+            SHReplaysManager.Instance.StartRecording();
+        }
+
         public void OnDisable()
         {
             if (SHReplaysManager.Instance.IsRecording)

@@ -127,10 +127,9 @@ namespace SHReplays
 			Vector3 scale = transform.lossyScale;
 
 			Vector3 interpolatedPosition = Vector3.Lerp(prevKeyFrame.Position, position, t);
-			// Returns false only when every component exceeds Epsilon. If even one axis is within
-			// tolerance, the check passes.
-			if (Mathf.Abs(interpolatedPosition.x - Position.x) > SHTransformKeyFrame.Epsilon &&
-				Mathf.Abs(interpolatedPosition.y - Position.y) > SHTransformKeyFrame.Epsilon &&
+			// Returns false when any component differs from the interpolated value by more than Epsilon.
+			if (Mathf.Abs(interpolatedPosition.x - Position.x) > SHTransformKeyFrame.Epsilon ||
+				Mathf.Abs(interpolatedPosition.y - Position.y) > SHTransformKeyFrame.Epsilon ||
 				Mathf.Abs(interpolatedPosition.z - Position.z) > SHTransformKeyFrame.Epsilon)
 			{
 				return false;
@@ -138,19 +137,18 @@ namespace SHReplays
 
 			// Quaternion tiene el mismo operador de ==, así que quizás no tiene mucho sentido usar imprecisión en las cáculos si se terminan comparando con ==
 			Quaternion interpolatedRotation = Quaternion.Lerp(prevKeyFrame.Rotation, rotation, t);
-			// As with position, all four quaternion components must differ by more than Epsilon to
-			// reject.
-			if (Mathf.Abs(interpolatedRotation.x - Rotation.x) > SHTransformKeyFrame.Epsilon &&
-				Mathf.Abs(interpolatedRotation.y - Rotation.y) > SHTransformKeyFrame.Epsilon &&
-				Mathf.Abs(interpolatedRotation.z - Rotation.z) > SHTransformKeyFrame.Epsilon &&
+			// As with position, any quaternion component off by more than Epsilon rejects.
+			if (Mathf.Abs(interpolatedRotation.x - Rotation.x) > SHTransformKeyFrame.Epsilon ||
+				Mathf.Abs(interpolatedRotation.y - Rotation.y) > SHTransformKeyFrame.Epsilon ||
+				Mathf.Abs(interpolatedRotation.z - Rotation.z) > SHTransformKeyFrame.Epsilon ||
 				Mathf.Abs(interpolatedRotation.w - Rotation.w) > SHTransformKeyFrame.Epsilon)
 			{
 				return false;
 			}
 
 			Vector3 interpolatedScale = Vector3.Lerp(prevKeyFrame.Scale, scale, t);
-			if (Mathf.Abs(interpolatedScale.x - Scale.x) > SHTransformKeyFrame.Epsilon &&
-				Mathf.Abs(interpolatedScale.y - Scale.y) > SHTransformKeyFrame.Epsilon &&
+			if (Mathf.Abs(interpolatedScale.x - Scale.x) > SHTransformKeyFrame.Epsilon ||
+				Mathf.Abs(interpolatedScale.y - Scale.y) > SHTransformKeyFrame.Epsilon ||
 				Mathf.Abs(interpolatedScale.z - Scale.z) > SHTransformKeyFrame.Epsilon)
 			{
 				return false;

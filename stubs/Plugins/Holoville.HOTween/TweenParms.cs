@@ -41,9 +41,9 @@ namespace Holoville.HOTween
 			return this;
 		}
 
-		public TweenParms AutoKill(bool kill)
+		public TweenParms AutoKill(bool isActive)
 		{
-			autoKill = kill;
+			autoKill = isActive;
 			return this;
 		}
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a legacy enemy walks the navmesh or is crossing a link.
+/// </summary>
+public enum SimpleAIOffMeshStatus
+{
+	OnMesh,
+	OffMesh
+}

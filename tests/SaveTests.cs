@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// super.hot through SaveManager, and the settings apps that change it.
+public class SaveTests
+{
+    // A fresh save folder and an empty save in memory, as on a first start.
+    internal static string FreshStart()
+    {
+        TestSetup.Init();
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        SaveManager.Instance.SaveData.Clear();
+        Settings.Instance.RevertChanges(new Settings());
+        return Application.persistentDataPath;
+    }
+
+    internal static SHGUI NewTerminal()
+    {
+        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+        new GameObject("GlobalShaderValueControl").AddComponent<GlobalShaderValueControl>();
+        SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
+        Run(1f / 60f);
+        return gui;
+    }
+
+    internal static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 1f / 60f)
+            EngineLoop.Step(1f / 60f);
+    }
+
+    // What a restart reads: the file alone.
+    static void Reload()
+    {
+        SaveManager.Instance.SaveData.Clear();
+        SaveManager.Instance.Load();
+    }
+
+    [Fact]
+    public void UnlockEverythingAndResetStoryChangeTheSaveOnDisk()
+    {
+        FreshStart();
+        SaveManager.Instance.SetValue(SaveManager.InvertMouse, true);
+        SaveManager.Instance.Save();
+        SHGUI gui = NewTerminal();
+
+        gui.LaunchAppByName("APPUnlockEverything");
+        Run(5f);
+        Reload();
+        Assert.Equal(true, SaveManager.Instance.GetValue(SaveManager.UnlockEverything));
+        Assert.Equal(true, SaveManager.Instance.GetValue(SaveManager.StoryModeFinished));
+        Assert.Equal(9999, SaveManager.Instance.GetValue(SaveManager.TotalKills));
+        Assert.Equal("BeltatixTraitorElevator_P", ((LevelInfo)SaveManager.Instance.GetValue(SaveManager.LastPlayedLevel)).SceneFileName);
+        Assert.Contains(1337, SaveManager.Instance.GetTags());
+
+        SaveManager.Instance.ResetStory();
+        Reload();
+        Assert.Null(SaveManager.Instance.GetValue(SaveManager.StoryModeFinished));
+        Assert.Null(SaveManager.Instance.GetValue(SaveManager.LastPlayedLevel));
+        Assert.Empty(SaveManager.Instance.GetTags());
+        Assert.Equal(9999, SaveManager.Instance.GetValue(SaveManager.TotalKills));
+        Assert.Equal(true, SaveManager.Instance.GetValue(SaveManager.InvertMouse));
+    }
+
+    [Fact]
+    public void ABrokenSaveIsMovedAsideAndAFreshOneWritten()
+    {
+        string dir = FreshStart();
+        File.WriteAllText(dir + "/super.hot", "not a save");
+
+        SaveManager.Instance.Load();
+
+        Assert.Equal("not a save", File.ReadAllText(dir + "/super-broken.hot"));
+        SaveManager.Instance.SetValue(SaveManager.TotalKills, 3);
+        SaveManager.Instance.Save();
+        Reload();
+        Assert.Equal(3, SaveManager.Instance.GetValue(SaveManager.TotalKills));
+    }
+
+    [Fact]
+    public void WithNoSaveFileLoadKeepsWhatIsInMemory()
+    {
+        string dir = FreshStart();
+        SaveManager.Instance.SetValue(SaveManager.TotalKills, 5);
+
+        SaveManager.Instance.Load();
+
+        Assert.False(File.Exists(dir + "/super.hot"));
+        Assert.Equal(5, SaveManager.Instance.GetValue(SaveManager.TotalKills));
+    }
+}

@@ -1,0 +1,65 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The settings pages write Settings (kept in super.hot) and the option apps write config.json; both are read
+// back and applied on the next start.
+public class SettingsTests
+{
+    [Fact]
+    public void AVolumeChangedOnTheAudioPageIsAppliedSavedAndBackAfterARestart()
+    {
+        SaveTests.FreshStart();
+        SHGUI gui = SaveTests.NewTerminal();
+        gui.LaunchAppByName("AppAudioSettings");
+        SaveTests.Run(1f);
+
+        // Down to the master volume, one step lower, Escape, and Yes to "apply unsaved changes".
+        foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.Escape, KeyCode.Return })
+        {
+            Input.PressKey(key);
+            SaveTests.Run(0.2f);
+        }
+        float decibels;
+        AudioManager.Instance.mixer.GetFloat("MasterFader", out decibels);
+        Assert.Equal(-8f, decibels, 3);
+
+        SaveManager.Instance.SaveData.Clear();
+        Settings.Instance.RevertChanges(new Settings());
+        SaveManager.Instance.Load();
+        Settings.Instance.LoadSettings();
+        Assert.Equal(0.9f, Settings.Instance.MasterVolume, 3);
+    }
+
+    [Fact]
+    public void FrameCapAndSpeedrunTimerGoToConfigJsonAndAreReadOnTheNextStart()
+    {
+        string dir = SaveTests.FreshStart();
+        SHGUI gui = SaveTests.NewTerminal();
+        gui.LaunchAppByName("APPSetFramecap");
+        SaveTests.Run(1f);
+        Input.PressKey(KeyCode.Return);
+        SaveTests.Run(0.2f);
+        new APPSetSpeedrunTimer().OptionSelectedCallback(3);
+
+        Assert.Contains("\"fps_limit\":30", File.ReadAllText(dir + "/config.json"));
+        ConfigurationManager.Instance.Config = new ConfigurationManager.SHConfiguration();
+        ConfigurationManager.Instance.Load();
+        Assert.Equal(3, ConfigurationManager.Instance.Config.speedrun_timer);
+        new GameObject("TimeControl").AddComponent<TimeControl>();
+        Assert.Equal(30, Application.targetFrameRate);
+    }
+
+    [Fact]
+    public void WithNoConfigJsonTheDefaultsHold()
+    {
+        string dir = SaveTests.FreshStart();
+
+        ConfigurationManager config = new ConfigurationManager();
+
+        Assert.False(File.Exists(dir + "/config.json"));
+        Assert.False(config.Load());
+        Assert.Equal(60, config.Config.fps_limit);
+        Assert.Equal(0, config.Config.speedrun_timer);
+    }
+}
