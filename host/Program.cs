@@ -26,6 +26,7 @@ static class Program
         bool terminal = !Console.IsInputRedirected;
         if (!terminal)
             Keys.StartReadingLines();
+        Prefabs.Register();
         SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.SceneNames.AddRange(Scenes.BuildOrder);
         SceneManager.LoadScene(Scenes.BuildOrder[0]);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 // The engine stand-in keeps its objects and clock in static state, so the tests run one at a time.
@@ -7,12 +8,15 @@ using Xunit;
 
 static class TestSetup
 {
-    // Each test run saves into a fresh folder, never into the player's own save.
-    static TestSetup()
+    // Before any test: saves go to a fresh folder, never into the player's own save, and the prefabs that
+    // the game loads by path are registered as the host registers them.
+    [ModuleInitializer]
+    internal static void Prepare()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        Prefabs.Register();
     }
 
     public static void Init() { }

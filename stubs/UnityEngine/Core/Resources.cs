@@ -82,11 +82,26 @@ namespace UnityEngine
             string file = FindFile(path);
             if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type == typeof(Object))
+                type = ArtType(path) ?? type;
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(TextAsset))
                 return null;
             Object placeholder = (Object)(type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type));
             placeholder.name = Path.GetFileName(path);
             return placeholder;
+        }
+
+        // An untyped load of art takes its type from AssetTypes.txt (path prefix, then type name), as the
+        // engine's asset database would.
+        static Type ArtType(string path)
+        {
+            string file = Path.Combine(Folder, "AssetTypes.txt");
+            if (!File.Exists(file))
+                return null;
+            string[] best = File.ReadAllLines(file).Select(l => l.Split(' '))
+                .Where(p => p.Length == 2 && !p[0].StartsWith("#") && path.StartsWith(p[0], StringComparison.Ordinal))
+                .OrderByDescending(p => p[0].Length).FirstOrDefault();
+            return best == null ? null : typeof(Object).Assembly.GetType(best[1]);
         }
 
         static string FindFile(string path)
