@@ -26,10 +26,7 @@ static class Program
         bool terminal = !Console.IsInputRedirected;
         if (!terminal)
             Keys.StartReadingLines();
-        Prefabs.Register();
-        SceneManager.SceneBuilder = Scenes.Build;
-        SceneManager.SceneNames.AddRange(Scenes.BuildOrder);
-        SceneManager.LoadScene(Scenes.BuildOrder[0]);
+        Boot();
         Stopwatch clock = Stopwatch.StartNew();
         double last = -FrameSeconds;
         while (running && !Keys.QuitTyped && !EngineLoop.QuitRequested)
@@ -48,6 +45,16 @@ static class Program
         EngineLoop.ApplicationQuit();
         Console.Out.WriteLine();
         return 0;
+    }
+
+    // The engine player's start: the prefabs it knows, its scene table, then the first scene.
+    internal static void Boot()
+    {
+        Prefabs.Register();
+        SceneManager.SceneBuilder = Scenes.Build;
+        SceneManager.SceneNames.Clear();
+        SceneManager.SceneNames.AddRange(Scenes.BuildOrder);
+        SceneManager.LoadScene(Scenes.BuildOrder[0]);
     }
 
     // Prints the active texts when they changed: on a terminal over the last picture, else one picture after another.

@@ -22,6 +22,7 @@ static class Scenes
         ["SHMenu"] = () =>
         {
             Terminal();
+            HollowPlayer();
             Obj("piOsMenuLauncher", null, "piOsMenuLauncher");
             // Reloads the menu when the settings page changes the language.
             Obj("LocalizationLanguageSelector", null, "LocalizationLanguageSelector");
@@ -71,16 +72,33 @@ static class Scenes
         Terminal();
         XElement listed = ListedLevels().First(level => level.Attribute("scene").Value == sceneName);
         if (sceneName.StartsWith("SEG_") || sceneName.StartsWith("_SEGWAY"))
-            Obj("_SegwayOmni", null, Scripts(sceneName));
+            HollowPlayer(Scripts(sceneName));
         else if (listed.Attribute("talking") != null)
+        {
+            HollowPlayer();
             Obj("Prompter", null, new[] { "Prompter" }.Concat(Scripts(sceneName)).ToArray());
+        }
         else if (listed.Attribute("intermission") != null && LevelScripts(sceneName).Length == 0)
+        {
+            HollowPlayer();
             Obj(sceneName, null, Scripts(sceneName));
+        }
         else
         {
             PlayerRig();
             FlowControl(sceneName);
         }
+    }
+
+    // The menu, segues, talking and console scenes hold a player too: AudioManager.UpdateMixers reads
+    // PlayerActions.CURRENT every frame. "_SegwayOmni" (which LevelSetup takes for a menu) puts it in
+    // WydmuszkaMode, where it does nothing; its Awake needs a CustomCollider below it, and its Start then
+    // finds the camera's Antialiasing to turn it off.
+    static void HollowPlayer(params string[] segwayScripts)
+    {
+        Obj("_SegwayOmni", null, segwayScripts);
+        Child(Obj("_Player", "Player", "PlayerActions"), "Collider", null, "CustomCollider");
+        Obj("Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener", "UnityStandardAssets.ImageEffects.Antialiasing");
     }
 
     // The class named after the scene; a segue stub has none (LevelSetup adds the script that GameData names).

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 
 /// <summary>
 /// Loads the attract scene once the player has not moved or turned for IdleTimeToAttractMode

@@ -7,7 +7,6 @@ using NodeCanvas.BehaviourTrees;
 using NodeCanvas.Framework;
 using SHNodeCanvas;
 using UnityEngine;
-using UnityEngine.Events;
 using Debug = UnityEngine.Debug;
 using Node = SHNodeCanvas.Node;
 using Selector = SHNodeCanvas.Selector;

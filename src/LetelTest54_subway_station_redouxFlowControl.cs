@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using UnityEngine.Video;
 using NodeCanvas.Framework;
 using Utilities.CameraEffects;
 

@@ -687,6 +687,15 @@ public class LevelTimeline : MonoBehaviour
             Name(nameBuilder.ToString());
     }
 
+    protected LevelTimeline.LevelPhase MemoryDump(int lines, bool blockLooking, string title, string line, bool blockPlayerActions)
+    {
+        APPscrollconsole console = new APPscrollconsole() { killOnEmptyQueue = true };
+        console.AddTextToQueueCenteredBlinking(title, 0.5f, 'r');
+        for (int i = 0; i < lines; i++)
+            console.AddTextToQueue(line, 0.01f, 'w', 0);
+        return RunSHApp(console, blockLooking, blockPlayerActions);
+    }
+
     protected LevelTimeline.LevelPhase TeleportPlayer(GameObject target)
     {
         StringBuilder nameBuilder = new StringBuilder();

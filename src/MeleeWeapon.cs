@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 using System;
 using System.Linq;
 using Holoville.HOTween;

@@ -23,6 +23,7 @@ public class SaveTests
     {
         new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
         new GameObject("GlobalShaderValueControl").AddComponent<GlobalShaderValueControl>();
+        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
         SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
         Run(1f / 60f);
         return gui;
@@ -58,7 +59,11 @@ public class SaveTests
         Assert.Equal("BeltatixTraitorElevator_P", ((LevelInfo)SaveManager.Instance.GetValue(SaveManager.LastPlayedLevel)).SceneFileName);
         Assert.Contains(1337, SaveManager.Instance.GetTags());
 
-        SaveManager.Instance.ResetStory();
+        // Stops on the frame that hands on to the first launch, after the last save.
+        gui.LaunchAppByName("APPResetStory");
+        for (int frame = 0; frame < 600 && gui.GetComponent<FirstLaunch>() == null; frame++)
+            EngineLoop.Step(1f / 60f);
+        Assert.NotNull(gui.GetComponent<FirstLaunch>());
         Reload();
         Assert.Null(SaveManager.Instance.GetValue(SaveManager.StoryModeFinished));
         Assert.Null(SaveManager.Instance.GetValue(SaveManager.LastPlayedLevel));

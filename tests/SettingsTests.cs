@@ -1,5 +1,7 @@
 using System.IO;
+using Assets.Scripts;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The settings pages write Settings (kept in super.hot) and the option apps write config.json; both are read
@@ -29,6 +31,41 @@ public class SettingsTests
         SaveManager.Instance.Load();
         Settings.Instance.LoadSettings();
         Assert.Equal(0.9f, Settings.Instance.MasterVolume, 3);
+    }
+
+    [Fact]
+    public void AShadowChangeOnTheGraphicsPageIsAppliedSavedAndReloadsTheFirstScene()
+    {
+        SaveTests.FreshStart();
+        // A custom preset: the label of the Best preset's shadow level (XboxOne) throws (SHGUIEnumButton.Value).
+        Settings.Instance.QualitySettings = SHQuality.SHQualityOption.Custom;
+        Settings.Instance.SavedQualitySettings = SHQualitySettings.QualityLevelID.High;
+        SHGUI gui = SaveTests.NewTerminal();
+        gui.LaunchAppByName("APPGraphicsSettings");
+        SaveTests.Run(1f);
+
+        // Down past gamma, vsync, preset and the separator to the shadows, one step lower (High to Medium),
+        // Escape, and Yes to "apply unsaved changes".
+        for (int i = 0; i < 5; i++)
+            Press(KeyCode.DownArrow);
+        Press(KeyCode.LeftArrow);
+        Assert.Equal(SHQualitySettings.QualityLevelID.Medium, SHGame.Instance.QualityLevel.ID);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Return);
+
+        Assert.Equal("PCFirst", SceneManager.GetActiveScene().name);
+        Assert.True(Settings.GoToSettings);
+        Settings.Instance.RevertChanges(new Settings());
+        Settings.Instance.LoadSettings();
+        Assert.Equal(SHQualitySettings.QualityLevelID.Medium, Settings.Instance.SavedQualitySettings);
+        Assert.Equal(SHQuality.SHQualityOption.Custom, Settings.Instance.QualitySettings);
+        Settings.GoToSettings = false;
+    }
+
+    static void Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        SaveTests.Run(0.2f);
     }
 
     [Fact]

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+    static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 1f / 60f)
+            EngineLoop.Step(1f / 60f);
+    }
+
+    [Fact]
+    public void TheFirstSceneLoadsTheSaveAndOpensTheMenuOnTheTerminal()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SaveManager.Instance.Save();
+        SaveManager.Instance.SaveData.Clear();
+
+        Program.Boot();
+        Run(3f);
+
+        Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
+        // The save written before the start was read back by SettingsInit, so the menu opens, not the first-launch story.
+        Assert.Equal(true, SaveManager.Instance.GetValue(SaveManager.WasPlayedBefore, false));
+        Assert.NotNull(Object.FindObjectOfType<piOsMenu>());
+        Assert.Contains("LEVELS", SHGUI.current.GetComponent<UnityEngine.UI.Text>().text);
+    }
+}
