@@ -12,8 +12,19 @@ public static class Prefabs
         "tir_braking",
     };
 
+    // Particles that the code loads by path and places (Shatterable's impact and trail): a plain object.
+    static readonly string[] particles =
+    {
+        "Particle Emitters/shatterableImpactParticles", "Particle Emitters/shatterableTrailingParticles",
+    };
+
     public static void Register()
     {
+        foreach (string path in particles)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            Resources.PrefabBuilders[path] = () => new GameObject(name);
+        }
         foreach (string sound in sounds)
         {
             string path = "Sounds/" + sound;

@@ -10,7 +10,8 @@ using UnityEngine;
 
 static class Scenes
 {
-    // Build order: Application.loadedLevel and loads by index count in this list.
+    // Build order: Application.loadedLevel and loads by index count in this list. Only TitleScreen and
+    // IntermissionScreen load by index (loadedLevel + 1), and no scene holds them.
     public static readonly string[] BuildOrder = { "PCFirst", "SHMenu" };
 
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
@@ -64,9 +65,9 @@ static class Scenes
         Obj("TutorialManager", null, "TutorialManager");
     }
 
-    // A scene that GameData.xml lists. A segue's script sits on "_SegwayOmni" (LevelSetup and PlayerActions
-    // tell a segue by that name), a talking scene's beside the Prompter (Prompter.CURRENT), a console
-    // script's on its own object; the other scenes are levels.
+    // A scene that GameData.xml lists, by the script that it holds: a segue's (SegwayBase) sits on "_SegwayOmni",
+    // a talking scene's (TalkingSceneBase) beside the Prompter (Prompter.CURRENT), a console script's
+    // (ConsoleScriptBase, an intermission) on its own object; the other scenes are levels.
     static void Level(string sceneName)
     {
         Terminal();
@@ -109,9 +110,14 @@ static class Scenes
 
     // LevelTimeline.SpecialCheck: the level's script is "<scene>FlowControl" or "<scene>FlowControlVariant<x>",
     // with blanks made '_' and '#' dropped.
+    static string LevelScript(string sceneName)
+    {
+        return sceneName.Replace(' ', '_').Replace("#", string.Empty) + "FlowControl";
+    }
+
     static string[] LevelScripts(string sceneName)
     {
-        string expected = sceneName.Replace(' ', '_').Replace("#", string.Empty) + "FlowControl";
+        string expected = LevelScript(sceneName);
         return Types().Where(t => t.Name == expected || t.Name.StartsWith(expected + "Variant")).Select(t => t.Name).ToArray();
     }
 
@@ -123,7 +129,7 @@ static class Scenes
     {
         GameObject holder = Obj("FlowControl", "FlowControl");
         string[] scripts = LevelScripts(sceneName);
-        string expected = sceneName.Replace(' ', '_').Replace("#", string.Empty) + "FlowControl";
+        string expected = LevelScript(sceneName);
         if (!scripts.Contains(expected) && scripts.Length > 0)
         {
             bool levelNames = ListedLevels().Any(l => l.Attribute("scene").Value == sceneName
@@ -174,9 +180,11 @@ static class Scenes
         // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
         GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions");
         Child(player, "Forward", null);
-        GameObject head = Child(player, "Head", null, "CameraLook");
+        GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);
+        // CameraManager.CameraAnimation: PlayerActions plays the camera's death and idle clips on it.
+        Set(player, "CameraManager", "CameraAnimation", Get(head, "UnityEngine.Animation"));
         Child(Child(player, "Hands", null), "Standard", null);
         Child(player, "Collider", null, "CustomCollider");
         // HandManager.Start gives the player the takedown (bare hands) weapon from this prefab; the weapon sets the
@@ -187,8 +195,11 @@ static class Scenes
             Set(weapon, "TakedownWeapon", "PlayerHand", Get(Child(weapon, "Hand", null, "UnityEngine.Animator", "PlayerHand"), "PlayerHand"));
             return weapon;
         }));
-        // Crosshair2D.Instance: weapons and the level flow set the crosshair; it shows HotswitchCrosshair.Instance.
-        Child(Obj("Crosshair2D", null, "Crosshair2D"), "HotswitchCrosshair", null, "HotswitchCrosshair");
+        // Crosshair2D.Instance: weapons and the level flow set the crosshair; it shows HotswitchCrosshair.Instance and
+        // turns its CrosshairCamera off while the screen is black.
+        GameObject crosshair = Obj("Crosshair2D", null, "Crosshair2D");
+        Child(crosshair, "HotswitchCrosshair", null, "HotswitchCrosshair");
+        Set(crosshair, "Crosshair2D", "CrosshairCamera", Get(Child(crosshair, "CrosshairCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
         // BriraroAiManager.CURRENT: enemies and their factories register with it; its Awake finds the player.
         Obj("BriraroAiManager", null, "BriraroAiManager");
         // AIEnvironment.Instance: the enemies' cover and paths (BriraroAiManager, PlayerActions).

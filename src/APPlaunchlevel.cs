@@ -117,7 +117,7 @@ public class APPlaunchlevel : SHGUIview
 			}
 			else
 			{
-				LevelSetup.LoadLevel(level.SceneFileName);
+				LevelSetup.CurrentLevelInfo = level;
 			}
 			LevelSetup.CurrentLevelInfo.AdditionalComponent = level.AdditionalComponent;
 			LevelSetup.CurrentLevelInfo.ID = level.ID;

@@ -287,6 +287,7 @@ public class BralarixPlayer : MonoBehaviour
 			
 			byte[] bytes = screenShot.EncodeToPNG();
 			string filename =  ScreenShotName();
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
 			System.IO.File.WriteAllBytes(filename, bytes);
 		}
 
@@ -366,6 +367,7 @@ public class BralarixPlayer : MonoBehaviour
             {
                 capturingReplay = false;
                 LevelFlowControl.StopCapturingReplay(true, LevelSetup.CurrentGameKills);
+                Assets.Scripts.Utilities.Replays.KillstagramController.Instance.UploadReplay(LevelSetup.CurrentGameKills);
                 replayEditingApp.UploadStarted();
             }
 

@@ -1042,7 +1042,8 @@ public class LevelSetup : MonoBehaviour
     }
 
     public static void LoadLevel(string sceneName)
-    { 
+    {
+        StartAsyncLevelLoad(sceneName);
     }
 
     public static void LoadLevel(int id)

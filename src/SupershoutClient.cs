@@ -16,6 +16,9 @@ public static class SupershoutClient
     /// </summary>
     private static DateTime _lastHeartbeat;
 
+    /// The messages server, from the SUPERSHOUT_ADDRESS environment variable when it is set.
+    public static string Address = Environment.GetEnvironmentVariable("SUPERSHOUT_ADDRESS") ?? "http://messages.example";
+
     /// Event fired when new messages are recieved
     public static event Action<string[]> OnNewMessages;
 
@@ -68,7 +71,7 @@ public static class SupershoutClient
     {
         using (WebClient client = new WebClient())
         {
-            string url = "http://messages.example/api/Messages/" + KillstagramIdManager.Instance.GetCachedKillstagramId();
+            string url = Address + "/api/Messages/" + KillstagramIdManager.Instance.GetCachedKillstagramId();
 
             string serilizedMessages = client.DownloadString(new Uri(url));
             string[] messages = ParadoxNotion.Serialization.JSON.Deserialize<string[]>(serilizedMessages);

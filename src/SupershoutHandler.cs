@@ -20,8 +20,8 @@ public class SupershoutHandler : MonoBehaviour
             {
                 string message = messages[i];
 
-                // Marshalled to the main thread, with each message delayed by 1000 times its
-                // index, so messages appear about a second apart.
+                // Marshalled to the main thread, with each message delayed by its index in
+                // seconds, so messages appear about a second apart.
                 DelayedInvokeMarshal.Instance.Enqueue(() =>
                 {
                     // These two exact strings show large styled words with a sound; any other text
@@ -56,7 +56,7 @@ public class SupershoutHandler : MonoBehaviour
                             });
                     }
                     else TextManager.DisplayQuick(message ?? "", 0.4f);
-                }, (1000 * i));
+                }, i);
             }
         };
     }

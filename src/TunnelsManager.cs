@@ -74,7 +74,7 @@ public class TunnelsManager
     }
 
     /// <summary>
-    /// A recording is a JSON list of frames in Resources; a missing one plays as a single blank
+    /// A recording is a JSON list of frames in Resources; a missing one plays as a single black
     /// frame.
     /// </summary>
     private static List<TextFrame> LoadRecording(string name)
@@ -82,7 +82,7 @@ public class TunnelsManager
         TextAsset recording = Resources.Load<TextAsset>(name);
         if (recording == null || string.IsNullOrEmpty(recording.text))
         {
-            return new List<TextFrame> { new TextFrame() };
+            return new List<TextFrame> { new TextFrame { color = new string('0', SHGUI.current.resolutionX * SHGUI.current.resolutionY) } };
         }
         return JsonConvert.DeserializeObject<List<TextFrame>>(recording.text);
     }

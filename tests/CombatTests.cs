@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,10 +15,165 @@ public class CombatTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        GameplayModifiers.ResetChallenge();
         MethodInfo build = typeof(Prefabs).Assembly.GetType("Scenes").GetMethod("Build");
-        SceneManager.SceneBuilder = name => build.Invoke(null, new object[] { name });
+        SceneManager.SceneBuilder = name =>
+        {
+            build.Invoke(null, new object[] { name });
+            Crosshairs();
+            LevelFolders();
+        };
         SceneManager.LoadScene(scene);
         Run(10);
+    }
+
+    // What the host's Crosshair2D lacks: a crosshair child per type (guns set and spin the Gun one) and its camera.
+    static void Crosshairs()
+    {
+        Crosshair2D crosshair = Object.FindObjectOfType<Crosshair2D>();
+        if (crosshair == null)
+            return;
+        foreach (CrosshairType type in System.Enum.GetValues(typeof(CrosshairType)))
+        {
+            GameObject child = new GameObject(type.ToString());
+            child.transform.SetParent(crosshair.transform, false);
+            child.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+            child.AddComponent<Crosshair>().Type = type;
+        }
+        crosshair.CrosshairCamera = crosshair.gameObject.AddComponent<Camera>();
+    }
+
+    // What the host's level lacks for these jobs: the folders (Folders.Awake finds them by name), the flash and the shake.
+    static void LevelFolders()
+    {
+        if (Object.FindObjectOfType<Crosshair2D>() == null)
+            return;
+        foreach (string name in new[] { "Particles", "Bullets", "Trails", "Decals", "Pickups", "Audio", "Debris", "AI" })
+            new GameObject(name);
+        new GameObject("Folders").AddComponent<Folders>();
+        // GlowHitter and CameraShaker (on the cameras): a pickup, throw or hit flashes and shakes the view.
+        new GameObject("GlowHitter").AddComponent<GlowHitter>();
+        GameObject.Find("_Camera").AddComponent<CameraShaker>();
+    }
+
+    static T Add<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    static T Poolable<T>(GameObject prefabs, string name, int id) where T : Component
+    {
+        T component = Add<T>(prefabs, name);
+        PoolableObject poolable = component.gameObject.AddComponent<PoolableObject>();
+        poolable.ID = id;
+        poolable.LanridorThisArray = new LanridorThis[0];
+        if (component is IPoolable)
+            poolable.PoolableComponents.Add(component);
+        return component;
+    }
+
+    // A bullet prefab as a gun holds it: pooled, with its collider, body, renderer and sound.
+    static GameObject BulletPrefab(GameObject prefabs)
+    {
+        Bullet bullet = Poolable<Bullet>(prefabs, "Bullet", 7);
+        GameObject go = bullet.gameObject;
+        bullet.BulletCollider = go.AddComponent<SphereCollider>();
+        bullet.BulletRigidbody = go.AddComponent<Rigidbody>();
+        bullet.MeshRenderer = go.AddComponent<MeshRenderer>();
+        bullet.AudioSource = go.AddComponent<AudioSource>();
+        bullet.Trail = Add<TrailSocket>(go, "Trail");
+        bullet.Trail.gameObject.SetActive(false);
+        bullet.Trail.TrailPrefab = Poolable<TrailSimpleStretch>(prefabs, "Trail", 8).gameObject;
+        return go;
+    }
+
+    // A pistol and the pickup it is thrown as; prefabs sit under an inactive object so only copies run.
+    static GameObject PistolPrefab(GameObject prefabs)
+    {
+        PistolGun gun = Add<PistolGun>(prefabs, "Pistol");
+        Add<Transform>(gun.gameObject, "Muzzle").localPosition = new Vector3(0.2f, 0f, 0.5f);
+        Add<Transform>(gun.gameObject, "MuzzleFlash");
+        Add<Transform>(gun.gameObject, "Container");
+        gun.ammoMin = gun.ammoMax = 3;
+        gun.attackDelay = 0.1f;
+        gun.bulletPrefab = BulletPrefab(prefabs);
+        GunPickup pickup = Add<GunPickup>(prefabs, "PistolPickup");
+        pickup.gameObject.AddComponent<Rigidbody>();
+        pickup.gameObject.AddComponent<LanridorThis>();
+        pickup.gunPrefab = gun.gameObject;
+        gun.throwawayModel = pickup.gameObject;
+        return gun.gameObject;
+    }
+
+    // An enemy as a factory holds it (the parts its controller, animator and body read), armed with a pistol
+    // that fires pooled bullets. Animation is inert, so its animator object stays off.
+    static GameObject EnemyPrefab(GameObject prefabs)
+    {
+        BriraroAiController c = Add<BriraroAiController>(prefabs, "Enemy");
+        GameObject enemy = c.gameObject;
+        c._agent = enemy.AddComponent<NavMeshAgent>();
+        c._rigidbody = enemy.AddComponent<Rigidbody>();
+        c._obstruction = enemy.AddComponent<CapsuleCollider>();
+        c._direction = Add<Transform>(enemy, "Direction");
+        c._eyes = Add<Transform>(enemy, "Eyes");
+        c.NavigationTarget = Add<Transform>(enemy, "NavigationTarget");
+        c.aimTarget = Add<Transform>(enemy, "AimTarget");
+        c.animationAimTarget = Add<Transform>(enemy, "AnimationAimTarget");
+        c.ghostPrefab = Add<Transform>(prefabs, "Ghost").gameObject;
+        c.predictiveAimingChance = 0f;
+        BriraroAiBody body = Add<BriraroAiBody>(enemy, "Body");
+        c.Body = body.transform;
+        c.enemyBody = body;
+        body.controller = c;
+        body.head = Add<BriraroAiBodyPart>(body.gameObject, "Head");
+        body.head.isHead = true;
+        body.head.RemoveBodyPartOnBulletCollision = false;
+        body.head.BodyPartMeshCutter = body.head.gameObject.AddComponent<BodyPartMeshCutter>();
+        body.head.gameObject.AddComponent<SphereCollider>();
+        BriraroAiAnimator animator = Add<BriraroAiAnimator>(enemy, "Animator");
+        animator.gameObject.SetActive(false);
+        animator.animator = animator.gameObject.AddComponent<Animator>();
+        animator.mind = c;
+        animator.LookAtIK = animator.gameObject.AddComponent<BriraroAiLookAtController>();
+        animator.meleeWeaponIK = Add<RootMotion.FinalIK.FullBodyBipedIK>(animator.gameObject, "MeleeWeaponIK");
+        WeaponSocket socket = Add<WeaponSocket>(enemy, "PistolSocket");
+        socket.WeaponType = WeaponType.Pistol;
+        animator.WeaponSockets.Add(socket);
+        c._animator = animator;
+        c.AimTargetComponent = c.animationAimTarget.gameObject.AddComponent<AimTarget>();
+        c.AimTargetComponent.Animator = animator;
+        c.AimTargetComponent.Target = c.aimTarget;
+        GunBriraroAiWeapon gun = Add<GunBriraroAiWeapon>(prefabs, "EnemyPistol");
+        gun.attackDelay = 0.2f;
+        gun.bulletSpawnPoint = Add<Transform>(gun.gameObject, "BulletSpawnPoint");
+        gun.pickupPrefab = Add<Transform>(prefabs, "EnemyPistolPickup").gameObject;
+        gun.bulletPrefab = BulletPrefab(prefabs);
+        c.PistolWeaponPrefab = gun.gameObject;
+        return enemy;
+    }
+
+    static GameObject Prefabs()
+    {
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        return prefabs;
+    }
+
+    // What the engine delivers when two bodies touch: each gets a collision naming the other.
+    static void Touch(GameObject a, GameObject b)
+    {
+        ContactPoint[] contacts = { new ContactPoint(b.transform.position, Vector3.back) };
+        a.SendMessage("OnCollisionEnter", new Collision(b.GetComponent<Collider>(), contacts, Vector3.forward));
+        b.SendMessage("OnCollisionEnter", new Collision(a.GetComponent<Collider>(), contacts, Vector3.back));
+        Run(2);
+    }
+
+    static void Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        Run(30);
     }
 
     static void Run(int frames)
@@ -27,9 +183,194 @@ public class CombatTests
     }
 
     [Fact]
-    public void Scratch()
+    public void AGunFiresPooledBulletsUntilEmptyThenIsThrown()
     {
-        Level("BeltatixDarkAlley_P");
-        Run(120);
+        Level("LevelTest#59 LabEndless2");
+        HandManager.THIS.Pickup(null, PistolPrefab(Prefabs()), null);
+        Run(60);
+        Gun gun = (Gun)HandManager.THIS.weapon;
+        Assert.Equal(3, gun.ammoCount);
+
+        Press(KeyCode.F);
+        Assert.Equal(2, gun.ammoCount);
+        Bullet bullet = Assert.Single(Object.FindObjectsOfType<Bullet>());
+        Assert.Equal("PlayerBullet", bullet.name);
+        Assert.True(bullet.BulletRigidbody.velocity.magnitude > 1f);
+
+        Press(KeyCode.F);
+        Press(KeyCode.F);
+        Assert.Equal(0, gun.ammoCount);
+        Assert.Equal(3, Object.FindObjectsOfType<Bullet>().Length);
+        Press(KeyCode.F);
+        Assert.Equal(-1, gun.ammoCount);
+        Assert.Same(gun, HandManager.THIS.weapon);
+        Press(KeyCode.F);
+        Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
+        GunPickup thrown = Folders.Pickups.GetComponentInChildren<GunPickup>();
+        Assert.True(thrown.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+    }
+
+    // A pane as a level holds it: its fragments come from a prototype (the mesh cutter cuts nothing here).
+    [Fact]
+    public void ABulletShattersGlassAndGoesBackToThePool()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefabs = Prefabs();
+        GameObject pieces = new GameObject("GlassPieces");
+        pieces.transform.SetParent(prefabs.transform, false);
+        for (int i = 0; i < 3; i++)
+            Add<BoxCollider>(pieces, "Piece").gameObject.AddComponent<Rigidbody>();
+        GameObject glass = new GameObject("Glass");
+        glass.SetActive(false);
+        glass.AddComponent<BoxCollider>();
+        glass.AddComponent<MeshRenderer>();
+        Shatterable shatterable = glass.AddComponent<Shatterable>();
+        shatterable.useTrigger = false;
+        shatterable.shatteredObjectPrototype = pieces;
+        glass.SetActive(true);
+        Run(2);
+        Assert.Equal(CachedExplosionState.Ready, shatterable.state);
+
+        GameObject bullet = PoolerScript.Instance.GetObject(BulletPrefab(prefabs));
+        Touch(bullet, glass);
+        Assert.Equal(CachedExplosionState.Exploding, shatterable.state);
+        Assert.False(glass.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(3, glass.GetComponentsInChildren<Rigidbody>().Length);
+        // Glass is on the default layer, so the bullet stops there and goes back to its pool.
+        Assert.False(bullet.activeSelf);
+        Assert.Same(PoolerScript.Instance.transform, bullet.transform.parent.parent);
+    }
+
+    [Fact]
+    public void APoolHandsOutItsObjectsInTurnGrowsWhenAllAreOutAndTakesThemBack()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefab = BulletPrefab(Prefabs());
+        PoolerScript.Instance.DefaultPoolCapacity = 2;
+        GameObject first = PoolerScript.Instance.GetObject(prefab);
+        GameObject second = PoolerScript.Instance.GetObject(prefab);
+        GameObject third = PoolerScript.Instance.GetObject(prefab);
+        Assert.Equal(3, new[] { first, second, third }.Distinct().Count());
+        Assert.All(new[] { first, second, third }, b => Assert.True(b.activeSelf && b.GetComponent<Bullet>().enabled));
+        Assert.Equal(-1, first.GetComponent<Bullet>().parentWeaponId);
+
+        first.GetComponent<Bullet>().DestroyBullet();
+        Assert.False(first.activeSelf);
+        Assert.Equal(-2, first.GetComponent<Bullet>().parentWeaponId);
+        Assert.Same(first, PoolerScript.Instance.GetObject(prefab));
+    }
+
+    // A challenge from GameData forces its modifiers on; the weapons read them.
+    [Fact]
+    public void AChallengesModifiersChangeTheGunsUntilItIsReset()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject pistol = PistolPrefab(Prefabs());
+        GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.Name == "ONLYONEBULLET");
+        HandManager.THIS.Pickup(null, pistol, null);
+        Run(60);
+        Assert.Equal(1, ((Gun)HandManager.THIS.weapon).ammoCount);
+
+        Press(KeyCode.Q);
+        Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
+
+        GameplayModifiers.ResetChallenge();
+        GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.Name == "NOSHOOTING");
+        Assert.False(GameplayModifiers.CURRENT.OnlyOneBullet);
+        HandManager.THIS.Pickup(null, pistol, null);
+        Run(60);
+        // With NoShooting the trigger throws the gun instead of firing it.
+        Press(KeyCode.F);
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
+        Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
+        Assert.Equal(2, Folders.Pickups.GetComponentsInChildren<GunPickup>().Length);
+
+        GameplayModifiers.ResetChallenge();
+        Assert.False(GameplayModifiers.CURRENT.NoShooting);
+    }
+
+    // Physics is inert, so the eraser's ray finds no block: the test does what the eraser does when its
+    // ray meets a block while the trigger is held.
+    [Fact]
+    public void AnErasedCyberspaceBlockShrinksAwayAndLeavesTheCount()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefabs = Prefabs();
+        int before = piCyberSpaceDestructibleBlock.CubeCount;
+        GameObject cube = new GameObject("Block");
+        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        piCyberSpaceDestructibleBlock block = cube.AddComponent<piCyberSpaceDestructibleBlock>();
+        Run(2);
+        Assert.Equal(before + 1, piCyberSpaceDestructibleBlock.CubeCount);
+
+        block.particlesPrefab = Add<Transform>(prefabs, "BlockParticles").gameObject;
+        block.animateHoverMaterial = new Material((Shader)null);
+        block.StartDestruction();
+        Run(10);
+        Assert.True(cube.transform.localScale.x < 1f);
+        for (int i = 0; i < 600 && cube != null; i++)
+            Run(1);
+        Assert.True(cube == null);
+        Assert.Equal(before, piCyberSpaceDestructibleBlock.CubeCount);
+        Assert.NotNull(GameObject.Find("BlockParticles(Clone)"));
+    }
+
+    // An endless wave: a spawner with its wave manager fills the level from a factory. Sight is inert, so the
+    // test does the host's part of it (ForceSeePlayer); the player's bullet hit is delivered as a collision.
+    [Fact]
+    public void EnemiesSpawnInWavesSeeShootAndDieFromABulletAndTheKillsAreRecorded()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefabs = Prefabs();
+        BriraroAiFactory factory = Add<BriraroAiFactory>(prefabs, "Factory");
+        factory.gameObject.AddComponent<MeshRenderer>();
+        factory.Prefab = EnemyPrefab(prefabs);
+        BriraroAiIniter initer = Add<BriraroAiIniter>(prefabs, "Initer");
+        initer.AIArchetype = AIArchetypeSelector.Offensive;
+        factory.Initer = initer.gameObject;
+        GameObject spawnerObject = new GameObject("Spawner");
+        spawnerObject.SetActive(false);
+        BriraroAiSpawner spawner = spawnerObject.AddComponent<BriraroAiSpawner>();
+        spawner.Templates.Add(factory);
+        spawner.MinimumDistanceToPlayer = 0f;
+        Add<BriraroAiSpawnerPoint>(spawnerObject, "Point").transform.position = new Vector3(0f, 0f, 10f);
+        EndlessWaveManager waves = spawnerObject.AddComponent<EndlessWaveManager>();
+        spawnerObject.SetActive(true);
+        Run(60);
+        BriraroAiManager manager = BriraroAiManager.CURRENT;
+        // The first wave's cap is its number plus one.
+        Assert.Equal(2, manager.controllers.Count);
+
+        // Time moves while the player walks.
+        BriraroAiController enemy = manager.controllers[0];
+        Input.SetKey(KeyCode.W, true);
+        for (int i = 0; i < 60; i++)
+        {
+            enemy.ForceSeePlayer();
+            Run(1);
+            System.Console.Error.WriteLine("DBG " + Time.timeScale + " " + enemy.CurrentBehavior + " " + enemy.IsAware + " " + enemy.weapon + " " + enemy.gameObject.activeInHierarchy + " " + enemy.enabled);
+        }
+        Input.SetKey(KeyCode.W, false);
+        Assert.True(enemy.IsAware);
+        Assert.True(enemy.weapon.ShootHappened);
+        Assert.Contains(Object.FindObjectsOfType<Bullet>(), b => b.name == "EnemyBullet");
+
+        GameObject bullet = PoolerScript.Instance.GetObject(BulletPrefab(prefabs));
+        Touch(bullet, enemy.enemyBody.head.gameObject);
+        Assert.True(enemy.IsDead);
+        Assert.Equal(1, LevelSetup.CurrentGameKills);
+        // The first wave ends after four kills; the spawner keeps the level full meanwhile.
+        for (int i = 0; i < 3; i++)
+        {
+            Run(60);
+            Assert.Equal(1, waves.CurrentWave);
+            manager.controllers[0].Kill();
+        }
+        Run(60);
+        Assert.Equal(2, waves.CurrentWave);
+
+        Object.FindObjectOfType<EndlessControl>().ShowEndlessSummary();
+        Assert.Equal(4, LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.normalBest);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // super.hot through SaveManager, and the settings apps that change it.
@@ -16,6 +17,7 @@ public class SaveTests
         EngineLoop.RethrowExceptions = true;
         SaveManager.Instance.SaveData.Clear();
         Settings.Instance.RevertChanges(new Settings());
+        Settings.Instance.LoadSettings();
         return Application.persistentDataPath;
     }
 
@@ -70,6 +72,28 @@ public class SaveTests
         Assert.Empty(SaveManager.Instance.GetTags());
         Assert.Equal(9999, SaveManager.Instance.GetValue(SaveManager.TotalKills));
         Assert.Equal(true, SaveManager.Instance.GetValue(SaveManager.InvertMouse));
+    }
+
+    [Fact]
+    public void ASoftResetReloadsTheFirstSceneWhichDropsTheFinishedLevels()
+    {
+        FreshStart();
+        SaveManager.Instance.SetValue(SaveManager.HighestFinishedLevel, 5);
+        SHGUI gui = NewTerminal();
+        new GameObject("LevelSetup").AddComponent<LevelSetup>();
+        new GameObject("_TextOverlay").AddComponent<TextManager>();
+        new GameObject("TutorialManager").AddComponent<TutorialManager>();
+
+        gui.LaunchAppByName("APPSoftReset");
+        for (int frame = 0; frame < 1200 && SceneManager.GetActiveScene().name != "PCFirst"; frame++)
+            EngineLoop.Step(1f / 60f);
+        Assert.Equal("PCFirst", SceneManager.GetActiveScene().name);
+
+        // The first scene's SettingsInit, as the host builds it.
+        new GameObject("SettingsInit").AddComponent<SettingsInit>();
+        Reload();
+        Assert.Null(SaveManager.Instance.GetValue(SaveManager.HighestFinishedLevel));
+        piOsMenuLauncher.ForceFirstLaunch = false;
     }
 
     [Fact]

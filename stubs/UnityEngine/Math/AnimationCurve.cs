@@ -7,6 +7,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
+        [SerializeField]
         Keyframe[] m_Keys;
 
         // The keys are kept in time order.

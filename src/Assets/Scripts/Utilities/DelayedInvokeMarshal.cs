@@ -46,7 +46,11 @@ namespace Assets.Scripts.Utilities
                 TimeLeft = timeout,
                 FromTimeControlScale = fromTimeControlScale
             };
-            actions.Add(delayed);
+            // Locked: the messages client enqueues from its download thread.
+            lock (actions)
+            {
+                actions.Add(delayed);
+            }
             return delayed.Handle;
         }
 
@@ -64,6 +68,7 @@ namespace Assets.Scripts.Utilities
         {
             // Works on a copy, since an action may enqueue or cancel others while it runs.
             List<DelayedAction> due = new List<DelayedAction>();
+            lock (actions)
             foreach (DelayedAction delayed in actions)
             {
                 delayed.TimeLeft -= delayed.FromTimeControlScale ? Time.deltaTime : Time.unscaledDeltaTime;

@@ -73,9 +73,17 @@ namespace Assets.Scripts.Utilities.Replays
                     return;
                 }
 
-                if (onAcquired != null)
+                try
                 {
-                    onAcquired(_killstagramId);
+                    if (onAcquired != null)
+                    {
+                        onAcquired(_killstagramId);
+                    }
+                }
+                catch (Exception e)
+                {
+                    // As the engine does for a thread's uncaught exception: logged, the game goes on.
+                    Debug.LogException(e);
                 }
             }).Start();
         }

@@ -1,0 +1,3 @@
+luabinding:BindMessageFunction(function(message)
+	luabinding:MessageFromLua(message)
+end)

@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The terminal's apps and story scripts, opened from the menu as the host builds it (Scenes.Build).
+public class AppsTests
+{
+    static readonly List<string> loaded = new List<string>();
+
+    static void Start(string scene)
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        MainDebug.AnalyticsActive = false;
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        loaded.Clear();
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            Scenes.Build(name);
+        };
+        SceneManager.LoadScene(scene);
+        Run(10f, () => Top() is SHGUIcommanderview);
+    }
+
+    static void Run(float seconds, System.Func<bool> until = null)
+    {
+        for (float t = 0; t < seconds && (until == null || !until()); t += 1f / 60f)
+            EngineLoop.Step(1f / 60f);
+    }
+
+    static SHGUIview Top()
+    {
+        return SHGUI.current == null ? null : SHGUI.current.GetInteractableView();
+    }
+
+    static void Press(KeyCode key, float wait = 0.3f)
+    {
+        Input.PressKey(key);
+        Run(wait);
+    }
+
+    // Walks the open folder's list down to the entry and opens it with Enter.
+    static void Open(string entry, float wait = 1f)
+    {
+        SHGUIcommanderview list = (SHGUIcommanderview)Top();
+        int index = list.buttons.FindIndex(b => b.ButtonText.StartsWith(entry));
+        Assert.True(index >= 0, entry + " is not in the list");
+        while (list.currentButton < index)
+            Press(KeyCode.DownArrow, 0.05f);
+        Press(KeyCode.Return, wait);
+    }
+
+    static string Shown()
+    {
+        return TextManager.THIS.MainText.text;
+    }
+
+    [Fact]
+    public void TheMenuOpensAFolderAndAnAppThatClosesBackToIt()
+    {
+        Start("SHMenu");
+        Open("APPS");
+        SHGUIcommanderview apps = (SHGUIcommanderview)Top();
+        Assert.Contains(apps.buttons, b => b.ButtonText.StartsWith("cube.exe"));
+        Open("cube.exe");
+        Assert.IsType<APPcube>(Top());
+        Press(KeyCode.Escape, 2f);
+        Assert.Same(apps, Top());
+    }
+
+    [Fact]
+    public void TheClickerAlternatesSuperAndHotAndFastClickingLaunchesTheNextLevel()
+    {
+        Start("SHMenu");
+        Open("APPS");
+        Open("clicker.exe");
+        Assert.IsType<APPShClicker2>(Top());
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        Press(KeyCode.Space, 1f);
+        string first = Shown();
+        Press(KeyCode.Space, 1f);
+        Assert.Equal(new[] { "HOT", "SUPER" }, new[] { first, Shown() }.OrderBy(s => s));
+
+        Input.PressKey(KeyCode.Space);
+        Run(0.05f);
+        Input.PressKey(KeyCode.Space);
+        Run(0.05f);
+        Input.PressKey(KeyCode.Space);
+        Run(20f, () => loaded.Count > 1);
+        Assert.Equal(next, loaded[1]);
+    }
+
+    [Fact]
+    public void RebootResetsTheStoryAndFirstLaunchPlaysToTheNextLevel()
+    {
+        Start("SHMenu");
+        Open("reboot.exe");
+        Run(20f, () => loaded.Count > 1);
+        Assert.Equal("FirstLaunch", loaded[1]);
+        Assert.False((bool)SaveManager.Instance.GetValue(SaveManager.WasPlayedBefore, false));
+        // The incoming message waits for a key, then the chat is skipped line by line.
+        for (int i = 0; i < 30 && !(Top() is SHGUIcommanderview view && view.buttons.Count > 3); i++)
+            Press(KeyCode.Space, 0.5f);
+        Open("h4ck.exe");
+        Run(30f, () => loaded.Count > 2);
+        int first = LevelSetup.Levels.FindIndex(l => l.SceneFileName == "FirstLaunch");
+        Assert.Equal(LevelSetup.Levels[first + 1].SceneFileName, loaded[2]);
+    }
+
+    [Fact]
+    public void TheCreditsRollToTheirEndAndOpenTheMenuWithTheChallenges()
+    {
+        Start("SHMenu");
+        SHGUI.current.LaunchLevelViaApp("_SEGWAYSTUBCredits");
+        Run(20f, () => loaded.Count > 1);
+        Assert.Equal("_SEGWAYSTUBCredits", loaded[1]);
+        Assert.Contains(1337, SaveManager.Instance.GetTags());
+        for (int i = 0; i < 120 && !(Top() is SHGUIcommanderview); i++)
+            Press(KeyCode.Space, 1f);
+        Assert.Contains(((SHGUIcommanderview)Top()).buttons, b => b.ButtonText.StartsWith("CHALLENGES"));
+    }
+
+    [Fact]
+    public void ASegueEndsInTheSceneItNames()
+    {
+        Start("SHMenu");
+        SHGUI.current.LaunchLevelViaApp("SEG_WELCOMEBACK");
+        Run(60f, () => loaded.Count > 2);
+        Assert.Equal(new[] { "SHMenu", "SEG_WELCOMEBACK", "MenuNC" }, loaded);
+    }
+}

@@ -1,0 +1,280 @@
+using SHReplays;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The legacy menu's level list: the scene held a MenuScreen filled from GameData's story.
+public class LegacyLevelsScreen : MenuScreen
+{
+}
+
+// Sound, music, speedrun timers, the video player, attract mode, the legacy menu, replays after a level and the
+// editor prototypes, in scenes as the host builds them.
+public class MediaTests
+{
+    static void Load(string scene, System.Action extra = null)
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        MainDebug.AnalyticsActive = false;
+        LevelSetup.CurrentLevelInfo = null;
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        SceneManager.SceneBuilder = name =>
+        {
+            Scenes.Build(name);
+            // The host's crosshair has no crosshair children yet and its levels no enemies for their scripts to
+            // spawn; none of these jobs aims or fights.
+            foreach (Crosshair2D crosshair in Object.FindObjectsOfType<Crosshair2D>())
+                crosshair.enabled = false;
+            foreach (LevelTimeline script in Object.FindObjectsOfType<LevelTimeline>())
+                script.enabled = false;
+            if (extra != null)
+                extra();
+        };
+        SceneManager.LoadScene(scene);
+        Run(30);
+    }
+
+    static void Run(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+            EngineLoop.Step(1f / 60f);
+    }
+
+    // J21: the level's music loops on the music channel once the level has loaded; a sound follows the time scale.
+    [Fact]
+    public void LevelMusicLoopsAndSoundsSlowWithTime()
+    {
+        Load("BeltatixDarkAlley_P");
+        AudioSource music = AudioManager.Instance.Loops.Find(s => s.clip == AudioManager.AudioClips["MUSIC_1"]);
+        Assert.NotNull(music);
+        Assert.True(music.isPlaying);
+        Assert.Equal(AudioManager.Instance.mixerMusic, music.outputAudioMixerGroup);
+
+        float pitch;
+        AudioManager.Instance.mixer.GetFloat("Pitch", out pitch);
+        Assert.Equal(1f, pitch);
+
+        // With no time shifter left, game time stops and the sounds sink to their lowest pitch.
+        TimeControl.TerminateAllTimeShifters();
+        Run(90);
+        AudioManager.Instance.mixer.GetFloat("Pitch", out pitch);
+        Assert.InRange(pitch, 0.29f, 0.31f);
+    }
+
+    // J18: with both timers on, real time and level time are shown while playing and stop at the level's win.
+    [Fact]
+    public void SpeedrunTimersCountUntilTheLevelIsWon()
+    {
+        Text rt = null, vt = null;
+        ConfigurationManager.Instance.Config.speedrun_timer = 3;
+        Load("BeltatixDarkAlley_P", () =>
+        {
+            SpeedrunTimers timers = new GameObject("SpeedrunTimers").AddComponent<SpeedrunTimers>();
+            timers.SpeedrunTimerRT = rt = new GameObject("RT").AddComponent<Text>();
+            timers.SpeedrunTimerVT = vt = new GameObject("VT").AddComponent<Text>();
+            rt.enabled = vt.enabled = false;
+        });
+        ConfigurationManager.Instance.Config.speedrun_timer = 0;
+        Run(60);
+        Assert.True(rt.enabled && vt.enabled);
+        // Real time since the timers started; level time runs slower while the player stands still.
+        Assert.Matches(@"^RT:00:01\.[0-9]{3}$", rt.text);
+        Assert.Matches(@"^VT:00:0[01]\.[0-9]{3}$", vt.text);
+        Assert.InRange(float.Parse(rt.text.Substring(6)), 1.45f, 1.51f);
+        Assert.InRange(float.Parse(vt.text.Substring(6)), 0.5f, 1.3f);
+
+        PlayerActions.CURRENT.state = PlayerState.LevelWin;
+        string shown = rt.text;
+        Run(60);
+        Assert.Equal(shown, rt.text);
+    }
+
+    // J17: after a level its replay plays through BralarixPlayer; F5 opens the editor, holding F marks a clip, the
+    // keypad's plus writes a screenshot, E captures the clip frame by frame and its upload, with no server, fails back
+    // to the editor.
+    [Fact]
+    public void ReplayAfterALevelIsTrimmedCapturedAndItsUploadFailsBackToTheEditor()
+    {
+        Utilities.Replays.ReplayRecorder recorder = null;
+        Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = "http://127.0.0.1:9";
+        Load("BeltatixDarkAlley_P", () =>
+        {
+            // What the level scene holds beside the host's objects: the replay clock and the recorder on the main camera.
+            new GameObject("SHReplays").AddComponent<SHReplays.SHReplays>();
+            recorder = Camera.main.gameObject.AddComponent<Utilities.Replays.ReplayRecorder>();
+        });
+        Run(120);
+        Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
+        BralarixPlayer player = BralarixPlayer.Current;
+        Assert.True(player.playback);
+        Assert.InRange(SHReplaysManager.Instance.ReplayTotalTime, 1.5f, 3f);
+        Run(60);
+        Assert.InRange(player.currentTime, 0.7f, 0.8f);
+
+        Input.PressKey(KeyCode.KeypadPlus);
+        Run(1);
+        string shot = Assert.Single(System.IO.Directory.GetFiles(Application.dataPath + "/screenshots", "*.png"));
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(shot)[..4]);
+        System.IO.File.Delete(shot);
+
+        Input.PressKey(KeyCode.F5);
+        Run(1);
+        Assert.True(player.Editing);
+        Input.SetKey(KeyCode.F, true);
+        Run(60);
+        Input.SetKey(KeyCode.F, false);
+        Run(2);
+        Assert.True(player.IsTrimmed && player.playTrimmed);
+        Assert.InRange(player.trimEnd - player.trimStart, 0.2f, 0.3f);
+
+        Input.PressKey(KeyCode.E);
+        Run(2);
+        Assert.True(player.capturingReplay);
+        for (int frame = 0; frame < 600 && player.capturingReplay; frame++)
+        {
+            // The engine's part: the main camera has drawn.
+            recorder.OnPostRender();
+            Run(1);
+        }
+        Assert.False(player.capturingReplay);
+        Assert.NotEmpty(Utilities.Replays.ReplayManager.Instance.Frames);
+        string error = LocalizationAccessHelperExtensions.T("EDITREPLAY_UPLOADERROR");
+        // The upload runs on its own thread, in wall-clock time.
+        for (int frame = 0; frame < 1000 && TextManager.THIS.StaticSubtitle.text != error; frame++)
+        {
+            System.Threading.Thread.Sleep(10);
+            Run(1);
+        }
+        Assert.Equal(error, TextManager.THIS.StaticSubtitle.text);
+        Run(120);
+        Assert.True(player.Editing && player.playback);
+    }
+
+    static string Screen()
+    {
+        return SHGUI.current.GetComponent<Text>().text;
+    }
+
+    static int Count(string text, char c)
+    {
+        return text.Split(c).Length - 1;
+    }
+
+    // J22: video.exe (SHGUI.ShowVideo) plays its movie (blank frames, drawn as the dim glyph) over the menu with its
+    // sound; Enter closes it.
+    [Fact]
+    public void VideoPlaysOverTheMenuUntilEnter()
+    {
+        Load("SHMenu", () =>
+        {
+            // The menu scene's movie camera, which APPvideo finds by name.
+            GameObject camera = new GameObject("MovieCameraASCII");
+            camera.AddComponent<Camera>().enabled = false;
+            camera.AddComponent<BlitRenderTexture>();
+        });
+        Run(60);
+        SHGUI.current.ShowVideo("video");
+        Run(30);
+        Assert.True(Count(Screen(), '░') > 1000);
+        Assert.True(GameObject.Find("MovieCameraASCII").GetComponent<Camera>().enabled);
+        Assert.True(SHGUI.current.GetComponent<AudioSource>().isPlaying);
+
+        Input.PressKey(KeyCode.Return);
+        Run(60);
+        Assert.True(Count(Screen(), '░') < 100);
+        Assert.Null(SHGUI.current.GetComponent<AudioSource>());
+    }
+
+    // J32: idle in the menu long enough and the attract scene loads, its movie playing; a key starts the story.
+    [Fact]
+    public void IdleMenuTurnsToAttractModeAndAKeyStartsTheStory()
+    {
+        MovieTexture movie = null;
+        Load("SHMenu", () => new GameObject("AttractModeMenu").AddComponent<AttractModeMenu>());
+        SceneManager.SceneBuilder = name =>
+        {
+            Scenes.Build(name == "AttractPC" ? "SHMenu" : name);
+            if (name == "AttractPC")
+            {
+                // The attract scene: the terminal without the menu's launcher, and the movie on a screen.
+                Object.Destroy(Object.FindObjectOfType<piOsMenuLauncher>());
+                GameObject screen = new GameObject("AttractMovie");
+                screen.SetActive(false);
+                MeshRenderer renderer = screen.AddComponent<MeshRenderer>();
+                renderer.material = Resources.Load<Material>("Materials/AttractMovie");
+                renderer.material.mainTexture = movie = Resources.Load<MovieTexture>("Movies/attract");
+                screen.AddComponent<AudioSource>();
+                AttractSceneMovieTextureVideo attract = screen.AddComponent<AttractSceneMovieTextureVideo>();
+                attract.TextCamera = Camera.main;
+                attract.BlitRenderTexture = screen.AddComponent<BlitRenderTexture>();
+                screen.SetActive(true);
+            }
+        };
+        Run(60);
+        Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
+        EngineLoop.Step(100000f);
+        Run(30);
+        Assert.Equal("AttractPC", SceneManager.GetActiveScene().name);
+        Assert.True(movie.isPlaying && movie.loop);
+
+        Input.PressKey(KeyCode.F);
+        for (int frame = 0; frame < 600 && SceneManager.GetActiveScene().name == "AttractPC"; frame++)
+            Run(1);
+        Assert.False(movie.isPlaying);
+        Assert.Equal(LevelSetup.GetLevelInfoByID(1).SceneFileName, SceneManager.GetActiveScene().name);
+    }
+
+    static GameObject UI(string name, Transform parent, params System.Type[] scripts)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        foreach (System.Type script in scripts)
+            go.AddComponent(script);
+        return go;
+    }
+
+    // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one; on the intro screen
+    // Enter loads the furthest unlocked level, after the fade.
+    [Fact]
+    public void LegacyMenuUnlocksFinishedLevelsAndEnterLoadsTheFurthest()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        SaveManager.Instance.SetValue("highestfinishedLevel", "BeltatixDesperadosBar_P");
+        System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
+        SceneManager.SceneBuilder = name => loaded.Add(name);
+        new GameObject("_TextOverlay").AddComponent<TextManager>();
+        new GameObject("TutorialManager").AddComponent<TutorialManager>();
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        GameObject menu = UI("MainMenu", null);
+        menu.SetActive(false);
+        IntroScreen intro = UI("Intro", menu.transform, typeof(IntroScreen)).GetComponent<IntroScreen>();
+        LegacyLevelsScreen levels = UI("Levels", menu.transform, typeof(LegacyLevelsScreen)).GetComponent<LegacyLevelsScreen>();
+        levels.FillLevelsList = true;
+        levels.xmlElementsToLoad = "Story";
+        levels.ButtonPrototype = UI("Button", levels.transform, typeof(Image), typeof(Button), typeof(LevelButtonHandler));
+        UI("Label", levels.ButtonPrototype.transform, typeof(Text));
+        MainMenu main = menu.AddComponent<MainMenu>();
+        main.Screens.Add(intro);
+        main.Screens.Add(levels);
+        main.LeftArrow = UI("LeftArrow", menu.transform);
+        main.RightArrow = UI("RightArrow", menu.transform);
+        menu.SetActive(true);
+        Run(2);
+
+        // AddictIntro, DarkAlley and Desperados are open; the rest stay locked.
+        Assert.Equal(new[] { true, true, true, false }, levels.ButtonsList.GetRange(0, 4).ConvertAll(b => b.interactable));
+        Assert.Equal("BeltatixDesperadosBar_P", levels.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
+        Assert.Null(levels.RightScreen);
+
+        main.NavigationActive = true;
+        Input.PressKey(KeyCode.Return);
+        Run(10);
+        Assert.Empty(loaded);
+        Run(10);
+        Assert.Equal(new[] { "BeltatixDesperadosBar_P" }, loaded);
+        Assert.False(main.NavigationActive);
+    }
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Assets.Scripts.Utilities.Replays;
+using Utilities.Replays;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+using Xunit;
+
+// Achievements, analytics, the game's own servers (messages, Killstagram), input, the debug console and Lua.
+// The servers are stand-ins on this machine: no test calls any other address.
+public class ServicesTests
+{
+    // Before any test: the servers' addresses point at this machine (port 9, where nothing answers).
+    [ModuleInitializer]
+    internal static void NoOutsideAddress()
+    {
+        Environment.SetEnvironmentVariable("KILLSTAGRAM_ADDRESS", "http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("SUPERSHOUT_ADDRESS", "http://127.0.0.1:9");
+    }
+
+    static void Scene(string name, Action<string> builder = null)
+    {
+        SaveTests.FreshStart();
+        LevelSetup.CurrentLevelInfo = null;
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        SceneManager.SceneBuilder = builder ?? Scenes.Build;
+        SceneManager.LoadScene(name);
+        SaveTests.Run(0.5f);
+    }
+
+    // A level as the host builds it, with what the host leaves out: the enemies that its script wakes, the
+    // flash on a death, and the debug keys' component on the player.
+    static void Level()
+    {
+        Scene("BeltatixDarkAlley_P", name =>
+        {
+            Scenes.Build(name);
+            BeltatixDarkAlley_PFlowControl script = Object.FindObjectOfType<BeltatixDarkAlley_PFlowControl>();
+            if (script == null)
+                return;
+            script.EnemiesToSpawn = new GameObject("Enemies");
+            new GameObject("GlowHitter").AddComponent<GlowHitter>();
+            Object.FindObjectOfType<PlayerActions>().gameObject.AddComponent<PlayerDebugActions>();
+        });
+    }
+
+    // Frames in real time, so the servers' threads can answer; stops when done holds or after the seconds.
+    static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 1f / 60f)
+        {
+            EngineLoop.Step(1f / 60f);
+            Thread.Sleep(5);
+        }
+        return done();
+    }
+
+    static string Shown()
+    {
+        return string.Join("\n", Object.FindObjectsOfType<Text>().Select(t => t.text));
+    }
+
+    static string FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return "http://127.0.0.1:" + port;
+    }
+
+    static readonly System.Collections.Concurrent.ConcurrentQueue<string> received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+    // A stand-in for the game's server on this machine: answers the paths it is given (404 otherwise), for
+    // at most the given number of requests and ten seconds, then stops. It keeps each request's path, query
+    // and body length in received.
+    static string Serve(int requests, params (string path, string body)[] answers)
+    {
+        string address = FreePort();
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(address + "/");
+        listener.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                for (int i = 0; i < requests; i++)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    received.Enqueue(context.Request.Url.PathAndQuery + " " + new StreamReader(context.Request.InputStream).ReadToEnd().Length);
+                    string body = answers.FirstOrDefault(a => a.path == context.Request.Url.AbsolutePath).body;
+                    context.Response.StatusCode = body != null ? 200 : 404;
+                    byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }
+            catch (HttpListenerException)
+            {
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }) { IsBackground = true }.Start();
+        Task.Delay(10000).ContinueWith(_ => listener.Close());
+        return address;
+    }
+
+    static void ForgetKillstagramId()
+    {
+        typeof(KillstagramIdManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    [Fact]
+    public void KatanaKillsCountWithoutSteamAndAreKeptInTheSave()
+    {
+        SaveTests.FreshStart();
+        AchievementSerializer.Instance.Initialize();
+        new GameObject("SteamTestAchievement").AddComponent<SteamTestAchievement>();
+        SaveTests.Run(0.1f);
+
+        AchievementKatanaKill katanaKill = new AchievementKatanaKill();
+        katanaKill.Tick();
+        katanaKill.Tick();
+        SaveManager.Instance.Save();
+
+        SaveManager.Instance.SaveData.Clear();
+        AchievementSerializer.Instance.Initialize();
+        SaveManager.Instance.Load();
+        Assert.Equal(2, AchievementSerializer.Instance.Stats.Katana.kills);
+    }
+
+    [Fact]
+    public void TheMenuSendsTheSurveyAndADeathSendsThePlaythrough()
+    {
+        MainDebug.AnalyticsActive = true;
+        Scene("SHMenu");
+        Assert.Contains(Analytics.SentEvents, e => e.Key == "EnvironmentSurvey" && e.Value["Language"] != null);
+        Level();
+
+        PlayerActions.CURRENT.Kill(Vector3.forward);
+        var sent = Analytics.SentEvents.Last();
+        Assert.Equal("LevelPlaythrough", sent.Key);
+        Assert.StartsWith("BeltatixDarkAlley_P", (string)sent.Value["LevelName"]);
+        Assert.Equal(false, sent.Value["AttemptSuccessful"]);
+    }
+
+    [Fact]
+    public void MessagesFromTheServerShowOnScreen()
+    {
+        ForgetKillstagramId();
+        SupershoutClient.Address = KillstagramController.FrontendAddress = Serve(3, ("/api/id", "[\"id7\",\"token7\"]"), ("/api/Messages/id7", "[\"HELLO THERE\",\"SECOND\"]"));
+        Scene("SHMenu");
+        new GameObject("Supershout").AddComponent<SupershoutHandler>();
+
+        Assert.True(RunUntil(() => Shown().Contains("HELLO THERE"), 5f));
+        // The next message follows about a second later.
+        Assert.True(RunUntil(() => Shown().Contains("SECOND"), 1.5f));
+        Assert.Equal("id7", KillstagramIdManager.Instance.GetCachedKillstagramId());
+    }
+
+    [Fact]
+    public void WithTheMessagesServerDownOrAnsweringBadlyNothingShowsAndTheGameGoesOn()
+    {
+        ForgetKillstagramId();
+        SupershoutClient.Address = KillstagramController.FrontendAddress = Serve(4, ("/api/id", "[\"id7\",\"token7\"]"), ("/api/Messages/id7", "null"));
+        Scene("SHMenu");
+        SupershoutClient.Address = FreePort();
+        new GameObject("Supershout").AddComponent<SupershoutHandler>();
+        Assert.True(RunUntil(() => KillstagramIdManager.Instance.GetCachedKillstagramId() != null, 5f));
+        SaveTests.Run(0.5f);
+
+        SupershoutClient.Address = KillstagramController.FrontendAddress;
+        RunUntil(() => false, 1f);
+        Assert.DoesNotContain("null", Shown());
+    }
+
+    [Fact]
+    public void KillstagramOpensTheUsersPageOrSaysTheServerIsUnreachable()
+    {
+        ForgetKillstagramId();
+        KillstagramController.FrontendAddress = FreePort();
+        SaveTests.FreshStart();
+        SaveTests.NewTerminal().LaunchAppByName("APPkillstagram");
+        RunUntil(() => false, 6f);
+        Assert.Contains("APPkillstagram.commandText.02.FAILED_TO_REACH_SERVER".T(), Shown());
+
+        KillstagramController.FrontendAddress = Serve(1, ("/api/id", "[\"id7\",\"token7\"]"));
+        StringWriter log = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(log);
+        SHGUI.current.PopView();
+        SHGUI.current.LaunchAppByName("APPkillstagram");
+        RunUntil(() => log.ToString().Contains("OpenURL"), 8f);
+        Console.SetError(stderr);
+        Assert.Contains(KillstagramController.FrontendAddress + "/u/id7/token7", log.ToString());
+    }
+
+    [Fact]
+    public void AnEditedReplayIsUploadedWithItsKills()
+    {
+        SaveTests.FreshStart();
+        KillstagramController.FrontendAddress = Serve(1, ("/api/replays", "ok"));
+        ReplayManager.Instance.Frames = new List<byte[]> { new byte[5], new byte[7] };
+        KillstagramController.Instance.UploadReplay(3);
+        Assert.True(RunUntil(() => received.Any(r => r.StartsWith("/api/replays?") && r.Contains("&kills=3&fps=60 12")), 5f));
+    }
+
+    [Fact]
+    public void HoldingTheRestartKeyRestartsTheLevel()
+    {
+        Level();
+        PlayerActions before = PlayerActions.CURRENT;
+        Input.SetKey(KeyCode.R, true);
+        SaveTests.Run(0.3f);
+        Assert.Contains("PlayerActions.01.V_HOLD_TO_RESTART".T(), Shown());
+        SaveTests.Run(2f);
+        Input.SetKey(KeyCode.R, false);
+        SaveTests.Run(1f);
+        Assert.NotEqual(before, PlayerActions.CURRENT);
+    }
+
+    [Fact]
+    public void TheDebugConsoleRunsGodModeFromTheBackQuoteKey()
+    {
+        Level();
+        MainDebug.allowDebugKeys = true;
+        Input.PressKey(KeyCode.BackQuote, "");
+        SaveTests.Run(0.2f);
+        Assert.NotNull(AppSHConsole.Instance);
+        foreach (char c in "god true\r")
+            Input.PressKey(KeyCode.None, c.ToString());
+        SaveTests.Run(0.5f);
+        MainDebug.allowDebugKeys = false;
+        Assert.True(PlayerActions.CURRENT.LaughsInTheFaceOfDeath);
+    }
+
+    [Fact]
+    public void TheLuaScriptBindsItsFunctionAndIsCalledBack()
+    {
+        SaveTests.FreshStart();
+        SHGUI gui = SaveTests.NewTerminal();
+        StringWriter log = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(log);
+        gui.LaunchLuaAppByScriptName("luabinding.lua");
+        SaveTests.Run(0.1f);
+        Console.SetError(stderr);
+        Assert.Contains("Hello", log.ToString());
+    }
+}
