@@ -26,6 +26,10 @@ static class Program
         bool terminal = !Console.IsInputRedirected;
         if (!terminal)
             Keys.StartReadingLines();
+        // The game's outside services (messages, replay upload) are looked for on this machine unless a setting says otherwise.
+        foreach (string setting in new[] { "SUPERSHOUT_ADDRESS", "KILLSTAGRAM_ADDRESS" })
+            if (Environment.GetEnvironmentVariable(setting) == null)
+                Environment.SetEnvironmentVariable(setting, "http://127.0.0.1:9");
         Boot();
         Stopwatch clock = Stopwatch.StartNew();
         double last = -FrameSeconds;

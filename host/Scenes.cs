@@ -124,7 +124,7 @@ static class Scenes
     // The object tagged "FlowControl" (LevelSetup.Awake, SwitchToFlowControl). A level with variants has one
     // inactive child per variant, named as GameData.xml's flowControl and SwitchToFlowControl name them
     // ("LevelFlowControl<x>", in TowerTop3 "LevelFlowControlLevel<x>"), and LevelSetup turns the level's one on;
-    // otherwise one child carries the script. The script's LevelFlowControl sits beside it (LevelTimeline.Init).
+    // otherwise one child carries the script.
     static void FlowControl(string sceneName)
     {
         GameObject holder = Obj("FlowControl", "FlowControl");
@@ -137,7 +137,7 @@ static class Scenes
             foreach (string script in scripts)
             {
                 string variant = script.Substring(expected.Length + "Variant".Length);
-                GameObject child = Child(holder, (levelNames ? "LevelFlowControlLevel" : "LevelFlowControl") + variant, null, "LevelFlowControl", script);
+                GameObject child = Child(holder, (levelNames ? "LevelFlowControlLevel" : "LevelFlowControl") + variant, null, FlowScripts(script));
                 if (variant == "Endless")
                     Endless(child);
                 child.SetActive(false);
@@ -145,10 +145,17 @@ static class Scenes
         }
         else
         {
-            Child(holder, "LevelFlowControl", null, "LevelFlowControl", expected);
+            Child(holder, "LevelFlowControl", null, FlowScripts(expected));
             if (!ListedLevels().Any(l => l.Parent.Name == "Story" && l.Attribute("scene").Value == sceneName))
                 Endless(null);
         }
+    }
+
+    // LevelTimeline.Init finds LevelFlowControl and CyberspaceFlowControl (the cyberspace levels' steps) beside
+    // the level's script.
+    static string[] FlowScripts(string script)
+    {
+        return new[] { "LevelFlowControl", "CyberspaceFlowControl", script };
     }
 
     // LevelSetup.Awake tells an endless level by an active object named "EndlessControl" (in a level that is also
@@ -169,8 +176,22 @@ static class Scenes
         Obj("AchievementManager", null, "AchievementManager");
         // CameraManager.Awake finds "UICamera" and "_Camera", whose StandardCameraPrefab hands over the cameras.
         Obj("UICamera", null, "UnityEngine.Camera");
-        GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab");
-        GameObject standard = Child(cameras, "Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener");
+        // CameraShaker.THIS: PlayerActions shakes the view on hits; it moves the object it sits on, "_Camera".
+        GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab", "CameraShaker");
+        // The player's camera carries what CyberspaceFlowControl.AsciiFilter finds (DepthOfField, ReplayRecorder) and
+        // the captures it and CameraManager get by name (ScreenCaptureToMonitorTexture.GetInstance).
+        // GlowHitter tints the camera's GlowEffect when the player is hit.
+        GameObject standard = Child(cameras, "Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener", "GlowEffect",
+            "UnityStandardAssets.ImageEffects.DepthOfField", "Utilities.Replays.ReplayRecorder", "ScreenCaptureToMonitorTexture");
+        Set(standard, "ScreenCaptureToMonitorTexture", "Name", "MonitorCapture");
+        Set(Child(standard, "AsciiCapture", null, "ScreenCaptureToMonitorTexture"), "ScreenCaptureToMonitorTexture", "Name", "AsciiCapture");
+        // CameraProxy.Instance: CameraManager gives the camera its field of view back through it. QualityEffectReferencer
+        // .Instance: the screenshot steps of LevelTimeline show their pictures through its BlitRenderTexture effect.
+        Add(standard, "CameraProxy");
+        Set(standard, "CameraProxy", "Camera", Get(standard, "UnityEngine.Camera"));
+        Add(standard, "BlitRenderTexture");
+        Add(standard, "QualityEffectReferencer");
+        Set(standard, "QualityEffectReferencer", "BlitRenderTextureEffect", Get(standard, "BlitRenderTexture"));
         GameObject blackness = Child(cameras, "BlacknessCamera", null, "UnityEngine.Camera");
         Set(cameras, "StandardCameraPrefab", "StandardCamera", Get(standard, "UnityEngine.Camera"));
         Set(cameras, "StandardCameraPrefab", "BlacknessCamera", Get(blackness, "UnityEngine.Camera"));
@@ -178,27 +199,37 @@ static class Scenes
         // finds CharacterController, CameraManager and HandManager beside it and the child "Forward"; HandManager
         // the children "Hands/Standard"; PlayerActions a CustomCollider below it and two CameraLooks, the root's for
         // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
-        GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions");
+        GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions", "CameraLookTimeControl");
         Child(player, "Forward", null);
         GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);
-        // CameraManager.CameraAnimation: PlayerActions plays the camera's death and idle clips on it.
+        // CameraManager hands the camera to its CameraLookTimeControl, whose turning moves time; CameraAnimation:
+        // PlayerActions plays the camera's death and idle clips on it.
+        Set(player, "CameraManager", "CameraLookTimeControl", Get(player, "CameraLookTimeControl"));
         Set(player, "CameraManager", "CameraAnimation", Get(head, "UnityEngine.Animation"));
         Child(Child(player, "Hands", null), "Standard", null);
         Child(player, "Collider", null, "CustomCollider");
         // HandManager.Start gives the player the takedown (bare hands) weapon from this prefab; the weapon sets the
-        // state of its PlayerHand every frame.
+        // state of its PlayerHand every frame, and the cyberspace steps hide the hand's renderer.
         Set(player, "HandManager", "takedownWeapon", Prefab("TakedownWeapon", () =>
         {
             GameObject weapon = Obj("TakedownWeapon", null, "TakedownWeapon");
-            Set(weapon, "TakedownWeapon", "PlayerHand", Get(Child(weapon, "Hand", null, "UnityEngine.Animator", "PlayerHand"), "PlayerHand"));
+            Set(weapon, "TakedownWeapon", "PlayerHand", Get(Child(weapon, "Hand", null, "UnityEngine.MeshRenderer", "UnityEngine.Animator", "PlayerHand"), "PlayerHand"));
             return weapon;
         }));
-        // Crosshair2D.Instance: weapons and the level flow set the crosshair; it shows HotswitchCrosshair.Instance and
-        // turns its CrosshairCamera off while the screen is black.
+        // Crosshair2D.Instance: weapons and the level flow set the crosshair. Its Awake keys one Crosshair child per type
+        // (each tints its renderer's material); it shows HotswitchCrosshair.Instance and turns its CrosshairCamera off
+        // while the screen is black.
         GameObject crosshair = Obj("Crosshair2D", null, "Crosshair2D");
         Child(crosshair, "HotswitchCrosshair", null, "HotswitchCrosshair");
+        Type crosshairType = Find("Crosshair")?.GetField("Type").FieldType;
+        foreach (object type in crosshairType == null ? new object[0] : Enum.GetValues(crosshairType))
+        {
+            GameObject child = Child(crosshair, type.ToString(), null, "UnityEngine.MeshRenderer", "Crosshair");
+            Set(child, "Crosshair", "Type", type);
+            Set(child, "UnityEngine.MeshRenderer", "material", new Material((Shader)null));
+        }
         Set(crosshair, "Crosshair2D", "CrosshairCamera", Get(Child(crosshair, "CrosshairCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
         // BriraroAiManager.CURRENT: enemies and their factories register with it; its Awake finds the player.
         Obj("BriraroAiManager", null, "BriraroAiManager");
@@ -209,6 +240,14 @@ static class Scenes
         Set(hotswitch, "TeleportPower", "ParticlesPrefab", Prefab("HotswitchParticles", () => Obj("HotswitchParticles", null)));
         // BralarixRecorder.Current: the replay marks throws, pickups and kills (PlayerActions, HandManager, enemies).
         Obj("BralarixRecorder", null, "BralarixRecorder");
+        // Folders.Awake finds the folders that bullets, trails, particles, decals, pickups, sounds, debris and enemies go in.
+        foreach (string folder in new[] { "Particles", "Bullets", "Trails", "Decals", "Pickups", "Audio", "Debris", "AI" })
+            Obj(folder, null);
+        Obj("Folders", null, "Folders");
+        // CommentaryManager.Instance: the scripts of TowerTop3 and the ending say their one-liners through it.
+        Obj("CommentaryManager", null, "CommentaryManager");
+        // GlowHitter.THIS: PlayerActions and the weapons flash the hits through its statics.
+        Obj("GlowHitter", null, "GlowHitter");
         // Pause.Instance: PlayerActions leaves to the menu through it. BralarixPlayer.Current: the replay after a
         // level; Pause and APPrestartlevel read it.
         Obj("Pause", null, "Pause");
@@ -265,13 +304,16 @@ static class Scenes
         return type == null ? null : go.GetComponent(type);
     }
 
-    // A serialized value that the scene sets on a script and the code relies on.
+    // A serialized value that the scene sets on a script (a field, or an engine component's property) and the code
+    // relies on.
     static void Set(GameObject go, string script, string field, object value)
     {
         Component component = Get(go, script);
         FieldInfo info = component?.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         if (info != null)
             info.SetValue(component, info.FieldType.IsEnum ? Enum.ToObject(info.FieldType, value) : value);
+        else
+            component?.GetType().GetProperty(field)?.SetValue(component, value);
     }
 
     static IEnumerable<Type> Types()

@@ -270,7 +270,7 @@ public class CyberspaceFlowControl : MonoBehaviour
         GlobalShaderValueControl.Instance.GlobalKaszetaX = 55;
         GlobalShaderValueControl.Instance.GlobalKaszetaY = 55;
         HandManager.THIS.weapon.GetComponentInChildren<Renderer>().enabled = false;
-        var asciiGame = new AppAsciiGame();
+        var asciiGame = asciiFilter = new AppAsciiGame();
         SHGUI.current.AddViewAtBottom(asciiGame);
         SHGUI.current.OnScreen = true;
         asciiGame.overrideFadeInSpeed = float.MaxValue;

@@ -47,7 +47,7 @@ public class Explosive : MonoBehaviour
 		}
 
 		player = GameObject.FindWithTag("Player");
-		explosionSound = AudioManager.AudioClips["Sounds/Source/explosionAudio"];
+		explosionSound = AudioManager.AudioClips["Sounds/Source/explosion"];
 	}
 
 	protected virtual void Update()

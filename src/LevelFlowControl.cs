@@ -87,9 +87,19 @@ namespace Assets.Scripts.Levels
             ExternalCameraFadeIn(0.2f);
         }
 
+        /// <summary>
+        /// The view fades in and the player's looking gets the sensitivities that CameraLook.Start put aside.
+        /// </summary>
         public void ExternalCameraFadeIn(float time)
         {
             levelLoadedFadeInNow = true;
+            foreach (CameraLook look in FindObjectsOfType<CameraLook>())
+            {
+                look.sensitivityX = look.originalSensitivityX;
+                look.sensitivityY = look.originalSensitivityY;
+                look.gamepadSensitivityX = look.originalGamepadSensitivityX;
+                look.gamepadSensitivityY = look.originalGamepadSensitivityY;
+            }
             TextManager.THIS.Active = true;
             TextManager.THIS.AllowTextDisplay = true;
             CameraManager.Instance.FadeIn(time);

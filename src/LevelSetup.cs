@@ -819,7 +819,7 @@ public class LevelSetup : MonoBehaviour
     public static void LoadNextLevelInternal()
     {
         CurrentLevelInfo = GetNextLevelInfo();
-        LoadLevel(GetNextLevelInfo().SceneFileName);
+        LoadLevel(CurrentLevelInfo.SceneFileName);
     }
 
     public static int GetLevelIndexByLevelName(string levelName)

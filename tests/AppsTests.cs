@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The terminal's apps and story scripts, opened from the menu as the host builds it (Scenes.Build).
-public class AppsTests
+public class AppsTests : System.IDisposable
 {
     static readonly List<string> loaded = new List<string>();
 
@@ -15,15 +15,28 @@ public class AppsTests
         EngineLoop.RethrowExceptions = true;
         MainDebug.AnalyticsActive = false;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        // The level list as GameData gives it: earlier tests may have left a level's ID changed.
+        LevelSetup.Levels.Clear();
+        LevelSetup.CurrentLevelInfo = null;
+        GameplayModifiers.CurrentChallenge = null;
         loaded.Clear();
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        // The menu and the story scene are built; the scene that the story ends in is only noted.
         SceneManager.SceneBuilder = name =>
         {
             loaded.Add(name);
-            Scenes.Build(name);
+            if (loaded.Count <= 2)
+                Scenes.Build(name);
         };
         SceneManager.LoadScene(scene);
         Run(10f, () => Top() is SHGUIcommanderview);
+    }
+
+    // The level that the test left loaded is not the next test's.
+    public void Dispose()
+    {
+        LevelSetup.CurrentLevelInfo = null;
+        GameplayModifiers.CurrentChallenge = null;
     }
 
     static void Run(float seconds, System.Func<bool> until = null)
@@ -102,8 +115,9 @@ public class AppsTests
         Run(20f, () => loaded.Count > 1);
         Assert.Equal("FirstLaunch", loaded[1]);
         Assert.False((bool)SaveManager.Instance.GetValue(SaveManager.WasPlayedBefore, false));
-        // The incoming message waits for a key, then the chat is skipped line by line.
-        for (int i = 0; i < 30 && !(Top() is SHGUIcommanderview view && view.buttons.Count > 3); i++)
+        // The incoming message waits for a key, then the chat is skipped line by line, up to the last menu
+        // before the queued next level.
+        for (int i = 0; i < 30 && !(Top() is SHGUIcommanderview && SHGUI.current.viewQueue.All(v => v is APPnextlevel)); i++)
             Press(KeyCode.Space, 0.5f);
         Open("h4ck.exe");
         Run(30f, () => loaded.Count > 2);
@@ -124,12 +138,15 @@ public class AppsTests
         Assert.Contains(((SHGUIcommanderview)Top()).buttons, b => b.ButtonText.StartsWith("CHALLENGES"));
     }
 
-    [Fact]
-    public void ASegueEndsInTheSceneItNames()
+    // A segue that names its scene goes there; one that goes on loads the level after it, not the one after that.
+    [Theory]
+    [InlineData("SEG_WELCOMEBACK", "MenuNC")]
+    [InlineData("SEG_THATWASCLOSE", "BeltatixDesperadosBar_P")]
+    public void ASegueEndsInTheSceneItNames(string segue, string next)
     {
         Start("SHMenu");
-        SHGUI.current.LaunchLevelViaApp("SEG_WELCOMEBACK");
+        SHGUI.current.LaunchLevelViaApp(segue);
         Run(60f, () => loaded.Count > 2);
-        Assert.Equal(new[] { "SHMenu", "SEG_WELCOMEBACK", "MenuNC" }, loaded);
+        Assert.Equal(new[] { "SHMenu", segue, next }, loaded);
     }
 }

@@ -15,45 +15,19 @@ public class CombatTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        // A replay an earlier level left playing, and a challenge, would carry over (both are static).
+        SHReplays.SHReplaysManager.Instance.StopPlayback();
         GameplayModifiers.ResetChallenge();
         MethodInfo build = typeof(Prefabs).Assembly.GetType("Scenes").GetMethod("Build");
         SceneManager.SceneBuilder = name =>
         {
             build.Invoke(null, new object[] { name });
-            Crosshairs();
-            LevelFolders();
+            // The host's crosshairs have no material yet; the guns tint it (reported to the host).
+            foreach (Crosshair crosshair in Object.FindObjectsOfType<Crosshair>())
+                crosshair.GetComponent<MeshRenderer>().material = crosshair.GetComponent<MeshRenderer>().material ?? new Material((Shader)null);
         };
         SceneManager.LoadScene(scene);
         Run(10);
-    }
-
-    // What the host's Crosshair2D lacks: a crosshair child per type (guns set and spin the Gun one) and its camera.
-    static void Crosshairs()
-    {
-        Crosshair2D crosshair = Object.FindObjectOfType<Crosshair2D>();
-        if (crosshair == null)
-            return;
-        foreach (CrosshairType type in System.Enum.GetValues(typeof(CrosshairType)))
-        {
-            GameObject child = new GameObject(type.ToString());
-            child.transform.SetParent(crosshair.transform, false);
-            child.AddComponent<MeshRenderer>().material = new Material((Shader)null);
-            child.AddComponent<Crosshair>().Type = type;
-        }
-        crosshair.CrosshairCamera = crosshair.gameObject.AddComponent<Camera>();
-    }
-
-    // What the host's level lacks for these jobs: the folders (Folders.Awake finds them by name), the flash and the shake.
-    static void LevelFolders()
-    {
-        if (Object.FindObjectOfType<Crosshair2D>() == null)
-            return;
-        foreach (string name in new[] { "Particles", "Bullets", "Trails", "Decals", "Pickups", "Audio", "Debris", "AI" })
-            new GameObject(name);
-        new GameObject("Folders").AddComponent<Folders>();
-        // GlowHitter and CameraShaker (on the cameras): a pickup, throw or hit flashes and shakes the view.
-        new GameObject("GlowHitter").AddComponent<GlowHitter>();
-        GameObject.Find("_Camera").AddComponent<CameraShaker>();
     }
 
     static T Add<T>(GameObject parent, string name) where T : Component
@@ -79,6 +53,7 @@ public class CombatTests
     {
         Bullet bullet = Poolable<Bullet>(prefabs, "Bullet", 7);
         GameObject go = bullet.gameObject;
+        go.layer = LayerMask.NameToLayer("Bullets");
         bullet.BulletCollider = go.AddComponent<SphereCollider>();
         bullet.BulletRigidbody = go.AddComponent<Rigidbody>();
         bullet.MeshRenderer = go.AddComponent<MeshRenderer>();
@@ -86,7 +61,16 @@ public class CombatTests
         bullet.Trail = Add<TrailSocket>(go, "Trail");
         bullet.Trail.gameObject.SetActive(false);
         bullet.Trail.TrailPrefab = Poolable<TrailSimpleStretch>(prefabs, "Trail", 8).gameObject;
+        bullet.sliceParticlesPrefab = Poolable<Transform>(prefabs, "SliceParticles", 10).gameObject;
         return go;
+    }
+
+    // A thrown weapon is recorded for the replay: its mesh and renderer.
+    static void Recorded(GameObject go)
+    {
+        go.AddComponent<MeshFilter>();
+        go.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        go.AddComponent<LanridorThis>();
     }
 
     // A pistol and the pickup it is thrown as; prefabs sit under an inactive object so only copies run.
@@ -101,7 +85,7 @@ public class CombatTests
         gun.bulletPrefab = BulletPrefab(prefabs);
         GunPickup pickup = Add<GunPickup>(prefabs, "PistolPickup");
         pickup.gameObject.AddComponent<Rigidbody>();
-        pickup.gameObject.AddComponent<LanridorThis>();
+        Recorded(pickup.gameObject);
         pickup.gunPrefab = gun.gameObject;
         gun.throwawayModel = pickup.gameObject;
         return gun.gameObject;
@@ -118,9 +102,12 @@ public class CombatTests
         c._obstruction = enemy.AddComponent<CapsuleCollider>();
         c._direction = Add<Transform>(enemy, "Direction");
         c._eyes = Add<Transform>(enemy, "Eyes");
+        c._eyes.localPosition = new Vector3(0f, 1.6f, 0f);
         c.NavigationTarget = Add<Transform>(enemy, "NavigationTarget");
         c.aimTarget = Add<Transform>(enemy, "AimTarget");
+        c.aimTarget.localPosition = new Vector3(0f, 1.4f, 1f);
         c.animationAimTarget = Add<Transform>(enemy, "AnimationAimTarget");
+        c.animationAimTarget.localPosition = new Vector3(0f, 1.4f, 1f);
         c.ghostPrefab = Add<Transform>(prefabs, "Ghost").gameObject;
         c.predictiveAimingChance = 0f;
         BriraroAiBody body = Add<BriraroAiBody>(enemy, "Body");
@@ -135,11 +122,15 @@ public class CombatTests
         BriraroAiAnimator animator = Add<BriraroAiAnimator>(enemy, "Animator");
         animator.gameObject.SetActive(false);
         animator.animator = animator.gameObject.AddComponent<Animator>();
+        animator.gameObject.AddComponent<EnemySpawnEffect>();
+        body.gameObject.AddComponent<EnemySpawnEffect>();
+        body.bodyMeshCutter = body.gameObject.AddComponent<BodyMeshCutter>();
         animator.mind = c;
         animator.LookAtIK = animator.gameObject.AddComponent<BriraroAiLookAtController>();
         animator.meleeWeaponIK = Add<RootMotion.FinalIK.FullBodyBipedIK>(animator.gameObject, "MeleeWeaponIK");
         WeaponSocket socket = Add<WeaponSocket>(enemy, "PistolSocket");
         socket.WeaponType = WeaponType.Pistol;
+        socket.transform.localPosition = new Vector3(0.2f, 1.3f, 0.3f);
         animator.WeaponSockets.Add(socket);
         c._animator = animator;
         c.AimTargetComponent = c.animationAimTarget.gameObject.AddComponent<AimTarget>();
@@ -148,10 +139,29 @@ public class CombatTests
         GunBriraroAiWeapon gun = Add<GunBriraroAiWeapon>(prefabs, "EnemyPistol");
         gun.attackDelay = 0.2f;
         gun.bulletSpawnPoint = Add<Transform>(gun.gameObject, "BulletSpawnPoint");
+        gun.bulletSpawnPoint.localPosition = Vector3.forward;
         gun.pickupPrefab = Add<Transform>(prefabs, "EnemyPistolPickup").gameObject;
         gun.bulletPrefab = BulletPrefab(prefabs);
         c.PistolWeaponPrefab = gun.gameObject;
         return enemy;
+    }
+
+    // A glass pane as a level holds it: its fragments come from a prototype (the mesh cutter cuts nothing here).
+    static Shatterable Glass(GameObject prefabs)
+    {
+        GameObject pieces = Add<Transform>(prefabs, "GlassPieces").gameObject;
+        for (int i = 0; i < 3; i++)
+            Add<BoxCollider>(pieces, "Piece").gameObject.AddComponent<Rigidbody>();
+        GameObject glass = new GameObject("Glass");
+        glass.SetActive(false);
+        glass.AddComponent<BoxCollider>();
+        glass.AddComponent<MeshRenderer>();
+        Shatterable shatterable = glass.AddComponent<Shatterable>();
+        shatterable.useTrigger = false;
+        shatterable.shatteredObjectPrototype = pieces;
+        glass.SetActive(true);
+        Run(2);
+        return shatterable;
     }
 
     static GameObject Prefabs()
@@ -210,25 +220,13 @@ public class CombatTests
         Assert.True(thrown.GetComponent<Rigidbody>().velocity.magnitude > 1f);
     }
 
-    // A pane as a level holds it: its fragments come from a prototype (the mesh cutter cuts nothing here).
     [Fact]
     public void ABulletShattersGlassAndGoesBackToThePool()
     {
         Level("LevelTest#59 LabEndless2");
         GameObject prefabs = Prefabs();
-        GameObject pieces = new GameObject("GlassPieces");
-        pieces.transform.SetParent(prefabs.transform, false);
-        for (int i = 0; i < 3; i++)
-            Add<BoxCollider>(pieces, "Piece").gameObject.AddComponent<Rigidbody>();
-        GameObject glass = new GameObject("Glass");
-        glass.SetActive(false);
-        glass.AddComponent<BoxCollider>();
-        glass.AddComponent<MeshRenderer>();
-        Shatterable shatterable = glass.AddComponent<Shatterable>();
-        shatterable.useTrigger = false;
-        shatterable.shatteredObjectPrototype = pieces;
-        glass.SetActive(true);
-        Run(2);
+        Shatterable shatterable = Glass(prefabs);
+        GameObject glass = shatterable.gameObject;
         Assert.Equal(CachedExplosionState.Ready, shatterable.state);
 
         GameObject bullet = PoolerScript.Instance.GetObject(BulletPrefab(prefabs));
@@ -258,6 +256,20 @@ public class CombatTests
         Assert.False(first.activeSelf);
         Assert.Equal(-2, first.GetComponent<Bullet>().parentWeaponId);
         Assert.Same(first, PoolerScript.Instance.GetObject(prefab));
+    }
+
+    // Bullets from two guns that meet cut each other, go back to the pool and count as a destroyed bullet.
+    [Fact]
+    public void BulletsFromTwoGunsCutEachOther()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefab = BulletPrefab(Prefabs());
+        GameObject first = PoolerScript.Instance.GetObject(prefab), second = PoolerScript.Instance.GetObject(prefab);
+        first.GetComponent<Bullet>().SetParentWeaponId(new GameObject("GunA"));
+        second.GetComponent<Bullet>().SetParentWeaponId(new GameObject("GunB"));
+        Touch(first, second);
+        Assert.False(first.activeSelf || second.activeSelf);
+        Assert.Equal(1, AchievementManager.Instance.WeaponAchievement.bulletsDestroyed);
     }
 
     // A challenge from GameData forces its modifiers on; the weapons read them.
@@ -334,7 +346,8 @@ public class CombatTests
         BriraroAiSpawner spawner = spawnerObject.AddComponent<BriraroAiSpawner>();
         spawner.Templates.Add(factory);
         spawner.MinimumDistanceToPlayer = 0f;
-        Add<BriraroAiSpawnerPoint>(spawnerObject, "Point").transform.position = new Vector3(0f, 0f, 10f);
+        // The point faces the player: the enemy turns only through its (inert) animation.
+        Add<BriraroAiSpawnerPoint>(spawnerObject, "Point").transform.position = new Vector3(0f, 0f, -10f);
         EndlessWaveManager waves = spawnerObject.AddComponent<EndlessWaveManager>();
         spawnerObject.SetActive(true);
         Run(60);
@@ -342,18 +355,24 @@ public class CombatTests
         // The first wave's cap is its number plus one.
         Assert.Equal(2, manager.controllers.Count);
 
-        // Time moves while the player walks.
+        // Time moves while the player walks; the floor (inert here) holds him up.
         BriraroAiController enemy = manager.controllers[0];
+        // What the (inert) animator's start does: it holds the weapon in its socket.
+        enemy.OnPickupWeapon += enemy._animator.OnPickupWeapon;
+        enemy.PickupWeapon(enemy.PistolWeaponPrefab);
         Input.SetKey(KeyCode.W, true);
-        for (int i = 0; i < 60; i++)
+        for (int i = 0; i < 240 && !enemy.weapon.ShootHappened; i++)
         {
             enemy.ForceSeePlayer();
             Run(1);
-            System.Console.Error.WriteLine("DBG " + Time.timeScale + " " + enemy.CurrentBehavior + " " + enemy.IsAware + " " + enemy.weapon + " " + enemy.gameObject.activeInHierarchy + " " + enemy.enabled);
+            Transform player = BriraroAiController.Player;
+            player.position = new Vector3(player.position.x, 0f, player.position.z);
         }
         Input.SetKey(KeyCode.W, false);
         Assert.True(enemy.IsAware);
         Assert.True(enemy.weapon.ShootHappened);
+        // The animator's late update releases the shot once the arm is in place.
+        ((GunBriraroAiWeapon)enemy.weapon).UpdateDeferredBulletSpawn();
         Assert.Contains(Object.FindObjectsOfType<Bullet>(), b => b.name == "EnemyBullet");
 
         GameObject bullet = PoolerScript.Instance.GetObject(BulletPrefab(prefabs));
@@ -372,5 +391,63 @@ public class CombatTests
 
         Object.FindObjectOfType<EndlessControl>().ShowEndlessSummary();
         Assert.Equal(4, LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.normalBest);
+    }
+
+    // The katana's cut finds its targets by rays, inert here: the test hands it the pane the ray would meet.
+    [Fact]
+    public void AKatanaSwingsFromTheKeyAndCutsGlassItsRayMeets()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefabs = Prefabs();
+        Katana katana = Add<Katana>(prefabs, "Katana");
+        Add<Transform>(katana.gameObject, "Container");
+        katana.TrailSocket = Add<Transform>(katana.gameObject, "TrailSocket");
+        katana.SwingTrailPrefab = Poolable<TrailController>(prefabs, "SwingTrail", 9).gameObject;
+        katana.attackingPlaneRange = 2f;
+        HandManager.THIS.Pickup(null, katana.gameObject, null);
+        Run(60);
+        katana = (Katana)HandManager.THIS.weapon;
+        Press(KeyCode.F);
+        Assert.NotNull(Object.FindObjectOfType<TrailController>());
+
+        Shatterable glass = Glass(prefabs);
+        katana.AttackGameObject(glass.gameObject, glass.transform.position, katana.gameObject, false);
+        Assert.Equal(CachedExplosionState.Exploding, glass.state);
+    }
+
+    [Fact]
+    public void AGrenadeIsThrownArmedAndExplodesAfterItsFuse()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefabs = Prefabs();
+        HandGrenade grenade = Add<HandGrenade>(prefabs, "Grenade");
+        Add<Transform>(grenade.gameObject, "Muzzle");
+        Add<Transform>(grenade.gameObject, "MuzzleFlash");
+        Add<Transform>(grenade.gameObject, "Container");
+        grenade.gameObject.AddComponent<Explosive>();
+        GunPickup pickup = Add<GunPickup>(prefabs, "GrenadePickup");
+        pickup.gunPrefab = grenade.gameObject;
+        pickup.gameObject.AddComponent<Rigidbody>();
+        Recorded(pickup.gameObject);
+        Explosive fuse = pickup.gameObject.AddComponent<Explosive>();
+        fuse.countdown = 0.5f;
+        fuse.blastwavePrefab = Add<MeshRenderer>(prefabs, "Blastwave").gameObject;
+        fuse.blastwavePrefab.GetComponent<MeshRenderer>().material = new Material((Shader)null);
+        grenade.throwawayModel = pickup.gameObject;
+        HandManager.THIS.Pickup(null, grenade.gameObject, null);
+        Run(60);
+
+        Press(KeyCode.F);
+        Explosive thrown = Folders.Pickups.GetComponentInChildren<Explosive>();
+        Assert.Equal(ExplosiveState.Armed, thrown.state);
+        Input.SetKey(KeyCode.W, true);
+        for (int i = 0; i < 600 && thrown.state == ExplosiveState.Armed; i++)
+            Run(1);
+        Assert.Equal(ExplosiveState.Exploding, thrown.state);
+        Assert.NotNull(GameObject.Find("Blastwave(Clone)"));
+        for (int i = 0; i < 600 && thrown != null; i++)
+            Run(1);
+        Input.SetKey(KeyCode.W, false);
+        Assert.True(thrown == null);
     }
 }

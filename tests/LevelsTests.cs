@@ -10,6 +10,7 @@ public class LevelsTests
     static readonly List<string> shown = new List<string>();
     static readonly List<string> subtitles = new List<string>();
     static System.Action built;
+    static string pre;
 
     static void Start(string scene)
     {
@@ -23,11 +24,13 @@ public class LevelsTests
         subtitles.Clear();
         // Played before: the menu opens without the first launch.
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        piOsMenuLauncher.ForceFirstLaunch = false;
+        LevelSetup.CurrentLevelInfo = null;
         SceneManager.SceneBuilder = name =>
         {
             loaded.Add(name);
             Scenes.Build(name);
-            if (loaded.Count == 2 && built != null)
+            if (name == "BeltatixDarkAlley_P" && built != null)
                 built();
         };
         SceneManager.LoadScene(scene);
@@ -49,42 +52,44 @@ public class LevelsTests
         }
     }
 
-    [Fact]
-    public void ALevelLaunchedFromTheMenuRunsItsScriptAndWinningUnlocksItAndLoadsTheNext()
+    // DarkAlley launched from the menu and played for some seconds. Its scene's second wave is an inactive holder
+    // with a spawner of that many enemies (none: the level is won once its script has run).
+    static GameObject PlayDarkAlley(float seconds, int secondWave = 1)
     {
         Start("SHMenu");
-        LevelInfo level = LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1);
+        pre = LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1).ID + " " + LevelSetup.Levels.FindIndex(l => l.SceneFileName == "BeltatixDarkAlley_P") + " " + LevelSetup.Levels.Find(l => l.SceneFileName == "BeltatixDarkAlley_P").ID;
         GameObject enemies = null;
-        // The scene's inactive holder of the second wave, as the scene sets it on the level's script.
         built = () =>
         {
             enemies = new GameObject("Enemies");
             enemies.SetActive(false);
+            if (secondWave > 0)
+                enemies.AddComponent<BriraroAiSpawner>().EnemiesLeft = secondWave;
             Object.FindObjectOfType<BeltatixDarkAlley_PFlowControl>().EnemiesToSpawn = enemies;
-        };
-        SHGUI.current.LaunchLevelViaApp(level);
-        Run(20f, () => loaded.Count > 1);
-        Assert.Equal("BeltatixDarkAlley_P", loaded[1]);
-        Run(30f, () => loaded.Count > 2);
-        Assert.Contains(shown, s => s.Contains("BeltatixDarkAlley.02"));
-        Assert.True(enemies.activeSelf);
-        Assert.Equal("SEG_THATWASCLOSE", loaded[2]);
-        Assert.Equal("DARKALLEY", SaveManager.Instance.GetValue("highestfinishedLevel", null));
-    }
-
-    // DarkAlley launched from the menu, its second wave an empty inactive holder; played past its fade-in.
-    static void PlayDarkAlley(float seconds)
-    {
-        Start("SHMenu");
-        built = () =>
-        {
-            GameObject enemies = new GameObject("Enemies");
-            enemies.SetActive(false);
-            Object.FindObjectOfType<BeltatixDarkAlley_PFlowControl>().EnemiesToSpawn = enemies;
+            // Asked of the host's level scene: the player's death flashes through GlowHitter; SHReplays runs the
+            // replay clock and ends the replay's playback when the level unloads.
+            if (Object.FindObjectOfType<GlowHitter>() == null)
+                new GameObject("GlowHitter").AddComponent<GlowHitter>();
+            if (Object.FindObjectOfType<SHReplays.SHReplays>() == null)
+                new GameObject("SHReplays").AddComponent<SHReplays.SHReplays>();
         };
         SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1));
         Run(20f, () => loaded.Count > 1);
+        Assert.Equal("BeltatixDarkAlley_P", loaded[1]);
         Run(seconds);
+        return enemies;
+    }
+
+    [Fact]
+    public void ALevelLaunchedFromTheMenuRunsItsScriptAndWinningUnlocksItAndLoadsTheNext()
+    {
+        GameObject secondWave = PlayDarkAlley(0f, 0);
+        string dbg = LevelSetup.CurrentLevelInfo.ID + " " + LevelSetup.CurrentLevelInfo.SceneFileName + " " + LevelSetup.GetLevelIndexByID(LevelSetup.CurrentLevelInfo.ID) + " " + LevelSetup.Levels.Count + " " + (GameplayModifiers.CurrentChallenge == null);
+        Run(30f, () => loaded.Count > 2);
+        Assert.Contains(shown, s => s.Contains("BeltatixDarkAlley.02"));
+        Assert.True(secondWave.activeSelf);
+        Assert.True("SEG_THATWASCLOSE" == loaded[2], pre + " / " + dbg + " " + LevelSetup.CurrentLevelInfo.ID + " " + LevelSetup.CurrentLevelInfo.SceneFileName);
+        Assert.Equal("DARKALLEY", SaveManager.Instance.GetValue("highestfinishedLevel", null));
     }
 
     static void Hold(KeyCode key, float seconds)
@@ -95,22 +100,40 @@ public class LevelsTests
     }
 
     [Fact]
-    public void TimeControlFollowsTheStrongestShifterWithinItsLimitsUnlessTimeIsForced()
+    public void LeavingALevelForTheMenuLetsPlayLastLaunchItAgain()
+    {
+        PlayDarkAlley(1f);
+        Pause.Instance.ExitToMenu();
+        Run(10f, () => loaded.Count > 2);
+        Assert.Equal("SHMenu", loaded[2]);
+        Run(1f);
+        // As after starting the game again.
+        SaveManager.Instance.Load();
+        SHGUI.current.LaunchAppByName("APPplaylast");
+        Run(20f, () => loaded.Count > 3);
+        Assert.Equal("BeltatixDarkAlley_P", loaded[3]);
+    }
+
+    [Fact]
+    public void WithoutInputTimeFallsToTheMinimumAndLookingOrPunchingRaisesItWithinItsLimits()
     {
         PlayDarkAlley(6f);
-        // Without the player's own shifters (the inert engine never grounds the player, so its jump shifter holds 0.75).
+        // The player's own shifters go: the inert engine never grounds the player, whose jump shifter holds 0.75.
         TimeControl.TerminateAllTimeShifters();
-        Run(0.1f);
+        // Asked of the host's player rig: the shifter of looking around, watching the camera.
+        CameraLookTimeControl look = PlayerActions.CURRENT.gameObject.AddComponent<CameraLookTimeControl>();
+        look.CameraAngle = CameraManager.Instance.StandardCamera.transform;
+        Run(0.5f);
         float min = TimeControl.Instance.minTimescale;
         Assert.Equal(min, Time.timeScale, 4);
-        InstantTimeShifter look = TimeControl.GetNewInstantTimeShifter();
-        look.CurrentTimeModifier = 0.3f;
-        TimeControl.GetNewSimplifiedTimeShifter(0.5f, 0.6f);
-        Run(0.1f);
-        Assert.Equal(0.6f, Time.timeScale, 4);
-        Run(1f);
-        Assert.Equal(0.3f, Time.timeScale, 4);
-        look.CurrentTimeModifier = 5f;
+        Hold(KeyCode.L, 0.2f);
+        Assert.True(Time.timeScale > 0.1f, "looking: " + Time.timeScale);
+        Run(0.5f);
+        Assert.Equal(min, Time.timeScale, 4);
+        Input.PressKey(KeyCode.F);
+        Run(0.02f);
+        Assert.True(Time.timeScale >= 0.2f, "punching: " + Time.timeScale);
+        TimeControl.GetNewInstantTimeShifter().CurrentTimeModifier = 5f;
         Run(0.05f);
         Assert.Equal(TimeControl.Instance.maxTimescale, Time.timeScale, 4);
         TimeControl.forcedTimeScale = 0.2f;
@@ -119,17 +142,23 @@ public class LevelsTests
     }
 
     [Fact]
-    public void ADeadPlayerRestartsTheLevelWithTheRestartKey()
+    public void HoldingTheRestartKeyOrDyingRestartsTheLevel()
     {
-        PlayDarkAlley(6f);
-        Transform player = PlayerActions.CURRENT.transform;
-        PlayerActions.CURRENT.Kill(player.position + player.forward);
-        Run(2f);
-        Assert.True(PlayerActions.CURRENT.IsDead());
-        Input.PressKey(KeyCode.R);
+        PlayDarkAlley(1f);
+        Hold(KeyCode.R, 1f);
         Run(10f, () => loaded.Count > 2);
         Assert.Equal("BeltatixDarkAlley_P", loaded[2]);
         Assert.Equal(1, LevelSetup.CurrentLevelPlayCount);
+        Run(0.2f);
+        Transform player = PlayerActions.CURRENT.transform;
+        PlayerActions.CURRENT.Kill(player.position + player.forward);
+        Run(0.5f);
+        Assert.True(PlayerActions.CURRENT.IsDead());
+        // The event at the end of the camera's death animation.
+        PlayerActions.CURRENT.OnCameraDeathComplete();
+        Run(10f, () => loaded.Count > 3);
+        Assert.Equal("BeltatixDarkAlley_P", loaded[3]);
+        Assert.Equal(2, LevelSetup.CurrentLevelPlayCount);
     }
 
     [Fact]

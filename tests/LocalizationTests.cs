@@ -1,11 +1,18 @@
+using System;
 using SUPERHOT.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // .T() hands the key to LocalizationManager, which reads the language that the settings hold.
-public class LocalizationTests
+public class LocalizationTests : IDisposable
 {
+    // What a test changed in the save, the settings and the engine stays out of the tests after it.
+    public void Dispose()
+    {
+        SaveTests.CleanUp();
+    }
+
     [Fact]
     public void TGivesTheLanguagesTextAndKeysWithoutEntryComeBackAsTheyAre()
     {

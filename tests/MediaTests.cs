@@ -42,7 +42,7 @@ public class MediaTests
             EngineLoop.Step(1f / 60f);
     }
 
-    // J21: the level's music loops on the music channel once the level has loaded; a sound follows the time scale.
+    // J21: the level's music loops on the music channel once the level has loaded; the mixer's pitch follows the time scale.
     [Fact]
     public void LevelMusicLoopsAndSoundsSlowWithTime()
     {
@@ -98,6 +98,8 @@ public class MediaTests
     public void ReplayAfterALevelIsTrimmedCapturedAndItsUploadFailsBackToTheEditor()
     {
         Utilities.Replays.ReplayRecorder recorder = null;
+        // No server listens there.
+        string address = Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress;
         Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = "http://127.0.0.1:9";
         Load("BeltatixDarkAlley_P", () =>
         {
@@ -113,9 +115,11 @@ public class MediaTests
         Run(60);
         Assert.InRange(player.currentTime, 0.7f, 0.8f);
 
+        string folder = Application.dataPath + "/screenshots";
+        string[] before = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder) : new string[0];
         Input.PressKey(KeyCode.KeypadPlus);
         Run(1);
-        string shot = Assert.Single(System.IO.Directory.GetFiles(Application.dataPath + "/screenshots", "*.png"));
+        string shot = Assert.Single(System.Linq.Enumerable.Except(System.IO.Directory.GetFiles(folder, "*.png"), before));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(shot)[..4]);
         System.IO.File.Delete(shot);
 
@@ -128,6 +132,12 @@ public class MediaTests
         Run(2);
         Assert.True(player.IsTrimmed && player.playTrimmed);
         Assert.InRange(player.trimEnd - player.trimStart, 0.2f, 0.3f);
+        // The clip plays round and round within its marks.
+        for (int frame = 0; frame < 90; frame++)
+        {
+            Run(1);
+            Assert.InRange(player.currentTime, player.trimStart, player.trimEnd + 0.02f);
+        }
 
         Input.PressKey(KeyCode.E);
         Run(2);
@@ -150,6 +160,8 @@ public class MediaTests
         Assert.Equal(error, TextManager.THIS.StaticSubtitle.text);
         Run(120);
         Assert.True(player.Editing && player.playback);
+        Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = address;
+        player.StopPlayback();
     }
 
     static string Screen()
@@ -235,23 +247,30 @@ public class MediaTests
         return go;
     }
 
-    // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one; on the intro screen
-    // Enter loads the furthest unlocked level, after the fade.
+    // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one; once the intro lets the
+    // player in, Enter on the intro screen loads the furthest unlocked level, after the fade.
     [Fact]
     public void LegacyMenuUnlocksFinishedLevelsAndEnterLoadsTheFurthest()
     {
         EngineLoop.Reset();
         EngineLoop.RethrowExceptions = true;
         SaveManager.Instance.SetValue("highestfinishedLevel", "BeltatixDesperadosBar_P");
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SaveManager.Instance.Save();
         System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
         SceneManager.SceneBuilder = name => loaded.Add(name);
         new GameObject("_TextOverlay").AddComponent<TextManager>();
         new GameObject("TutorialManager").AddComponent<TutorialManager>();
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
         GameObject menu = UI("MainMenu", null);
         menu.SetActive(false);
         IntroScreen intro = UI("Intro", menu.transform, typeof(IntroScreen)).GetComponent<IntroScreen>();
         LegacyLevelsScreen levels = UI("Levels", menu.transform, typeof(LegacyLevelsScreen)).GetComponent<LegacyLevelsScreen>();
+        // As the scene stores it (Unity never leaves a serialized list null).
+        levels.ButtonsList = new System.Collections.Generic.List<Button>();
+        intro.ButtonsList = new System.Collections.Generic.List<Button>();
         levels.FillLevelsList = true;
         levels.xmlElementsToLoad = "Story";
         levels.ButtonPrototype = UI("Button", levels.transform, typeof(Image), typeof(Button), typeof(LevelButtonHandler));
@@ -262,19 +281,89 @@ public class MediaTests
         main.LeftArrow = UI("LeftArrow", menu.transform);
         main.RightArrow = UI("RightArrow", menu.transform);
         menu.SetActive(true);
-        Run(2);
+        // A returning player skips the boot text: the prompter's script opens the menu once the save is read.
+        new GameObject("Prompter").AddComponent<Prompter>();
+        new GameObject("IntroPrompter").AddComponent<IntroPrompterScript>().Limited = UI("Limited", null, typeof(Image)).GetComponent<Image>();
+        for (int frame = 0; frame < 300 && !main.NavigationActive; frame++)
+        {
+            System.Threading.Thread.Sleep(5);
+            Run(1);
+        }
 
         // AddictIntro, DarkAlley and Desperados are open; the rest stay locked.
         Assert.Equal(new[] { true, true, true, false }, levels.ButtonsList.GetRange(0, 4).ConvertAll(b => b.interactable));
         Assert.Equal("BeltatixDesperadosBar_P", levels.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
         Assert.Null(levels.RightScreen);
 
-        main.NavigationActive = true;
+        Assert.True(main.NavigationActive);
         Input.PressKey(KeyCode.Return);
         Run(10);
         Assert.Empty(loaded);
         Run(10);
         Assert.Equal(new[] { "BeltatixDesperadosBar_P" }, loaded);
         Assert.False(main.NavigationActive);
+    }
+
+    // J33: Hotcraft lays a random block world on its grid and puts the player above it; the editor gun, aimed at
+    // nothing, adds a cube in its own grid cell.
+    [Fact]
+    public void HotcraftBuildsABlockWorldAndTheEditorGunAddsACube()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        GameObject player = new GameObject("_Player");
+        Hotcraft craft = new GameObject("Hotcraft").AddComponent<Hotcraft>();
+        Run(1);
+        // A floor under every cell of the 7x7 map, and the stacks above it.
+        Assert.True(craft.cubes.FindAll(c => c.y == 0).Count == 49 && craft.cubes.Count > 49);
+        Assert.Equal(8f, player.transform.position.y);
+
+        EditorGun gun = new GameObject("EditorGun").AddComponent<EditorGun>();
+        gun.transform.position = new Vector3(2.1f, 3.9f, -1.2f);
+        int count = craft.cubes.Count;
+        gun.Attack(new Ray(Vector3.zero, Vector3.forward), new LayerMask());
+        Assert.Equal(count + 1, craft.cubes.Count);
+        Assert.Equal(new Vector3(2f, 4f, -1f), craft.GetCube(4, 8, -2).cube.transform.position);
+    }
+
+    static System.Collections.Generic.List<Vector3> Places(Transform parent)
+    {
+        System.Collections.Generic.List<Vector3> places = new System.Collections.Generic.List<Vector3>();
+        for (int i = 0; i < parent.childCount; i++)
+            places.Add(parent.GetChild(i).position);
+        return places;
+    }
+
+    // J33: the cyberspace tool fills its grid (seeded, so the same seed builds the same cubes) leaving the player's
+    // column empty; the corridor tool lays one chunk per symbol of its sequence along z.
+    [Fact]
+    public void CyberspaceToolsBuildTheirGridAndCorridor()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        piCyberSpaceTool space = new GameObject("Space").AddComponent<piCyberSpaceTool>();
+        space.gridLayerWidth = space.gridLayerHeight = 2;
+        // Every cell is kept: 5 x 5 columns of three layers, less the two above the player's cell.
+        space.cubeChance = 2f;
+        space.Generate();
+        Assert.Equal(5 * 5 * 3 - 2, space.transform.childCount);
+        Assert.Equal(3 * 3 * 3 - 2, space.GetComponentsInChildren<piCyberSpaceDestructibleBlock>().Length);
+        // Far cells are dropped more often, the same ones again for the same seed.
+        space.cubeChance = 1f;
+        space.Generate();
+        System.Collections.Generic.List<Vector3> first = Places(space.transform);
+        space.Generate();
+        Assert.InRange(first.Count, 1, 72);
+        Assert.Equal(first, Places(space.transform));
+
+        piCyberCorridorTool corridor = new GameObject("Corridor").AddComponent<piCyberCorridorTool>();
+        GameObject chunk = new GameObject("Chunk");
+        corridor.DefinedSegments = new System.Collections.Generic.List<piCyberCorridorSegment> { new piCyberCorridorSegment { symbol = "a", prefab = chunk } };
+        corridor.scale = Vector3.one;
+        corridor.CorridorSequence = "aa";
+        corridor.repeatCount = 2;
+        corridor.GenerateCorridorFromSequence();
+        Assert.Equal(4, corridor.transform.childCount);
+        Assert.Equal(3f, corridor.transform.GetChild(3).position.z);
     }
 }

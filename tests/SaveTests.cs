@@ -5,8 +5,16 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // super.hot through SaveManager, and the settings apps that change it.
-public class SaveTests
+public class SaveTests : IDisposable
 {
+    // What a test changed in the save, the settings and the engine stays out of the tests after it.
+    public void Dispose()
+    {
+        SaveTests.CleanUp();
+    }
+
+    static Action<string> hostBuilder;
+
     // A fresh save folder and an empty save in memory, as on a first start.
     internal static string FreshStart()
     {
@@ -15,10 +23,22 @@ public class SaveTests
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         EngineLoop.Reset();
         EngineLoop.RethrowExceptions = true;
+        // A scene load is only noted: the host's builder (a test before may have set it) waits for CleanUp.
+        hostBuilder = SceneManager.SceneBuilder ?? hostBuilder;
+        SceneManager.SceneBuilder = null;
+        // A level launch ends when the loaded scene's LevelSetup starts; with no scene built it never does.
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        LevelSetup.LoadingLevelOperation = null;
         SaveManager.Instance.SaveData.Clear();
         Settings.Instance.RevertChanges(new Settings());
         Settings.Instance.LoadSettings();
         return Application.persistentDataPath;
+    }
+
+    internal static void CleanUp()
+    {
+        FreshStart();
+        SceneManager.SceneBuilder = hostBuilder;
     }
 
     internal static SHGUI NewTerminal()
@@ -75,10 +95,9 @@ public class SaveTests
     }
 
     [Fact]
-    public void ASoftResetReloadsTheFirstSceneWhichDropsTheFinishedLevels()
+    public void ASoftResetSavesAndReloadsTheFirstSceneAsAFirstLaunch()
     {
         FreshStart();
-        SaveManager.Instance.SetValue(SaveManager.HighestFinishedLevel, 5);
         SHGUI gui = NewTerminal();
         new GameObject("LevelSetup").AddComponent<LevelSetup>();
         new GameObject("_TextOverlay").AddComponent<TextManager>();
@@ -87,12 +106,11 @@ public class SaveTests
         gui.LaunchAppByName("APPSoftReset");
         for (int frame = 0; frame < 1200 && SceneManager.GetActiveScene().name != "PCFirst"; frame++)
             EngineLoop.Step(1f / 60f);
-        Assert.Equal("PCFirst", SceneManager.GetActiveScene().name);
 
-        // The first scene's SettingsInit, as the host builds it.
-        new GameObject("SettingsInit").AddComponent<SettingsInit>();
-        Reload();
-        Assert.Null(SaveManager.Instance.GetValue(SaveManager.HighestFinishedLevel));
+        // SettingsInit in the first scene then drops the finished levels (StartTests boots it).
+        Assert.Equal("PCFirst", SceneManager.GetActiveScene().name);
+        Assert.True(piOsMenuLauncher.ForceFirstLaunch);
+        Assert.True(File.Exists(Application.persistentDataPath + "/super.hot"));
         piOsMenuLauncher.ForceFirstLaunch = false;
     }
 

@@ -30,9 +30,11 @@ public class ServicesTests
         Environment.SetEnvironmentVariable("SUPERSHOUT_ADDRESS", "http://127.0.0.1:9");
     }
 
+    // A scene built as the host builds it, for a player who has played before (the menu opens at once).
     static void Scene(string name, Action<string> builder = null)
     {
         SaveTests.FreshStart();
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
         SceneManager.SceneBuilder = builder ?? Scenes.Build;
@@ -107,8 +109,9 @@ public class ServicesTests
                     context.Response.Close();
                 }
             }
-            catch (HttpListenerException)
+            catch (Exception)
             {
+                // Closed when its time was up.
             }
             finally
             {
@@ -176,15 +179,17 @@ public class ServicesTests
     public void WithTheMessagesServerDownOrAnsweringBadlyNothingShowsAndTheGameGoesOn()
     {
         ForgetKillstagramId();
-        SupershoutClient.Address = KillstagramController.FrontendAddress = Serve(4, ("/api/id", "[\"id7\",\"token7\"]"), ("/api/Messages/id7", "null"));
-        Scene("SHMenu");
+        string server = Serve(4, ("/api/id", "[\"id7\",\"token7\"]"), ("/api/Messages/id7", "null"));
+        KillstagramController.FrontendAddress = server;
         SupershoutClient.Address = FreePort();
+        Scene("SHMenu");
         new GameObject("Supershout").AddComponent<SupershoutHandler>();
         Assert.True(RunUntil(() => KillstagramIdManager.Instance.GetCachedKillstagramId() != null, 5f));
-        SaveTests.Run(0.5f);
+        RunUntil(() => false, 0.5f);
 
-        SupershoutClient.Address = KillstagramController.FrontendAddress;
-        RunUntil(() => false, 1f);
+        SupershoutClient.Address = server;
+        Assert.True(RunUntil(() => received.Contains("/api/Messages/id7 0"), 5f));
+        RunUntil(() => false, 0.5f);
         Assert.DoesNotContain("null", Shown());
     }
 
@@ -220,17 +225,13 @@ public class ServicesTests
     }
 
     [Fact]
-    public void HoldingTheRestartKeyRestartsTheLevel()
+    public void EscapeInALevelGoesBackToTheMenuAndKeepsTheLevel()
     {
         Level();
-        PlayerActions before = PlayerActions.CURRENT;
-        Input.SetKey(KeyCode.R, true);
-        SaveTests.Run(0.3f);
-        Assert.Contains("PlayerActions.01.V_HOLD_TO_RESTART".T(), Shown());
-        SaveTests.Run(2f);
-        Input.SetKey(KeyCode.R, false);
-        SaveTests.Run(1f);
-        Assert.NotEqual(before, PlayerActions.CURRENT);
+        Input.PressKey(KeyCode.Escape);
+        SaveTests.Run(3f);
+        Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal("BeltatixDarkAlley_P", ((LevelInfo)SaveManager.Instance.SaveData["lastPlayedLevel"]).SceneFileName);
     }
 
     [Fact]
@@ -244,8 +245,16 @@ public class ServicesTests
         foreach (char c in "god true\r")
             Input.PressKey(KeyCode.None, c.ToString());
         SaveTests.Run(0.5f);
-        MainDebug.allowDebugKeys = false;
         Assert.True(PlayerActions.CURRENT.LaughsInTheFaceOfDeath);
+
+        foreach (char c in "kill nobody\r")
+            Input.PressKey(KeyCode.None, c.ToString());
+        SaveTests.Run(0.5f);
+        Assert.Contains("no object called nobody", Shown());
+        Input.PressKey(KeyCode.Escape);
+        SaveTests.Run(0.1f);
+        MainDebug.allowDebugKeys = false;
+        Assert.Null(AppSHConsole.Instance);
     }
 
     [Fact]

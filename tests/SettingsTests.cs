@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Assets.Scripts;
 using UnityEngine;
@@ -6,8 +7,14 @@ using Xunit;
 
 // The settings pages write Settings (kept in super.hot) and the option apps write config.json; both are read
 // back and applied on the next start.
-public class SettingsTests
+public class SettingsTests : IDisposable
 {
+    // What a test changed in the save, the settings and the engine stays out of the tests after it.
+    public void Dispose()
+    {
+        SaveTests.CleanUp();
+    }
+
     [Fact]
     public void AVolumeChangedOnTheAudioPageIsAppliedSavedAndBackAfterARestart()
     {

@@ -36,6 +36,8 @@ namespace UnityEngine
             RunInvokes();
             Coroutines.Step(false);
             Broadcast("LateUpdate");
+            BroadcastToCameras("OnPreRender");
+            BroadcastToCameras("OnPostRender");
             Coroutines.Step(true);
             RunDestroys();
         }
@@ -154,6 +156,14 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in behaviours.ToArray())
                 if (behaviour.started && !behaviour.destroyed && behaviour.isActiveAndEnabled)
+                    Messages.Call(behaviour, message);
+        }
+
+        // Each enabled camera "renders" (nothing is drawn): the scripts on it hear of it as they would.
+        static void BroadcastToCameras(string message)
+        {
+            foreach (MonoBehaviour behaviour in behaviours.ToArray())
+                if (behaviour.started && !behaviour.destroyed && behaviour.isActiveAndEnabled && behaviour.GetComponent<Camera>() is Camera camera && camera.enabled)
                     Messages.Call(behaviour, message);
         }
 

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Utilities
                 TimeLeft = timeout,
                 FromTimeControlScale = fromTimeControlScale
             };
-            // Locked: the messages client enqueues from its download thread.
+            // Locked: the messages client enqueues from its download thread (SupershoutHandler).
             lock (actions)
             {
                 actions.Add(delayed);
@@ -56,12 +56,18 @@ namespace Assets.Scripts.Utilities
 
         public void Cancel(Guid handle)
         {
-            actions.RemoveAll(a => a.Handle == handle);
+            lock (actions)
+            {
+                actions.RemoveAll(a => a.Handle == handle);
+            }
         }
 
         public void CancelAll()
         {
-            actions.Clear();
+            lock (actions)
+            {
+                actions.Clear();
+            }
         }
 
         void Update()
@@ -69,17 +75,24 @@ namespace Assets.Scripts.Utilities
             // Works on a copy, since an action may enqueue or cancel others while it runs.
             List<DelayedAction> due = new List<DelayedAction>();
             lock (actions)
-            foreach (DelayedAction delayed in actions)
             {
-                delayed.TimeLeft -= delayed.FromTimeControlScale ? Time.deltaTime : Time.unscaledDeltaTime;
-                if (delayed.TimeLeft <= 0f)
+                foreach (DelayedAction delayed in actions)
                 {
-                    due.Add(delayed);
+                    delayed.TimeLeft -= delayed.FromTimeControlScale ? Time.deltaTime : Time.unscaledDeltaTime;
+                    if (delayed.TimeLeft <= 0f)
+                    {
+                        due.Add(delayed);
+                    }
                 }
             }
             foreach (DelayedAction delayed in due)
             {
-                if (actions.Remove(delayed))
+                bool removed;
+                lock (actions)
+                {
+                    removed = actions.Remove(delayed);
+                }
+                if (removed)
                 {
                     delayed.Action();
                 }
