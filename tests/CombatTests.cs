@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,10 +17,11 @@ public class CombatTests
         // A replay an earlier level left playing, and a challenge, would carry over (both are static).
         SHReplays.SHReplaysManager.Instance.StopPlayback();
         GameplayModifiers.ResetChallenge();
-        MethodInfo build = typeof(Prefabs).Assembly.GetType("Scenes").GetMethod("Build");
+        // The kill count is static too; launching a level from the menu zeroes it.
+        LevelSetup.CurrentGameKills = 0;
         SceneManager.SceneBuilder = name =>
         {
-            build.Invoke(null, new object[] { name });
+            Scenes.Build(name);
             // The host's crosshairs have no material yet; the guns tint it (reported to the host).
             foreach (Crosshair crosshair in Object.FindObjectsOfType<Crosshair>())
                 crosshair.GetComponent<MeshRenderer>().material = crosshair.GetComponent<MeshRenderer>().material ?? new Material((Shader)null);

@@ -25,4 +25,26 @@ public class ComponentTests
             EngineLoop.Step(1f / 60f);
         Assert.InRange(spin.transform.eulerAngles.y - settled, 8.5f, 9.5f);
     }
+
+    [Fact]
+    public void DelayedCallTweensOverGameTimeAndCallsBackAtTheEnd()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        int calls = 0;
+        DelayedCall.Invoke(() => calls++, 1f);
+        float start = DelayedCall.CURRENT.XXX;
+        for (int i = 0; i < 30; i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.Equal(0, calls);
+        float halfway = DelayedCall.CURRENT.XXX;
+        Assert.NotEqual(start, halfway);
+
+        for (int i = 0; i < 40; i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.Equal(1, calls);
+        float end = DelayedCall.CURRENT.XXX;
+        EngineLoop.Step(1f / 60f);
+        Assert.Equal(end, DelayedCall.CURRENT.XXX);
+    }
 }

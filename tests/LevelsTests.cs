@@ -10,7 +10,6 @@ public class LevelsTests
     static readonly List<string> shown = new List<string>();
     static readonly List<string> subtitles = new List<string>();
     static System.Action built;
-    static string pre;
 
     static void Start(string scene)
     {
@@ -18,6 +17,8 @@ public class LevelsTests
         EngineLoop.RethrowExceptions = true;
         MainDebug.AnalyticsActive = false;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        // A replay that another test left playing would outlive its level, as it can't here in the game.
+        SHReplays.SHReplaysManager.Instance.StopPlayback();
         loaded.Clear();
         built = null;
         shown.Clear();
@@ -26,6 +27,8 @@ public class LevelsTests
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
         piOsMenuLauncher.ForceFirstLaunch = false;
         LevelSetup.CurrentLevelInfo = null;
+        // The list is read afresh from GameData (other tests leave their levels' infos changed).
+        LevelSetup.Levels.Clear();
         SceneManager.SceneBuilder = name =>
         {
             loaded.Add(name);
@@ -57,7 +60,6 @@ public class LevelsTests
     static GameObject PlayDarkAlley(float seconds, int secondWave = 1)
     {
         Start("SHMenu");
-        pre = LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1).ID + " " + LevelSetup.Levels.FindIndex(l => l.SceneFileName == "BeltatixDarkAlley_P") + " " + LevelSetup.Levels.Find(l => l.SceneFileName == "BeltatixDarkAlley_P").ID;
         GameObject enemies = null;
         built = () =>
         {
@@ -84,11 +86,10 @@ public class LevelsTests
     public void ALevelLaunchedFromTheMenuRunsItsScriptAndWinningUnlocksItAndLoadsTheNext()
     {
         GameObject secondWave = PlayDarkAlley(0f, 0);
-        string dbg = LevelSetup.CurrentLevelInfo.ID + " " + LevelSetup.CurrentLevelInfo.SceneFileName + " " + LevelSetup.GetLevelIndexByID(LevelSetup.CurrentLevelInfo.ID) + " " + LevelSetup.Levels.Count + " " + (GameplayModifiers.CurrentChallenge == null);
         Run(30f, () => loaded.Count > 2);
         Assert.Contains(shown, s => s.Contains("BeltatixDarkAlley.02"));
         Assert.True(secondWave.activeSelf);
-        Assert.True("SEG_THATWASCLOSE" == loaded[2], pre + " / " + dbg + " " + LevelSetup.CurrentLevelInfo.ID + " " + LevelSetup.CurrentLevelInfo.SceneFileName);
+        Assert.Equal("SEG_THATWASCLOSE", loaded[2]);
         Assert.Equal("DARKALLEY", SaveManager.Instance.GetValue("highestfinishedLevel", null));
     }
 
