@@ -25,6 +25,8 @@ static class Scenes
             Terminal();
             HollowPlayer();
             Obj("piOsMenuLauncher", null, "piOsMenuLauncher");
+            // APPvideo (video.exe, backers.exe) finds the movie camera by name and turns it on while a movie plays.
+            Obj("MovieCameraASCII", null, "UnityEngine.Camera", "BlitRenderTexture").GetComponent<Camera>().enabled = false;
             // Reloads the menu when the settings page changes the language.
             Obj("LocalizationLanguageSelector", null, "LocalizationLanguageSelector");
         },

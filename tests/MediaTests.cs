@@ -180,13 +180,7 @@ public class MediaTests
     [Fact]
     public void VideoPlaysOverTheMenuUntilEnter()
     {
-        Load("SHMenu", () =>
-        {
-            // The menu scene's movie camera, which APPvideo finds by name.
-            GameObject camera = new GameObject("MovieCameraASCII");
-            camera.AddComponent<Camera>().enabled = false;
-            camera.AddComponent<BlitRenderTexture>();
-        });
+        Load("SHMenu");
         Run(60);
         SHGUI.current.ShowVideo("video");
         Run(30);
