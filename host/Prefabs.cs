@@ -20,6 +20,13 @@ public static class Prefabs
 
     public static void Register()
     {
+        // AppRaycast (raycast.exe) splits this model into triangles: its art is not here, so the mesh is blank.
+        Resources.PrefabBuilders["mad"] = () =>
+        {
+            GameObject prefab = new GameObject("mad");
+            prefab.AddComponent<MeshFilter>().mesh = new Mesh();
+            return prefab;
+        };
         foreach (string path in particles)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);

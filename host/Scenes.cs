@@ -220,19 +220,7 @@ static class Scenes
             Set(weapon, "TakedownWeapon", "PlayerHand", Get(Child(weapon, "Hand", null, "UnityEngine.MeshRenderer", "UnityEngine.Animator", "PlayerHand"), "PlayerHand"));
             return weapon;
         }));
-        // Crosshair2D.Instance: weapons and the level flow set the crosshair. Its Awake keys one Crosshair child per type
-        // (each tints its renderer's material); it shows HotswitchCrosshair.Instance and turns its CrosshairCamera off
-        // while the screen is black.
-        GameObject crosshair = Obj("Crosshair2D", null, "Crosshair2D");
-        Child(crosshair, "HotswitchCrosshair", null, "HotswitchCrosshair");
-        Type crosshairType = Find("Crosshair")?.GetField("Type").FieldType;
-        foreach (object type in crosshairType == null ? new object[0] : Enum.GetValues(crosshairType))
-        {
-            GameObject child = Child(crosshair, type.ToString(), null, "UnityEngine.MeshRenderer", "Crosshair");
-            Set(child, "Crosshair", "Type", type);
-            Set(child, "UnityEngine.MeshRenderer", "material", new Material((Shader)null));
-        }
-        Set(crosshair, "Crosshair2D", "CrosshairCamera", Get(Child(crosshair, "CrosshairCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
+        Crosshairs();
         // BriraroAiManager.CURRENT: enemies and their factories register with it; its Awake finds the player.
         Obj("BriraroAiManager", null, "BriraroAiManager");
         // AIEnvironment.Instance: the enemies' cover and paths (BriraroAiManager, PlayerActions).
@@ -259,6 +247,23 @@ static class Scenes
         Obj("PoolerScript", null, "PoolerScript");
         Obj("StaticParticles", null, "StaticParticles");
         Obj("MaterialDefinitions", null, "MaterialDefinitions");
+    }
+
+    // Crosshair2D.Instance: weapons and the level flow set the crosshair. Its Awake keys one
+    // Crosshair child per type (each tints its renderer's material); it shows HotswitchCrosshair.Instance and turns
+    // its CrosshairCamera off while the screen is black.
+    static void Crosshairs()
+    {
+        GameObject crosshair = Obj("Crosshair2D", null, "Crosshair2D");
+        Child(crosshair, "HotswitchCrosshair", null, "HotswitchCrosshair");
+        Type crosshairType = Find("Crosshair")?.GetField("Type").FieldType;
+        foreach (object type in crosshairType == null ? new object[0] : Enum.GetValues(crosshairType))
+        {
+            GameObject child = Child(crosshair, type.ToString(), null, "UnityEngine.MeshRenderer", "Crosshair");
+            Set(child, "Crosshair", "Type", type);
+            Set(child, "UnityEngine.MeshRenderer", "material", new Material((Shader)null));
+        }
+        Set(crosshair, "Crosshair2D", "CrosshairCamera", Get(Child(crosshair, "CrosshairCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
     }
 
     // A prefab (an asset, outside the scene) that a scene script holds, built through Resources.PrefabBuilders.
