@@ -47,13 +47,13 @@ public class LocalizationTests : IDisposable
         new GameObject("LocalizationLanguageSelector").AddComponent<LocalizationLanguageSelector>();
         SHGUI gui = SaveTests.NewTerminal();
         gui.LaunchAppByName("APPControlsSettings");
-        SaveTests.Run(1f);
+        TestSetup.Run(1f);
 
         // Down to the language, one to the right (ENG to POL), Escape, and Yes to "apply unsaved changes".
         foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.Escape, KeyCode.Return })
         {
             Input.PressKey(key);
-            SaveTests.Run(0.2f);
+            TestSetup.Run(0.2f);
         }
 
         Assert.Equal(LocalizationLanguageSelector.AvailableLanguage.POL, Settings.Instance.CurrentLanguage);

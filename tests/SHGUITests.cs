@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 
 // A view that notes the keys it is given.
 public class SHGUITestKeyView : SHGUIview
@@ -25,12 +26,6 @@ public class SHGUITests
         SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
         EngineLoop.Step(1f / 60f);
         return gui;
-    }
-
-    static void Run(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 1f / 60f)
-            EngineLoop.Step(1f / 60f);
     }
 
     static string Row(SHGUI gui, int y)

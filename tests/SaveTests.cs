@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSetup;
 
 // super.hot through SaveManager, and the settings apps that change it.
 public class SaveTests : IDisposable
@@ -49,12 +50,6 @@ public class SaveTests : IDisposable
         SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
         Run(1f / 60f);
         return gui;
-    }
-
-    internal static void Run(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 1f / 60f)
-            EngineLoop.Step(1f / 60f);
     }
 
     // What a restart reads: the file alone.

@@ -39,7 +39,7 @@ public class ServicesTests
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
         SceneManager.SceneBuilder = builder ?? Scenes.Build;
         SceneManager.LoadScene(name);
-        SaveTests.Run(0.5f);
+        TestSetup.Run(0.5f);
     }
 
     // A level as the host builds it, with what the host leaves out: the enemies that its script wakes, the
@@ -133,7 +133,7 @@ public class ServicesTests
         SaveTests.FreshStart();
         AchievementSerializer.Instance.Initialize();
         new GameObject("SteamTestAchievement").AddComponent<SteamTestAchievement>();
-        SaveTests.Run(0.1f);
+        TestSetup.Run(0.1f);
 
         AchievementKatanaKill katanaKill = new AchievementKatanaKill();
         katanaKill.Tick();
@@ -229,7 +229,7 @@ public class ServicesTests
     {
         Level();
         Input.PressKey(KeyCode.Escape);
-        SaveTests.Run(3f);
+        TestSetup.Run(3f);
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
         Assert.Equal("BeltatixDarkAlley_P", ((LevelInfo)SaveManager.Instance.SaveData["lastPlayedLevel"]).SceneFileName);
     }
@@ -240,19 +240,19 @@ public class ServicesTests
         Level();
         MainDebug.allowDebugKeys = true;
         Input.PressKey(KeyCode.BackQuote, "");
-        SaveTests.Run(0.2f);
+        TestSetup.Run(0.2f);
         Assert.NotNull(AppSHConsole.Instance);
         foreach (char c in "god true\r")
             Input.PressKey(KeyCode.None, c.ToString());
-        SaveTests.Run(0.5f);
+        TestSetup.Run(0.5f);
         Assert.True(PlayerActions.CURRENT.LaughsInTheFaceOfDeath);
 
         foreach (char c in "kill nobody\r")
             Input.PressKey(KeyCode.None, c.ToString());
-        SaveTests.Run(0.5f);
+        TestSetup.Run(0.5f);
         Assert.Contains("no object called nobody", Shown());
         Input.PressKey(KeyCode.Escape);
-        SaveTests.Run(0.1f);
+        TestSetup.Run(0.1f);
         MainDebug.allowDebugKeys = false;
         Assert.Null(AppSHConsole.Instance);
     }
@@ -266,7 +266,7 @@ public class ServicesTests
         TextWriter stderr = Console.Error;
         Console.SetError(log);
         gui.LaunchLuaAppByScriptName("luabinding.lua");
-        SaveTests.Run(0.1f);
+        TestSetup.Run(0.1f);
         Console.SetError(stderr);
         Assert.Contains("Hello", log.ToString());
     }

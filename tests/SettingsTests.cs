@@ -21,13 +21,13 @@ public class SettingsTests : IDisposable
         SaveTests.FreshStart();
         SHGUI gui = SaveTests.NewTerminal();
         gui.LaunchAppByName("AppAudioSettings");
-        SaveTests.Run(1f);
+        TestSetup.Run(1f);
 
         // Down to the master volume, one step lower, Escape, and Yes to "apply unsaved changes".
         foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.Escape, KeyCode.Return })
         {
             Input.PressKey(key);
-            SaveTests.Run(0.2f);
+            TestSetup.Run(0.2f);
         }
         float decibels;
         AudioManager.Instance.mixer.GetFloat("MasterFader", out decibels);
@@ -49,7 +49,7 @@ public class SettingsTests : IDisposable
         Settings.Instance.SavedQualitySettings = SHQualitySettings.QualityLevelID.High;
         SHGUI gui = SaveTests.NewTerminal();
         gui.LaunchAppByName("APPGraphicsSettings");
-        SaveTests.Run(1f);
+        TestSetup.Run(1f);
 
         // Down past gamma, vsync, preset and the separator to the shadows, one step lower (High to Medium),
         // Escape, and Yes to "apply unsaved changes".
@@ -72,7 +72,7 @@ public class SettingsTests : IDisposable
     static void Press(KeyCode key)
     {
         Input.PressKey(key);
-        SaveTests.Run(0.2f);
+        TestSetup.Run(0.2f);
     }
 
     [Fact]
@@ -81,9 +81,9 @@ public class SettingsTests : IDisposable
         string dir = SaveTests.FreshStart();
         SHGUI gui = SaveTests.NewTerminal();
         gui.LaunchAppByName("APPSetFramecap");
-        SaveTests.Run(1f);
+        TestSetup.Run(1f);
         Input.PressKey(KeyCode.Return);
-        SaveTests.Run(0.2f);
+        TestSetup.Run(0.2f);
         new APPSetSpeedrunTimer().OptionSelectedCallback(3);
 
         Assert.Contains("\"fps_limit\":30", File.ReadAllText(dir + "/config.json"));

@@ -1,15 +1,10 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSetup;
 
 public class StartTests
 {
-    static void Run(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += 1f / 60f)
-            EngineLoop.Step(1f / 60f);
-    }
-
     [Fact]
     public void TheFirstSceneLoadsTheSaveAndOpensTheMenuOnTheTerminal()
     {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps its objects and clock in static state, so the tests run one at a time.
@@ -20,4 +21,11 @@ static class TestSetup
     }
 
     public static void Init() { }
+
+    // Runs the engine's frames, 60 to a second of real time, for the given seconds.
+    internal static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 1f / 60f)
+            EngineLoop.Step(1f / 60f);
+    }
 }
