@@ -24,11 +24,40 @@ static class Scenes
         {
             Terminal();
             HollowPlayer();
+            // clicker1.exe (APPshclicker) turns Crosshair2D.Instance off while it runs.
+            Crosshairs();
+            // CameraManager.Instance: Crosshair2D.Update reads its blackness fade and crosshair ray. Its Awake finds
+            // "UICamera" and "_Camera", whose StandardCameraPrefab hands over the menu's camera and a blackness camera.
+            Obj("UICamera", null, "UnityEngine.Camera");
+            GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab");
+            Set(cameras, "StandardCameraPrefab", "StandardCamera", GameObject.Find("Camera").GetComponent<Camera>());
+            Set(cameras, "StandardCameraPrefab", "BlacknessCamera", Get(Child(cameras, "BlacknessCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
+            Obj("CameraManager", null, "CameraManager");
             Obj("piOsMenuLauncher", null, "piOsMenuLauncher");
             // APPvideo (video.exe, backers.exe) finds the movie camera by name and turns it on while a movie plays.
             Obj("MovieCameraASCII", null, "UnityEngine.Camera", "BlitRenderTexture").GetComponent<Camera>().enabled = false;
             // Reloads the menu when the settings page changes the language.
             Obj("LocalizationLanguageSelector", null, "LocalizationLanguageSelector");
+        },
+        // The legacy uGUI menu: SEG_WELCOMEBACK and SEG_THESYSTEMHASYOU end in it, and its IntroScreen reloads it on
+        // Escape. No LevelSetup: nothing here finds one.
+        ["MenuNC"] = () =>
+        {
+            // SHGUI.current and PlayerActions.CURRENT: AudioManager.UpdateMixers reads them every frame.
+            Obj("SHGUI", null, "SHGUI");
+            HollowPlayer();
+            // AudioManager.Instance: the Prompter's keys and the title's words (TextManager); IntroPrompterScript takes
+            // the title's clips from AudioManager.AudioClips, which it fills.
+            Obj("AudioManager", null, "AudioManager");
+            // CameraEffectsManager.Instance: IntroPrompterScript.endIntro looks for it.
+            Obj("CameraEffectsManager", null, "Utilities.CameraEffects.CameraEffectsManager");
+            // TextManager.THIS: the title, the hints and the intro screen's words.
+            Obj("_TextOverlay", null, "TextManager");
+            // TutorialManager.CURRENT: the intro screen's hint and LevelButtonHandler.
+            Obj("TutorialManager", null, "TutorialManager");
+            // MenuScreen selects the active level's button through the EventSystem.
+            Obj("EventSystem", null, "UnityEngine.EventSystems.EventSystem");
+            LegacyMenu();
         },
     };
 
@@ -203,6 +232,8 @@ static class Scenes
         // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
         GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions", "CameraLookTimeControl");
         Child(player, "Forward", null);
+        // PlayerController stands on what its rays meet on the Environment layer.
+        Set(player, "PlayerController", "groundLayers", (LayerMask)LayerMask.GetMask("Environment"));
         GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);
@@ -230,6 +261,9 @@ static class Scenes
         Set(hotswitch, "TeleportPower", "ParticlesPrefab", Prefab("HotswitchParticles", () => Obj("HotswitchParticles", null)));
         // BralarixRecorder.Current: the replay marks throws, pickups and kills (PlayerActions, HandManager, enemies).
         Obj("BralarixRecorder", null, "BralarixRecorder");
+        // Found by no one: SHReplays records the level from its start, runs the replay clock (SHReplaysManager) and
+        // ends the recording and a replay's playback when the level unloads.
+        Obj("SHReplays", null, "SHReplays.SHReplays");
         // Folders.Awake finds the folders that bullets, trails, particles, decals, pickups, sounds, debris and enemies go in.
         foreach (string folder in new[] { "Particles", "Bullets", "Trails", "Decals", "Pickups", "Audio", "Debris", "AI" })
             Obj(folder, null);
@@ -264,6 +298,30 @@ static class Scenes
             Set(child, "UnityEngine.MeshRenderer", "material", new Material((Shader)null));
         }
         Set(crosshair, "Crosshair2D", "CrosshairCamera", Get(Child(crosshair, "CrosshairCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
+    }
+
+    // MenuNC's menu. IntroPrompterScript (on the Prompter, Prompter.CURRENT) types the boot text, darkening its Limited
+    // image, then lets the player in; it comes first, since on a return from a level its Start moves to the level list
+    // before that list fills itself. MainMenu (MainMenu.Instance) slides between its Screens, the IntroScreen and the
+    // LevelsScreen, which fills itself from GameData's story with copies of its button prototype (a LevelButtonHandler
+    // and a label), and shows an arrow toward each neighbour.
+    static void LegacyMenu()
+    {
+        GameObject prompter = Obj("Prompter", null, "Prompter", "IntroPrompterScript");
+        Set(prompter, "IntroPrompterScript", "Limited", Get(Child(prompter, "Limited", null, "UnityEngine.UI.Image"), "UnityEngine.UI.Image"));
+        GameObject menu = Obj("MainMenu", null, "UnityEngine.RectTransform", "MainMenu");
+        GameObject intro = Child(menu, "Intro", null, "UnityEngine.RectTransform", "IntroScreen");
+        GameObject levels = Child(menu, "Levels", null, "UnityEngine.RectTransform", "LevelsScreen");
+        GameObject button = Child(levels, "Button", null, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "LevelButtonHandler");
+        Child(button, "Label", null, "UnityEngine.RectTransform", "UnityEngine.UI.Text");
+        Set(levels, "LevelsScreen", "ButtonPrototype", button);
+        Set(levels, "LevelsScreen", "FillLevelsList", true);
+        Set(levels, "LevelsScreen", "xmlElementsToLoad", "Story");
+        SetList(intro, "IntroScreen", "ButtonsList");
+        SetList(levels, "LevelsScreen", "ButtonsList");
+        SetList(menu, "MainMenu", "Screens", Get(intro, "IntroScreen"), Get(levels, "LevelsScreen"));
+        Set(menu, "MainMenu", "LeftArrow", Child(menu, "LeftArrow", null));
+        Set(menu, "MainMenu", "RightArrow", Child(menu, "RightArrow", null));
     }
 
     // A prefab (an asset, outside the scene) that a scene script holds, built through Resources.PrefabBuilders.
@@ -321,6 +379,19 @@ static class Scenes
             info.SetValue(component, info.FieldType.IsEnum ? Enum.ToObject(info.FieldType, value) : value);
         else
             component?.GetType().GetProperty(field)?.SetValue(component, value);
+    }
+
+    // A list that the scene stores on a script (the engine never leaves one null), holding the given items.
+    static void SetList(GameObject go, string script, string field, params object[] items)
+    {
+        Component component = Get(go, script);
+        FieldInfo info = component?.GetType().GetField(field);
+        if (info == null)
+            return;
+        System.Collections.IList list = (System.Collections.IList)(info.GetValue(component) ?? Activator.CreateInstance(info.FieldType));
+        foreach (object item in items)
+            list.Add(item);
+        info.SetValue(component, list);
     }
 
     static IEnumerable<Type> Types()

@@ -41,6 +41,8 @@ public class LevelButtonHandler : MonoBehaviour
 
     private void LoadLevel()
     {
+        // LevelSetup.Awake takes the level from CurrentLevelInfo, which still names the scene before the menu.
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName(levelFilename);
         Application.LoadLevel(levelFilename);
     }
 }

@@ -88,11 +88,13 @@ namespace Assets.Scripts.Levels
         }
 
         /// <summary>
-        /// The view fades in and the player's looking gets the sensitivities that CameraLook.Start put aside.
+        /// The view fades in, the player walks again (PlayerController.Awake takes it away) and its looking gets
+        /// the sensitivities that CameraLook.Start put aside.
         /// </summary>
         public void ExternalCameraFadeIn(float time)
         {
             levelLoadedFadeInNow = true;
+            BlockPlayerWalking(false);
             foreach (CameraLook look in FindObjectsOfType<CameraLook>())
             {
                 look.sensitivityX = look.originalSensitivityX;

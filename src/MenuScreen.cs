@@ -176,6 +176,9 @@ public abstract class MenuScreen : MonoBehaviour {
     /// </summary>
     public void LockUnfinishedLevels() {
         var lastFinishedLevel = (string) SaveManager.Instance.GetValue("highestfinishedLevel", "nope");
+        // The save names the level by its unique name (LevelSetup.SaveIfHighest), the buttons by its scene.
+        var finishedScene = LevelSetup.GetLevelInfoByUniqueSHName(lastFinishedLevel).SceneFileName;
+        lastFinishedLevel = finishedScene != string.Empty ? finishedScene : lastFinishedLevel;
         int indexForLevelThatShouldBeUnlocked = 0;
         Debug.Log(lastFinishedLevel);
         if(lastFinishedLevel != "nope") {
@@ -256,7 +259,8 @@ public abstract class MenuScreen : MonoBehaviour {
     }
 
     public void SetFocusOnLastPlayedLevel(){
-        var lastPlayedLevel = (string) SaveManager.Instance.GetValue("lastPlayedLevel", "nope");
+        // The save holds the last played level's LevelInfo.
+        var lastPlayedLevel = (SaveManager.Instance.GetValue("lastPlayedLevel", null) as LevelInfo)?.SceneFileName ?? "nope";
         int index = 0;
         Debug.Log(lastPlayedLevel);
         if(lastPlayedLevel != "nope") {

@@ -40,7 +40,7 @@ public class Settings
     public float Gamma = 1f;
     public bool Vsync = true;
     public SHQuality.SHQualityOption QualitySettings = SHQuality.SHQualityOption.Best;
-    public SHQualitySettings.QualityLevelID SavedQualitySettings = SHQualitySettings.QualityLevelID.XboxOne;
+    public SHQualitySettings.QualityLevelID SavedQualitySettings = SHQualitySettings.QualityLevelID.High;
     public bool AAEffect = true;
     public bool ChromaticAberrationEffect = true;
     public bool LockPhysicsFramerate = false;

@@ -485,6 +485,8 @@ public class TextManager : MonoBehaviour
     {
         shguiTextView = new SHGUIview();
         shguiTextView.dontDrawViewsBelow = false;
+        // Shows words only: the view below it keeps the keys.
+        shguiTextView.interactable = false;
         shguiMainText = shguiTextView.AddSubView(new SHGUItext(string.Empty, 0, SHGUI.current.GetCenterY(), 'w', false)) as SHGUItext;
         shguiSubtitle = shguiTextView.AddSubView(new SHGUItext(string.Empty, 0, SHGUI.current.resolutionY - 2, 'w', false)) as SHGUItext;
         SHGUI.current.AddViewOnTop(shguiTextView);

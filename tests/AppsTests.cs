@@ -56,7 +56,7 @@ public class AppsTests : System.IDisposable
         Run(wait);
     }
 
-    // Walks the open folder's list down to the entry and opens it with Enter.
+    // Walks the open folder's list to the entry and opens it with Enter.
     static void Open(string entry, float wait = 1f)
     {
         SHGUIcommanderview list = (SHGUIcommanderview)Top();
@@ -64,6 +64,8 @@ public class AppsTests : System.IDisposable
         Assert.True(index >= 0, entry + " is not in the list");
         while (list.currentButton < index)
             Press(KeyCode.DownArrow, 0.05f);
+        while (list.currentButton > index)
+            Press(KeyCode.UpArrow, 0.05f);
         Press(KeyCode.Return, wait);
     }
 
@@ -90,6 +92,16 @@ public class AppsTests : System.IDisposable
     {
         Start("SHMenu");
         Open("APPS");
+        SHGUIcommanderview apps = (SHGUIcommanderview)Top();
+        // clicker1.exe counts on F, each word showing for 2 s; it turns the menu's crosshair off while it runs.
+        Open("clicker1.exe");
+        Assert.IsType<APPshclicker>(Top());
+        Press(KeyCode.F, 2.1f);
+        Press(KeyCode.F);
+        Assert.Equal("HOT", Shown());
+        Press(KeyCode.Escape, 2f);
+        Assert.Same(apps, Top());
+
         Open("clicker.exe");
         Assert.IsType<APPShClicker2>(Top());
         string next = LevelSetup.GetNextLevelInfo().SceneFileName;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Levels;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Utilities.CameraEffects;
 using Xunit;
 
@@ -22,43 +21,15 @@ public class EffectsTestLevelFlowControl : LevelTimeline
 
 public class CameraEffectsTests
 {
-    const string Scene = "EffectsTestLevel";
-
-    static void BuildLevel()
-    {
-        new GameObject("LevelSetup").AddComponent<LevelSetup>();
-        new GameObject("_TextOverlay").AddComponent<TextManager>();
-        new GameObject("SHGUI").AddComponent<SHGUI>();
-        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
-        new GameObject("TutorialManager").AddComponent<TutorialManager>();
-        new GameObject("CameraEffectsManager").AddComponent<CameraEffectsManager>();
-        new GameObject("TextCamera").AddComponent<Camera>();
-        // Its audio source, movie player and text come with it.
-        new GameObject("OverlayQueue").AddComponent<OverlayQueue>();
-        GameObject holder = new GameObject("FlowControl");
-        GameObject flow = new GameObject("LevelFlowControl");
-        flow.transform.parent = holder.transform;
-        flow.AddComponent<LevelFlowControl>();
-        flow.AddComponent<EffectsTestLevelFlowControl>();
-    }
-
     static void Start()
     {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "effects-" + System.Guid.NewGuid()));
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
         EffectsTestLevelFlowControl.Released = false;
-        SceneManager.SceneBuilder = name =>
+        LevelFlowTests.Load(typeof(EffectsTestLevelFlowControl), new List<string>(), () =>
         {
-            if (name == Scene)
-            {
-                BuildLevel();
-            }
-        };
-        SceneManager.LoadScene(Scene);
-        EngineLoop.Step(1f / 60f);
+            new GameObject("TextCamera").AddComponent<Camera>();
+            // Its audio source, movie player and text come with it.
+            new GameObject("OverlayQueue").AddComponent<OverlayQueue>();
+        });
     }
 
     [Fact]

@@ -14,7 +14,8 @@ public class CombatTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        // A replay an earlier level left playing, and a challenge, would carry over (both are static).
+        // Statics an earlier test leaves: a replay playing (Reset drops its level without the OnDisable in which the
+        // level's SHReplays ends it; the endless summary plays one) and a challenge.
         SHReplays.SHReplaysManager.Instance.StopPlayback();
         GameplayModifiers.ResetChallenge();
         // The kill count is static too; launching a level from the menu zeroes it.

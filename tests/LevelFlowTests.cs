@@ -32,26 +32,9 @@ public class GameCoreTestLevelFlowControl : LevelTimeline
 
 public class LevelFlowTests
 {
-    const string Scene = "GameCoreTestLevel";
-
-    static void BuildLevel()
-    {
-        new GameObject("LevelSetup").AddComponent<LevelSetup>();
-        new GameObject("_TextOverlay").AddComponent<TextManager>();
-        new GameObject("SHGUI").AddComponent<SHGUI>();
-        // Its Update follows the player, whom this scene has none of; its sounds still play.
-        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
-        new GameObject("TutorialManager").AddComponent<TutorialManager>();
-        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
-        GameObject holder = new GameObject("FlowControl");
-        GameObject flow = new GameObject("LevelFlowControl");
-        flow.transform.parent = holder.transform;
-        flow.AddComponent<LevelFlowControl>();
-        flow.AddComponent<GameCoreTestLevelFlowControl>();
-    }
-
-    [Fact]
-    public void StepsRunInOrderShowTheirTextWaitInScaledAndRealTimeAndLoadTheNextLevel()
+    // A level scene named after its script (as LevelTimeline checks) with the managers that the level's steps
+    // reach; the scenes it loads are noted.
+    internal static void Load(System.Type script, List<string> loaded, System.Action extra = null)
     {
         System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamecore-flow-" + System.Guid.NewGuid()));
         EngineLoop.Reset();
@@ -59,18 +42,36 @@ public class LevelFlowTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        GameCoreTestLevelFlowControl.Steps.Clear();
-        List<string> loaded = new List<string>();
+        string scene = script.Name.Replace("FlowControl", string.Empty);
         SceneManager.SceneBuilder = name =>
         {
             loaded.Add(name);
-            if (name == Scene)
-            {
-                BuildLevel();
-            }
+            if (name != scene)
+                return;
+            new GameObject("LevelSetup").AddComponent<LevelSetup>();
+            new GameObject("_TextOverlay").AddComponent<TextManager>();
+            new GameObject("SHGUI").AddComponent<SHGUI>();
+            // Its Update follows the player, whom this scene has none of; its sounds still play.
+            new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+            new GameObject("TutorialManager").AddComponent<TutorialManager>();
+            new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
+            GameObject flow = new GameObject("LevelFlowControl");
+            flow.transform.parent = new GameObject("FlowControl").transform;
+            flow.AddComponent<LevelFlowControl>();
+            flow.AddComponent(script);
+            if (extra != null)
+                extra();
         };
-        SceneManager.LoadScene(Scene);
+        SceneManager.LoadScene(scene);
         EngineLoop.Step(1f / 60f);
+    }
+
+    [Fact]
+    public void StepsRunInOrderShowTheirTextWaitInScaledAndRealTimeAndLoadTheNextLevel()
+    {
+        GameCoreTestLevelFlowControl.Steps.Clear();
+        List<string> loaded = new List<string>();
+        Load(typeof(GameCoreTestLevelFlowControl), loaded);
         Time.timeScale = 0.5f;
 
         List<string> shown = new List<string>();
@@ -91,6 +92,6 @@ public class LevelFlowTests
         Assert.InRange(steps[2].Value - steps[1].Value, 1.9f, 2.2f);
         Assert.InRange(steps[3].Value - steps[2].Value, 0.95f, 1.2f);
         // A scene that GameData does not list counts as the start, so the next level is the second story level.
-        Assert.Equal(new[] { Scene, LevelSetup.Levels[1].SceneFileName }, loaded);
+        Assert.Equal(new[] { "GameCoreTestLevel", LevelSetup.Levels[1].SceneFileName }, loaded);
     }
 }

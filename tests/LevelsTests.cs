@@ -23,8 +23,9 @@ public class LevelsTests
         built = null;
         shown.Clear();
         subtitles.Clear();
-        // Played before: the menu opens without the first launch.
+        // Played before, with no level finished: the menu opens without the first launch.
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SaveManager.Instance.SaveData.Remove(SaveManager.HighestFinishedLevel);
         piOsMenuLauncher.ForceFirstLaunch = false;
         LevelSetup.CurrentLevelInfo = null;
         // The list is read afresh from GameData (other tests leave their levels' infos changed).
@@ -56,8 +57,9 @@ public class LevelsTests
     }
 
     // DarkAlley launched from the menu and played for some seconds. Its scene's second wave is an inactive holder
-    // with a spawner of that many enemies (none: the level is won once its script has run).
-    static GameObject PlayDarkAlley(float seconds, int secondWave = 1)
+    // with a spawner of that many enemies (none: the level is won once its script has run). Without a floor the
+    // player falls, and its jump keeps time running.
+    static GameObject PlayDarkAlley(float seconds, int secondWave = 1, bool floor = false)
     {
         Start("SHMenu");
         GameObject enemies = null;
@@ -68,18 +70,31 @@ public class LevelsTests
             if (secondWave > 0)
                 enemies.AddComponent<BriraroAiSpawner>().EnemiesLeft = secondWave;
             Object.FindObjectOfType<BeltatixDarkAlley_PFlowControl>().EnemiesToSpawn = enemies;
-            // Asked of the host's level scene: the player's death flashes through GlowHitter; SHReplays runs the
-            // replay clock and ends the replay's playback when the level unloads.
-            if (Object.FindObjectOfType<GlowHitter>() == null)
-                new GameObject("GlowHitter").AddComponent<GlowHitter>();
-            if (Object.FindObjectOfType<SHReplays.SHReplays>() == null)
-                new GameObject("SHReplays").AddComponent<SHReplays.SHReplays>();
+            if (floor)
+                Floor();
         };
         SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1));
         Run(20f, () => loaded.Count > 1);
         Assert.Equal("BeltatixDarkAlley_P", loaded[1]);
         Run(seconds);
         return enemies;
+    }
+
+    // The engine's part: the alley's floor, a plane on the Environment layer at the feet of the player as the rig
+    // stands it, met by the rays that point down to it.
+    static void Floor()
+    {
+        PlayerController player = Object.FindObjectOfType<PlayerController>();
+        float height = player.transform.position.y - player.GetComponent<CharacterController>().height;
+        Collider floor = new GameObject("Floor").AddComponent<BoxCollider>();
+        floor.gameObject.layer = LayerMask.NameToLayer("Environment");
+        Physics.RayHits = (origin, direction, maxDistance, layerMask) =>
+        {
+            float distance = (height - origin.y) / direction.y;
+            if (direction.y >= 0f || distance < 0f || distance > maxDistance || (layerMask & 1 << floor.gameObject.layer) == 0)
+                return new RaycastHit[0];
+            return new[] { new RaycastHit { point = origin + direction * distance, normal = Vector3.up, distance = distance, collider = floor } };
+        };
     }
 
     [Fact]
@@ -118,13 +133,7 @@ public class LevelsTests
     [Fact]
     public void WithoutInputTimeFallsToTheMinimumAndLookingOrPunchingRaisesItWithinItsLimits()
     {
-        PlayDarkAlley(6f);
-        // The player's own shifters go: the inert engine never grounds the player, whose jump shifter holds 0.75.
-        TimeControl.TerminateAllTimeShifters();
-        // Asked of the host's player rig: the shifter of looking around, watching the camera.
-        CameraLookTimeControl look = PlayerActions.CURRENT.gameObject.AddComponent<CameraLookTimeControl>();
-        look.CameraAngle = CameraManager.Instance.StandardCamera.transform;
-        Run(0.5f);
+        PlayDarkAlley(6f, 1, true);
         float min = TimeControl.Instance.minTimescale;
         Assert.Equal(min, Time.timeScale, 4);
         Hold(KeyCode.L, 0.2f);
@@ -140,6 +149,27 @@ public class LevelsTests
         TimeControl.forcedTimeScale = 0.2f;
         Run(0.05f);
         Assert.Equal(0.2f, Time.timeScale, 4);
+    }
+
+    [Fact]
+    public void WalkingMovesThePlayerAndTimeAndAJumpLeavesTheGroundAtTheJumpsTimeRate()
+    {
+        PlayDarkAlley(6f, 1, true);
+        PlayerController player = PlayerController.Instance;
+        Vector3 start = player.transform.position;
+        Assert.True(player.IsGrounded);
+        Hold(KeyCode.W, 1f);
+        Assert.True(Vector3.Distance(start, player.transform.position) > 1f, "walked: " + (player.transform.position - start));
+        Assert.Equal(1f, Time.timeScale, 4);
+        Assert.Equal(start.y, player.transform.position.y, 3);
+        Run(0.5f);
+        Input.PressKey(KeyCode.Space);
+        Run(0.1f);
+        Assert.False(player.IsGrounded);
+        Assert.True(player.transform.position.y > start.y, "jumped: " + (player.transform.position - start));
+        Assert.Equal(0.75f, Time.timeScale, 4);
+        Run(3f, () => player.IsGrounded);
+        Assert.Equal(start.y, player.transform.position.y, 3);
     }
 
     [Fact]

@@ -3,11 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-
-// The legacy menu's level list: the scene held a MenuScreen filled from GameData's story.
-public class LegacyLevelsScreen : MenuScreen
-{
-}
+using static TestSetup;
 
 // Sound, music, speedrun timers, the video player, attract mode, the legacy menu, replays after a level and the
 // editor prototypes, in scenes as the host builds them.
@@ -34,14 +30,11 @@ public class MediaTests
                 extra();
         };
         SceneManager.LoadScene(scene);
-        Run(30);
+        Run(0.5f);
     }
 
-    static void Run(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-            EngineLoop.Step(1f / 60f);
-    }
+    // One frame, where a job is followed frame by frame.
+    const float Frame = 1f / 60f;
 
     // J21: the level's music loops on the music channel once the level has loaded; the mixer's pitch follows the time scale.
     [Fact]
@@ -59,7 +52,7 @@ public class MediaTests
 
         // With no time shifter left, game time stops and the sounds sink to their lowest pitch.
         TimeControl.TerminateAllTimeShifters();
-        Run(90);
+        Run(1.5f);
         AudioManager.Instance.mixer.GetFloat("Pitch", out pitch);
         Assert.InRange(pitch, 0.29f, 0.31f);
     }
@@ -78,7 +71,7 @@ public class MediaTests
             rt.enabled = vt.enabled = false;
         });
         ConfigurationManager.Instance.Config.speedrun_timer = 0;
-        Run(60);
+        Run(1f);
         Assert.True(rt.enabled && vt.enabled);
         // Real time since the timers started; level time runs slower while the player stands still.
         Assert.Matches(@"^RT:00:01\.[0-9]{3}$", rt.text);
@@ -88,7 +81,7 @@ public class MediaTests
 
         PlayerActions.CURRENT.state = PlayerState.LevelWin;
         string shown = rt.text;
-        Run(60);
+        Run(1f);
         Assert.Equal(shown, rt.text);
     }
 
@@ -102,52 +95,47 @@ public class MediaTests
         // No server listens there.
         string address = Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress;
         Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = "http://127.0.0.1:9";
-        Load("BeltatixDarkAlley_P", () =>
-        {
-            // What the level scene holds beside the host's objects: the replay clock and the recorder on the main camera.
-            new GameObject("SHReplays").AddComponent<SHReplays.SHReplays>();
-            recorder = Camera.main.gameObject.AddComponent<Utilities.Replays.ReplayRecorder>();
-        });
-        Run(120);
+        Load("BeltatixDarkAlley_P", () => recorder = Camera.main.GetComponent<Utilities.Replays.ReplayRecorder>());
+        Run(2f);
         Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
         BralarixPlayer player = BralarixPlayer.Current;
         Assert.True(player.playback);
         Assert.InRange(SHReplaysManager.Instance.ReplayTotalTime, 1.5f, 3f);
-        Run(60);
+        Run(1f);
         Assert.InRange(player.currentTime, 0.7f, 0.8f);
 
         string folder = Application.dataPath + "/screenshots";
         string[] before = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder) : new string[0];
         Input.PressKey(KeyCode.KeypadPlus);
-        Run(1);
+        Run(Frame);
         string shot = Assert.Single(System.Linq.Enumerable.Except(System.IO.Directory.GetFiles(folder, "*.png"), before));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(shot)[..4]);
         System.IO.File.Delete(shot);
 
         Input.PressKey(KeyCode.F5);
-        Run(1);
+        Run(Frame);
         Assert.True(player.Editing);
         Input.SetKey(KeyCode.F, true);
-        Run(60);
+        Run(1f);
         Input.SetKey(KeyCode.F, false);
-        Run(2);
+        Run(2 * Frame);
         Assert.True(player.IsTrimmed && player.playTrimmed);
         Assert.InRange(player.trimEnd - player.trimStart, 0.2f, 0.3f);
         // The clip plays round and round within its marks.
         for (int frame = 0; frame < 90; frame++)
         {
-            Run(1);
+            Run(Frame);
             Assert.InRange(player.currentTime, player.trimStart, player.trimEnd + 0.02f);
         }
 
         Input.PressKey(KeyCode.E);
-        Run(2);
+        Run(2 * Frame);
         Assert.True(player.capturingReplay);
         for (int frame = 0; frame < 600 && player.capturingReplay; frame++)
         {
             // The engine's part: the main camera has drawn.
             recorder.OnPostRender();
-            Run(1);
+            Run(Frame);
         }
         Assert.False(player.capturingReplay);
         Assert.NotEmpty(Utilities.Replays.ReplayManager.Instance.Frames);
@@ -156,10 +144,10 @@ public class MediaTests
         for (int frame = 0; frame < 1000 && TextManager.THIS.StaticSubtitle.text != error; frame++)
         {
             System.Threading.Thread.Sleep(10);
-            Run(1);
+            Run(Frame);
         }
         Assert.Equal(error, TextManager.THIS.StaticSubtitle.text);
-        Run(120);
+        Run(2f);
         Assert.True(player.Editing && player.playback);
         Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = address;
         player.StopPlayback();
@@ -181,15 +169,15 @@ public class MediaTests
     public void VideoPlaysOverTheMenuUntilEnter()
     {
         Load("SHMenu");
-        Run(60);
+        Run(1f);
         SHGUI.current.ShowVideo("video");
-        Run(30);
+        Run(0.5f);
         Assert.True(Count(Screen(), '░') > 1000);
         Assert.True(GameObject.Find("MovieCameraASCII").GetComponent<Camera>().enabled);
         Assert.True(SHGUI.current.GetComponent<AudioSource>().isPlaying);
 
         Input.PressKey(KeyCode.Return);
-        Run(60);
+        Run(1f);
         Assert.True(Count(Screen(), '░') < 100);
         Assert.Null(SHGUI.current.GetComponent<AudioSource>());
     }
@@ -219,27 +207,47 @@ public class MediaTests
                 screen.SetActive(true);
             }
         };
-        Run(60);
+        Run(1f);
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
         EngineLoop.Step(100000f);
-        Run(30);
+        Run(0.5f);
         Assert.Equal("AttractPC", SceneManager.GetActiveScene().name);
         Assert.True(movie.isPlaying && movie.loop);
 
         Input.PressKey(KeyCode.F);
         for (int frame = 0; frame < 600 && SceneManager.GetActiveScene().name == "AttractPC"; frame++)
-            Run(1);
+            Run(Frame);
         Assert.False(movie.isPlaying);
         Assert.Equal(LevelSetup.GetLevelInfoByID(1).SceneFileName, SceneManager.GetActiveScene().name);
     }
 
-    static GameObject UI(string name, Transform parent, params System.Type[] scripts)
+    // The legacy menu as SEG_WELCOMEBACK ends in it, for a returning player who has finished Desperados (as
+    // LevelSetup.SaveIfHighest stores it: the level's unique name); the first scenes loaded are built, later ones
+    // only noted.
+    static System.Collections.Generic.List<string> LegacyMenu(int built)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        foreach (System.Type script in scripts)
-            go.AddComponent(script);
-        return go;
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        SaveManager.Instance.SetValue("highestfinishedLevel", LocalizationAccessHelperExtensions.T("DESPERADOS"));
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SaveManager.Instance.Save();
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("SEG_WELCOMEBACK");
+        System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
+        SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            if (loaded.Count <= built)
+                Scenes.Build(name);
+        };
+        SceneManager.LoadScene("MenuNC");
+        Run(Frame);
+        // A returning player skips the boot text: the prompter's script opens the menu once the save is read.
+        for (int frame = 0; frame < 300 && !MainMenu.Instance.NavigationActive; frame++)
+        {
+            System.Threading.Thread.Sleep(5);
+            Run(Frame);
+        }
+        return loaded;
     }
 
     // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one; once the intro lets the
@@ -247,56 +255,37 @@ public class MediaTests
     [Fact]
     public void LegacyMenuUnlocksFinishedLevelsAndEnterLoadsTheFurthest()
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        SaveManager.Instance.SetValue("highestfinishedLevel", "BeltatixDesperadosBar_P");
-        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
-        SaveManager.Instance.Save();
-        System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
-        SceneManager.SceneBuilder = name => loaded.Add(name);
-        new GameObject("_TextOverlay").AddComponent<TextManager>();
-        new GameObject("TutorialManager").AddComponent<TutorialManager>();
-        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
-        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
-        GameObject menu = UI("MainMenu", null);
-        menu.SetActive(false);
-        IntroScreen intro = UI("Intro", menu.transform, typeof(IntroScreen)).GetComponent<IntroScreen>();
-        LegacyLevelsScreen levels = UI("Levels", menu.transform, typeof(LegacyLevelsScreen)).GetComponent<LegacyLevelsScreen>();
-        // As the scene stores it (Unity never leaves a serialized list null).
-        levels.ButtonsList = new System.Collections.Generic.List<Button>();
-        intro.ButtonsList = new System.Collections.Generic.List<Button>();
-        levels.FillLevelsList = true;
-        levels.xmlElementsToLoad = "Story";
-        levels.ButtonPrototype = UI("Button", levels.transform, typeof(Image), typeof(Button), typeof(LevelButtonHandler));
-        UI("Label", levels.ButtonPrototype.transform, typeof(Text));
-        MainMenu main = menu.AddComponent<MainMenu>();
-        main.Screens.Add(intro);
-        main.Screens.Add(levels);
-        main.LeftArrow = UI("LeftArrow", menu.transform);
-        main.RightArrow = UI("RightArrow", menu.transform);
-        menu.SetActive(true);
-        // A returning player skips the boot text: the prompter's script opens the menu once the save is read.
-        new GameObject("Prompter").AddComponent<Prompter>();
-        new GameObject("IntroPrompter").AddComponent<IntroPrompterScript>().Limited = UI("Limited", null, typeof(Image)).GetComponent<Image>();
-        for (int frame = 0; frame < 300 && !main.NavigationActive; frame++)
-        {
-            System.Threading.Thread.Sleep(5);
-            Run(1);
-        }
-
+        System.Collections.Generic.List<string> loaded = LegacyMenu(1);
+        MainMenu main = MainMenu.Instance;
         // AddictIntro, DarkAlley and Desperados are open; the rest stay locked.
+        LevelsScreen levels = Object.FindObjectOfType<LevelsScreen>();
         Assert.Equal(new[] { true, true, true, false }, levels.ButtonsList.GetRange(0, 4).ConvertAll(b => b.interactable));
         Assert.Equal("BeltatixDesperadosBar_P", levels.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
         Assert.Null(levels.RightScreen);
 
         Assert.True(main.NavigationActive);
         Input.PressKey(KeyCode.Return);
-        Run(10);
-        Assert.Empty(loaded);
-        Run(10);
-        Assert.Equal(new[] { "BeltatixDesperadosBar_P" }, loaded);
+        Run(0.15f);
+        Assert.Equal(new[] { "MenuNC" }, loaded);
+        Run(0.15f);
+        Assert.Equal(new[] { "MenuNC", "BeltatixDesperadosBar_P" }, loaded);
+        Assert.Equal("BeltatixDesperadosBar_P", LevelSetup.CurrentLevelInfo.SceneFileName);
         Assert.False(main.NavigationActive);
+    }
+
+    // J31: Escape on the intro screen reloads the menu, which skips the intro and opens the level list at the last
+    // played level (the save holds its LevelInfo).
+    [Fact]
+    public void LegacyMenuEscapeReopensAtTheLastPlayedLevel()
+    {
+        SaveManager.Instance.SetValue("lastPlayedLevel", new LevelInfo { SceneFileName = "BeltatixDarkAlley_P" });
+        System.Collections.Generic.List<string> loaded = LegacyMenu(2);
+        Input.PressKey(KeyCode.Escape);
+        Run(0.5f);
+        SaveManager.Instance.SaveData.Remove("lastPlayedLevel");
+        Assert.Equal(new[] { "MenuNC", "MenuNC" }, loaded);
+        Assert.IsType<LevelsScreen>(MainMenu.Instance.ActiveScreen);
+        Assert.Equal("BeltatixDarkAlley_P", MainMenu.Instance.ActiveScreen.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
     }
 
     // J33: Hotcraft lays a random block world on its grid and puts the player above it; the editor gun, aimed at
@@ -308,7 +297,7 @@ public class MediaTests
         EngineLoop.RethrowExceptions = true;
         GameObject player = new GameObject("_Player");
         Hotcraft craft = new GameObject("Hotcraft").AddComponent<Hotcraft>();
-        Run(1);
+        Run(Frame);
         // A floor under every cell of the 7x7 map, and the stacks above it.
         Assert.True(craft.cubes.FindAll(c => c.y == 0).Count == 49 && craft.cubes.Count > 49);
         Assert.Equal(8f, player.transform.position.y);

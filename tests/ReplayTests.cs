@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SHReplays;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ReplayTests
@@ -57,5 +58,34 @@ public class ReplayTests
             Assert.InRange((mimic.MimicObject.transform.position - point.Value).magnitude, 0f, 0.01f);
         }
         SHReplaysManager.Instance.StopPlayback();
+    }
+
+    // J17 in a level as the host builds it: its SHReplays records from the start, the replay plays after it through
+    // BralarixPlayer, and leaving the level for the menu ends the replay with the level.
+    [Fact]
+    public void ALevelIsRecordedPlaysBackAfterwardsAndLeavingItEndsTheReplay()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        MainDebug.AnalyticsActive = false;
+        LevelSetup.CurrentLevelInfo = null;
+        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        SHReplaysManager.Instance.StopPlayback();
+        SceneManager.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LevelTest#59 LabEndless2");
+        TestSetup.Run(2f);
+        Assert.True(SHReplaysManager.Instance.IsRecording);
+
+        Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
+        Assert.True(BralarixPlayer.Current.playback);
+        Assert.True(SHReplaysManager.Instance.ReplayTotalTime > 0f);
+        TestSetup.Run(0.5f);
+        Assert.True(BralarixPlayer.Current.currentTime > 0f);
+
+        Pause.Instance.ExitToMenu();
+        for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "SHMenu"; i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
+        Assert.False(SHReplaysManager.Instance.Playback);
     }
 }

@@ -44,15 +44,12 @@ public class SettingsTests : IDisposable
     public void AShadowChangeOnTheGraphicsPageIsAppliedSavedAndReloadsTheFirstScene()
     {
         SaveTests.FreshStart();
-        // A custom preset: the label of the Best preset's shadow level (XboxOne) throws (SHGUIEnumButton.Value).
-        Settings.Instance.QualitySettings = SHQuality.SHQualityOption.Custom;
-        Settings.Instance.SavedQualitySettings = SHQualitySettings.QualityLevelID.High;
         SHGUI gui = SaveTests.NewTerminal();
         gui.LaunchAppByName("APPGraphicsSettings");
         TestSetup.Run(1f);
 
-        // Down past gamma, vsync, preset and the separator to the shadows, one step lower (High to Medium),
-        // Escape, and Yes to "apply unsaved changes".
+        // With the default settings: down past gamma, vsync, preset and the separator to the shadows, one step lower
+        // (High to Medium), which makes the preset Custom, Escape, and Yes to "apply unsaved changes".
         for (int i = 0; i < 5; i++)
             Press(KeyCode.DownArrow);
         Press(KeyCode.LeftArrow);

@@ -64,6 +64,7 @@ namespace UnityEngine
             invokes.Clear();
             buildingAssets = holdMessages = 0;
             QuitRequested = false;
+            Physics.RayHits = null;
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
