@@ -14,9 +14,7 @@ public class CombatTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        // Statics an earlier test leaves: a replay playing (Reset drops its level without the OnDisable in which the
-        // level's SHReplays ends it; the endless summary plays one) and a challenge.
-        SHReplays.SHReplaysManager.Instance.StopPlayback();
+        // A static that an earlier test leaves: a challenge.
         GameplayModifiers.ResetChallenge();
         // The kill count is static too; launching a level from the menu zeroes it.
         LevelSetup.CurrentGameKills = 0;

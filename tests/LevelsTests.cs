@@ -17,8 +17,6 @@ public class LevelsTests
         EngineLoop.RethrowExceptions = true;
         MainDebug.AnalyticsActive = false;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        // A replay that another test left playing would outlive its level, as it can't here in the game.
-        SHReplays.SHReplaysManager.Instance.StopPlayback();
         loaded.Clear();
         built = null;
         shown.Clear();

@@ -16,7 +16,6 @@ public class MediaTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        SHReplays.SHReplaysManager.Instance.StopPlayback();
         SceneManager.SceneBuilder = name =>
         {
             Scenes.Build(name);

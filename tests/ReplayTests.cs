@@ -13,7 +13,6 @@ public class ReplayTests
     {
         EngineLoop.Reset();
         EngineLoop.RethrowExceptions = true;
-        SHReplaysManager.Instance.StopPlayback();
         new GameObject("Replays").AddComponent<SHReplays.SHReplays>();
         new GameObject("Recorder").AddComponent<BralarixRecorder>();
         SHReplaysManager.Instance.StartRecording();
@@ -70,7 +69,6 @@ public class ReplayTests
         MainDebug.AnalyticsActive = false;
         LevelSetup.CurrentLevelInfo = null;
         APPlaunchlevel.IsLoadingAlreadyInProgress = false;
-        SHReplaysManager.Instance.StopPlayback();
         SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("LevelTest#59 LabEndless2");
         TestSetup.Run(2f);

@@ -50,9 +50,14 @@ namespace UnityEngine
                     Messages.Call(behaviour, "OnApplicationQuit");
         }
 
-        // Forgets every object and all engine state, for a fresh start (tests).
+        // Ends the objects as the player does when it quits (OnDisable, OnDestroy; what they throw is only logged),
+        // then forgets them and all engine state, for a fresh start (tests).
         public static void Reset()
         {
+            RethrowExceptions = false;
+            foreach (GameObject go in gameObjects.ToArray())
+                if (!go.destroyed && go.transform.parent == null)
+                    DestroyTree(go);
             foreach (GameObject go in gameObjects)
             {
                 go.destroyed = true;
