@@ -24,15 +24,6 @@ static class Scenes
         {
             Terminal();
             HollowPlayer();
-            // clicker1.exe (APPshclicker) turns Crosshair2D.Instance off while it runs.
-            Crosshairs();
-            // CameraManager.Instance: Crosshair2D.Update reads its blackness fade and crosshair ray. Its Awake finds
-            // "UICamera" and "_Camera", whose StandardCameraPrefab hands over the menu's camera and a blackness camera.
-            Obj("UICamera", null, "UnityEngine.Camera");
-            GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab");
-            Set(cameras, "StandardCameraPrefab", "StandardCamera", GameObject.Find("Camera").GetComponent<Camera>());
-            Set(cameras, "StandardCameraPrefab", "BlacknessCamera", Get(Child(cameras, "BlacknessCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
-            Obj("CameraManager", null, "CameraManager");
             Obj("piOsMenuLauncher", null, "piOsMenuLauncher");
             // APPvideo (video.exe, backers.exe) finds the movie camera by name and turns it on while a movie plays.
             Obj("MovieCameraASCII", null, "UnityEngine.Camera", "BlitRenderTexture").GetComponent<Camera>().enabled = false;
@@ -122,7 +113,7 @@ static class Scenes
         }
     }
 
-    // The menu, segues, talking and console scenes hold a player too: AudioManager.UpdateMixers reads
+    // The menus, segues, talking and console scenes hold a player too: AudioManager.UpdateMixers reads
     // PlayerActions.CURRENT every frame. "_SegwayOmni" (which LevelSetup takes for a menu) puts it in
     // WydmuszkaMode, where it does nothing; its Awake needs a CustomCollider below it, and its Start then
     // finds the camera's Antialiasing to turn it off.
@@ -130,7 +121,16 @@ static class Scenes
     {
         Obj("_SegwayOmni", null, segwayScripts);
         Child(Obj("_Player", "Player", "PlayerActions"), "Collider", null, "CustomCollider");
-        Obj("Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener", "UnityStandardAssets.ImageEffects.Antialiasing");
+        GameObject camera = Obj("Camera", "MainCamera", "UnityEngine.Camera", "UnityEngine.AudioListener", "UnityStandardAssets.ImageEffects.Antialiasing");
+        // The terminal's menus open clicker1.exe (APPshclicker), which turns Crosshair2D.Instance off while it runs.
+        Crosshairs();
+        // CameraManager.Instance: Crosshair2D.Update reads its blackness fade and crosshair ray. Its Awake finds
+        // "UICamera" and "_Camera", whose StandardCameraPrefab hands over the scene's camera and a blackness camera.
+        Obj("UICamera", null, "UnityEngine.Camera");
+        GameObject cameras = Obj("_Camera", null, "StandardCameraPrefab");
+        Set(cameras, "StandardCameraPrefab", "StandardCamera", Get(camera, "UnityEngine.Camera"));
+        Set(cameras, "StandardCameraPrefab", "BlacknessCamera", Get(Child(cameras, "BlacknessCamera", null, "UnityEngine.Camera"), "UnityEngine.Camera"));
+        Obj("CameraManager", null, "CameraManager");
     }
 
     // The class named after the scene; a segue stub has none (LevelSetup adds the script that GameData names).
@@ -259,6 +259,9 @@ static class Scenes
         // TeleportPower.Instance: the hotswitch (PlayerActions, the level scripts); its Awake copies the particles.
         GameObject hotswitch = Obj("TeleportPower", null, "TeleportPower");
         Set(hotswitch, "TeleportPower", "ParticlesPrefab", Prefab("HotswitchParticles", () => Obj("HotswitchParticles", null)));
+        // DampedCameraFollower.current: the hotswitch reads where the view stands (TeleportPower.Use); PlayerActions and
+        // the takedowns snap it to the player's camera.
+        Set(Obj("DampedCameraFollower", null, "DampedCameraFollower"), "DampedCameraFollower", "CameraToFollow", Get(standard, "UnityEngine.Camera"));
         // BralarixRecorder.Current: the replay marks throws, pickups and kills (PlayerActions, HandManager, enemies).
         Obj("BralarixRecorder", null, "BralarixRecorder");
         // Found by no one: SHReplays records the level from its start, runs the replay clock (SHReplaysManager) and

@@ -26,7 +26,7 @@ public class CombatTests
                 crosshair.GetComponent<MeshRenderer>().material = crosshair.GetComponent<MeshRenderer>().material ?? new Material((Shader)null);
         };
         SceneManager.LoadScene(scene);
-        Run(10);
+        TestSetup.Run(0.2f);
     }
 
     static T Add<T>(GameObject parent, string name) where T : Component
@@ -99,6 +99,10 @@ public class CombatTests
         c._agent = enemy.AddComponent<NavMeshAgent>();
         c._rigidbody = enemy.AddComponent<Rigidbody>();
         c._obstruction = enemy.AddComponent<CapsuleCollider>();
+        // Stunned, it falls as a brick onto what its rays meet on the Environment layer.
+        c._brick = Add<BoxCollider>(enemy, "Brick").gameObject;
+        c._brick.SetActive(false);
+        c.groundLayers = LayerMask.GetMask("Environment");
         c._direction = Add<Transform>(enemy, "Direction");
         c._eyes = Add<Transform>(enemy, "Eyes");
         c._eyes.localPosition = new Vector3(0f, 1.6f, 0f);
@@ -117,14 +121,31 @@ public class CombatTests
         body.head.isHead = true;
         body.head.RemoveBodyPartOnBulletCollision = false;
         body.head.BodyPartMeshCutter = body.head.gameObject.AddComponent<BodyPartMeshCutter>();
+        // The head sits at eye height on the Enemies layer, where the hotswitch's ray looks for bodies.
+        body.head.gameObject.layer = LayerMask.NameToLayer("Enemies");
+        body.head.transform.localPosition = new Vector3(0f, 1.6f, 0f);
         body.head.gameObject.AddComponent<SphereCollider>();
         BriraroAiAnimator animator = Add<BriraroAiAnimator>(enemy, "Animator");
         animator.gameObject.SetActive(false);
         animator.animator = animator.gameObject.AddComponent<Animator>();
         animator.gameObject.AddComponent<EnemySpawnEffect>();
         body.gameObject.AddComponent<EnemySpawnEffect>();
+        // The body's own animator, which the mesh cutter stops when the body breaks.
+        body.gameObject.AddComponent<Animator>();
         body.bodyMeshCutter = body.gameObject.AddComponent<BodyMeshCutter>();
+        body.head.BodyPartMeshCutter.Parent = body.bodyMeshCutter;
+        // The glow of a shattered part fades in and out.
+        body.bodyMeshCutter.HDRFadeInCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.1f, 1f));
+        body.bodyMeshCutter.HDRFadeOutCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0f));
+        // The body's look, which the hotswitch turns black and back.
+        MaterialSwitchEffect skin = Add<MaterialSwitchEffect>(body.gameObject, "Skin");
+        skin.gameObject.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        skin.Renderer = skin.gameObject.AddComponent<RendererWrapper>();
+        skin.Renderer.Renderer = skin.GetComponent<MeshRenderer>();
+        skin.Manager = body.gameObject.AddComponent<MaterialSwitchEffectManager>();
+        skin.Manager.MaterialSwitchEffects.Add(skin);
         animator.mind = c;
+        animator.Head = body.head.transform;
         animator.LookAtIK = animator.gameObject.AddComponent<BriraroAiLookAtController>();
         animator.meleeWeaponIK = Add<RootMotion.FinalIK.FullBodyBipedIK>(animator.gameObject, "MeleeWeaponIK");
         WeaponSocket socket = Add<WeaponSocket>(enemy, "PistolSocket");
@@ -142,6 +163,8 @@ public class CombatTests
         gun.pickupPrefab = Add<Transform>(prefabs, "EnemyPistolPickup").gameObject;
         gun.bulletPrefab = BulletPrefab(prefabs);
         c.PistolWeaponPrefab = gun.gameObject;
+        // Its fists: a host that the player leaves unarmed holds them.
+        c.MeleeWeaponPrefab = Add<MeleeBriraroAiWeapon>(prefabs, "EnemyFists").gameObject;
         return enemy;
     }
 
@@ -159,7 +182,7 @@ public class CombatTests
         shatterable.useTrigger = false;
         shatterable.shatteredObjectPrototype = pieces;
         glass.SetActive(true);
-        Run(2);
+        TestSetup.Run(1f / 30f);
         return shatterable;
     }
 
@@ -176,19 +199,30 @@ public class CombatTests
         ContactPoint[] contacts = { new ContactPoint(b.transform.position, Vector3.back) };
         a.SendMessage("OnCollisionEnter", new Collision(b.GetComponent<Collider>(), contacts, Vector3.forward));
         b.SendMessage("OnCollisionEnter", new Collision(a.GetComponent<Collider>(), contacts, Vector3.back));
-        Run(2);
+        TestSetup.Run(1f / 30f);
     }
 
     static void Press(KeyCode key)
     {
         Input.PressKey(key);
-        Run(30);
+        TestSetup.Run(0.5f);
     }
 
-    static void Run(int frames)
+    // The engine's part: a ray meets the enabled colliders of the target that lie on it (within half a unit) and, if
+    // there is a floor, a ray pointing down meets it at that height; each on a layer the mask allows, at its distance.
+    static void Aim(GameObject target, float? floor = null)
     {
-        for (int i = 0; i < frames; i++)
-            EngineLoop.Step(1f / 60f);
+        Collider ground = new GameObject("Floor").AddComponent<BoxCollider>();
+        ground.gameObject.layer = LayerMask.NameToLayer("Environment");
+        Physics.RayHits = (origin, direction, maxDistance, layerMask) =>
+        {
+            var hits = (target == null ? new Collider[0] : target.GetComponentsInChildren<Collider>())
+                .Select(c => new RaycastHit { point = c.transform.position, distance = Vector3.Dot(c.transform.position - origin, direction), collider = c })
+                .Where(h => Vector3.Distance(origin + direction * h.distance, h.point) < 0.5f);
+            float down = floor == null || direction.y >= 0f ? -1f : (floor.Value - origin.y) / direction.y;
+            hits = hits.Append(new RaycastHit { point = origin + direction * down, normal = Vector3.up, distance = down, collider = ground });
+            return hits.Where(h => h.collider.enabled && h.distance >= 0f && h.distance <= maxDistance && (layerMask & 1 << h.collider.gameObject.layer) != 0).ToArray();
+        };
     }
 
     [Fact]
@@ -196,7 +230,7 @@ public class CombatTests
     {
         Level("LevelTest#59 LabEndless2");
         HandManager.THIS.Pickup(null, PistolPrefab(Prefabs()), null);
-        Run(60);
+        TestSetup.Run(1f);
         Gun gun = (Gun)HandManager.THIS.weapon;
         Assert.Equal(3, gun.ammoCount);
 
@@ -217,6 +251,22 @@ public class CombatTests
         Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
         GunPickup thrown = Folders.Pickups.GetComponentInChildren<GunPickup>();
         Assert.True(thrown.GetComponent<Rigidbody>().velocity.magnitude > 1f);
+    }
+
+    // Bare hands pick up the gun lying in front of the player: the pickup flies to the hand and goes.
+    [Fact]
+    public void TheAttackKeyPicksUpTheGunThePlayerAimsAt()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject pickup = Object.Instantiate(PistolPrefab(Prefabs()).GetComponent<PistolGun>().throwawayModel);
+        pickup.transform.position = CameraManager.Instance.GetCrosshairRay().GetPoint(1f);
+        Aim(pickup);
+        TestSetup.Run(0.1f);
+        Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
+
+        Press(KeyCode.F);
+        Assert.IsType<PistolGun>(HandManager.THIS.weapon);
+        Assert.True(pickup == null);
     }
 
     [Fact]
@@ -279,7 +329,7 @@ public class CombatTests
         GameObject pistol = PistolPrefab(Prefabs());
         GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.Name == "ONLYONEBULLET");
         HandManager.THIS.Pickup(null, pistol, null);
-        Run(60);
+        TestSetup.Run(1f);
         Assert.Equal(1, ((Gun)HandManager.THIS.weapon).ammoCount);
 
         Press(KeyCode.Q);
@@ -289,7 +339,7 @@ public class CombatTests
         GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.Name == "NOSHOOTING");
         Assert.False(GameplayModifiers.CURRENT.OnlyOneBullet);
         HandManager.THIS.Pickup(null, pistol, null);
-        Run(60);
+        TestSetup.Run(1f);
         // With NoShooting the trigger throws the gun instead of firing it.
         Press(KeyCode.F);
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
@@ -312,16 +362,16 @@ public class CombatTests
         cube.AddComponent<BoxCollider>();
         cube.AddComponent<MeshRenderer>().material = new Material((Shader)null);
         piCyberSpaceDestructibleBlock block = cube.AddComponent<piCyberSpaceDestructibleBlock>();
-        Run(2);
+        TestSetup.Run(1f / 30f);
         Assert.Equal(before + 1, piCyberSpaceDestructibleBlock.CubeCount);
 
         block.particlesPrefab = Add<Transform>(prefabs, "BlockParticles").gameObject;
         block.animateHoverMaterial = new Material((Shader)null);
         block.StartDestruction();
-        Run(10);
+        TestSetup.Run(0.2f);
         Assert.True(cube.transform.localScale.x < 1f);
         for (int i = 0; i < 600 && cube != null; i++)
-            Run(1);
+            EngineLoop.Step(1f / 60f);
         Assert.True(cube == null);
         Assert.Equal(before, piCyberSpaceDestructibleBlock.CubeCount);
         Assert.NotNull(GameObject.Find("BlockParticles(Clone)"));
@@ -349,7 +399,7 @@ public class CombatTests
         Add<BriraroAiSpawnerPoint>(spawnerObject, "Point").transform.position = new Vector3(0f, 0f, -10f);
         EndlessWaveManager waves = spawnerObject.AddComponent<EndlessWaveManager>();
         spawnerObject.SetActive(true);
-        Run(60);
+        TestSetup.Run(1f);
         BriraroAiManager manager = BriraroAiManager.CURRENT;
         // The first wave's cap is its number plus one.
         Assert.Equal(2, manager.controllers.Count);
@@ -363,7 +413,7 @@ public class CombatTests
         for (int i = 0; i < 240 && !enemy.weapon.ShootHappened; i++)
         {
             enemy.ForceSeePlayer();
-            Run(1);
+            EngineLoop.Step(1f / 60f);
             Transform player = BriraroAiController.Player;
             player.position = new Vector3(player.position.x, 0f, player.position.z);
         }
@@ -381,15 +431,39 @@ public class CombatTests
         // The first wave ends after four kills; the spawner keeps the level full meanwhile.
         for (int i = 0; i < 3; i++)
         {
-            Run(60);
+            TestSetup.Run(1f);
             Assert.Equal(1, waves.CurrentWave);
             manager.controllers[0].Kill();
         }
-        Run(60);
+        TestSetup.Run(1f);
         Assert.Equal(2, waves.CurrentWave);
 
         Object.FindObjectOfType<EndlessControl>().ShowEndlessSummary();
         Assert.Equal(4, LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.normalBest);
+    }
+
+    // The player aims at an enemy and presses the hotswitch key: he takes the enemy's place, the enemy is put where
+    // he stood and dies as the host's body.
+    [Fact]
+    public void TheHotswitchKeySwapsThePlayerIntoTheEnemyHeAimsAt()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject enemy = Object.Instantiate(EnemyPrefab(Prefabs()));
+        BriraroAiController ai = enemy.GetComponent<BriraroAiController>();
+        Transform player = BriraroAiController.Player;
+        enemy.transform.position = CameraManager.Instance.GetCrosshairRay().GetPoint(8f) - 1.6f * Vector3.up;
+        // What the (inert) animator's start does for a stun: it hears it, to play it.
+        ai.OnStun += (BriraroAiController.AnimationEventDelegate)System.Delegate.CreateDelegate(typeof(BriraroAiController.AnimationEventDelegate), ai._animator, "onStun");
+        Aim(enemy, player.position.y - 1.6f);
+        Vector3 head = ai._animator.Head.position, stood = player.position;
+
+        Press(KeyCode.E);
+        Assert.True(Vector3.Distance(head, player.position) < 0.01f);
+        TestSetup.Run(0.1f);
+        Assert.True(Vector3.Distance(stood - 1.6f * Vector3.up, enemy.transform.position) < 0.01f);
+        Assert.True(ai.DeathInevitable && !ai.IsDead);
+        TestSetup.Run(0.5f);
+        Assert.True(ai.IsDead);
     }
 
     // The katana's cut finds its targets by rays, inert here: the test hands it the pane the ray would meet.
@@ -404,7 +478,7 @@ public class CombatTests
         katana.SwingTrailPrefab = Poolable<TrailController>(prefabs, "SwingTrail", 9).gameObject;
         katana.attackingPlaneRange = 2f;
         HandManager.THIS.Pickup(null, katana.gameObject, null);
-        Run(60);
+        TestSetup.Run(1f);
         katana = (Katana)HandManager.THIS.weapon;
         Press(KeyCode.F);
         Assert.NotNull(Object.FindObjectOfType<TrailController>());
@@ -434,18 +508,18 @@ public class CombatTests
         fuse.blastwavePrefab.GetComponent<MeshRenderer>().material = new Material((Shader)null);
         grenade.throwawayModel = pickup.gameObject;
         HandManager.THIS.Pickup(null, grenade.gameObject, null);
-        Run(60);
+        TestSetup.Run(1f);
 
         Press(KeyCode.F);
         Explosive thrown = Folders.Pickups.GetComponentInChildren<Explosive>();
         Assert.Equal(ExplosiveState.Armed, thrown.state);
         Input.SetKey(KeyCode.W, true);
         for (int i = 0; i < 600 && thrown.state == ExplosiveState.Armed; i++)
-            Run(1);
+            EngineLoop.Step(1f / 60f);
         Assert.Equal(ExplosiveState.Exploding, thrown.state);
         Assert.NotNull(GameObject.Find("Blastwave(Clone)"));
         for (int i = 0; i < 600 && thrown != null; i++)
-            Run(1);
+            EngineLoop.Step(1f / 60f);
         Input.SetKey(KeyCode.W, false);
         Assert.True(thrown == null);
     }

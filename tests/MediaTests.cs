@@ -19,10 +19,7 @@ public class MediaTests
         SceneManager.SceneBuilder = name =>
         {
             Scenes.Build(name);
-            // The host's crosshair has no crosshair children yet and its levels no enemies for their scripts to
-            // spawn; none of these jobs aims or fights.
-            foreach (Crosshair2D crosshair in Object.FindObjectsOfType<Crosshair2D>())
-                crosshair.enabled = false;
+            // The host's levels hold no enemies for their scripts to spawn; none of these jobs fights.
             foreach (LevelTimeline script in Object.FindObjectsOfType<LevelTimeline>())
                 script.enabled = false;
             if (extra != null)
