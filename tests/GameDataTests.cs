@@ -41,7 +41,9 @@ public class GameDataTests
             f => Assert.Contains(GameplayModifiers.AllMods, m => m.Mod.Name == f.Name));
         Assert.All(GameplayModifiers.AllChallenges, c => Assert.All(c.ModFields, m => Assert.NotNull(m)));
 
-        // The menu is built straight from the folder tree, before its own Start would run.
+        // The menu is built straight from the folder tree, before its own Start would run; an intro effect that an
+        // earlier test left in the save is not this scene's to play.
+        SaveManager.Instance.SetValue(SaveManager.MenuStartInterpolator, null);
         SHGUIcommanderview root = new GameObject("menu").AddComponent<piOsMenu>().ForceStart();
         foreach (string folder in new[] { "LEVELS", "ENDLESS", "MODS", "REPLAYS", "APPS", "ART", "SETTINGS" })
         {
