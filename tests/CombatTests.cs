@@ -208,23 +208,6 @@ public class CombatTests
         TestSetup.Run(0.5f);
     }
 
-    // The engine's part: a ray meets the enabled colliders of the target that lie on it (within half a unit) and, if
-    // there is a floor, a ray pointing down meets it at that height; each on a layer the mask allows, at its distance.
-    static void Aim(GameObject target, float? floor = null)
-    {
-        Collider ground = new GameObject("Floor").AddComponent<BoxCollider>();
-        ground.gameObject.layer = LayerMask.NameToLayer("Environment");
-        Physics.RayHits = (origin, direction, maxDistance, layerMask) =>
-        {
-            var hits = (target == null ? new Collider[0] : target.GetComponentsInChildren<Collider>())
-                .Select(c => new RaycastHit { point = c.transform.position, distance = Vector3.Dot(c.transform.position - origin, direction), collider = c })
-                .Where(h => Vector3.Distance(origin + direction * h.distance, h.point) < 0.5f);
-            float down = floor == null || direction.y >= 0f ? -1f : (floor.Value - origin.y) / direction.y;
-            hits = hits.Append(new RaycastHit { point = origin + direction * down, normal = Vector3.up, distance = down, collider = ground });
-            return hits.Where(h => h.collider.enabled && h.distance >= 0f && h.distance <= maxDistance && (layerMask & 1 << h.collider.gameObject.layer) != 0).ToArray();
-        };
-    }
-
     [Fact]
     public void AGunFiresPooledBulletsUntilEmptyThenIsThrown()
     {
@@ -260,7 +243,7 @@ public class CombatTests
         Level("LevelTest#59 LabEndless2");
         GameObject pickup = Object.Instantiate(PistolPrefab(Prefabs()).GetComponent<PistolGun>().throwawayModel);
         pickup.transform.position = CameraManager.Instance.GetCrosshairRay().GetPoint(1f);
-        Aim(pickup);
+        TestSetup.Aim(pickup);
         TestSetup.Run(0.1f);
         Assert.IsType<TakedownWeapon>(HandManager.THIS.weapon);
 
@@ -454,7 +437,7 @@ public class CombatTests
         enemy.transform.position = CameraManager.Instance.GetCrosshairRay().GetPoint(8f) - 1.6f * Vector3.up;
         // What the (inert) animator's start does for a stun: it hears it, to play it.
         ai.OnStun += (BriraroAiController.AnimationEventDelegate)System.Delegate.CreateDelegate(typeof(BriraroAiController.AnimationEventDelegate), ai._animator, "onStun");
-        Aim(enemy, player.position.y - 1.6f);
+        TestSetup.Aim(enemy, player.position.y - 1.6f);
         Vector3 head = ai._animator.Head.position, stood = player.position;
 
         Press(KeyCode.E);

@@ -83,16 +83,7 @@ public class LevelsTests
     static void Floor()
     {
         PlayerController player = Object.FindObjectOfType<PlayerController>();
-        float height = player.transform.position.y - player.GetComponent<CharacterController>().height;
-        Collider floor = new GameObject("Floor").AddComponent<BoxCollider>();
-        floor.gameObject.layer = LayerMask.NameToLayer("Environment");
-        Physics.RayHits = (origin, direction, maxDistance, layerMask) =>
-        {
-            float distance = (height - origin.y) / direction.y;
-            if (direction.y >= 0f || distance < 0f || distance > maxDistance || (layerMask & 1 << floor.gameObject.layer) == 0)
-                return new RaycastHit[0];
-            return new[] { new RaycastHit { point = origin + direction * distance, normal = Vector3.up, distance = distance, collider = floor } };
-        };
+        TestSetup.Aim(null, player.transform.position.y - player.GetComponent<CharacterController>().height);
     }
 
     [Fact]
