@@ -29,6 +29,24 @@ static class Scenes
             Obj("MovieCameraASCII", null, "UnityEngine.Camera", "BlitRenderTexture").GetComponent<Camera>().enabled = false;
             // Reloads the menu when the settings page changes the language.
             Obj("LocalizationLanguageSelector", null, "LocalizationLanguageSelector");
+            // Found by no one: SupershoutHandler asks the messages server (SupershoutClient) every heartbeat and shows
+            // what it sends through TextManager, a second apart.
+            Obj("SupershoutHandler", null, "SupershoutHandler");
+            // Found by no one: AttractModeMenu loads "AttractPC" when no key has been pressed for its idle time.
+            Obj("AttractModeMenu", null, "AttractModeMenu");
+        },
+        // The attract scene that AttractModeMenu and AttractMode load. AttractSceneMovieTextureVideo loops the movie on
+        // its screen's renderer with the screen's sound and shows the splash over the text camera (SHGUI.current); a key
+        // stops both, turns the camera's BlitRenderTexture off and launches the first level.
+        ["AttractPC"] = () =>
+        {
+            Terminal();
+            HollowPlayer();
+            GameObject camera = GameObject.FindWithTag("MainCamera");
+            GameObject screen = Obj("AttractMovie", null, "UnityEngine.MeshRenderer", "UnityEngine.AudioSource", "AttractSceneMovieTextureVideo");
+            Set(screen, "UnityEngine.MeshRenderer", "material", new Material((Shader)null) { mainTexture = new MovieTexture() });
+            Set(screen, "AttractSceneMovieTextureVideo", "TextCamera", Get(camera, "UnityEngine.Camera"));
+            Set(screen, "AttractSceneMovieTextureVideo", "BlitRenderTexture", Add(camera, "BlitRenderTexture"));
         },
         // The legacy uGUI menu: SEG_WELCOMEBACK and SEG_THESYSTEMHASYOU end in it, and its IntroScreen reloads it on
         // Escape. No LevelSetup: nothing here finds one.
@@ -85,6 +103,9 @@ static class Scenes
         Obj("LevelSetup", null, "LevelSetup");
         // TutorialManager.CURRENT: LevelSetup.PrepareForLoadingLevel resets its knowledge when a level launches.
         Obj("TutorialManager", null, "TutorialManager");
+        // Found by no one: MainDebug keeps the debug switches; with allowDebugKeys its F12 unlocks and launches the
+        // next level through SHGUI.current.
+        Obj("MainDebug", null, "MainDebug");
     }
 
     // A scene that GameData.xml lists, by the script that it holds: a segue's (SegwayBase) sits on "_SegwayOmni",
@@ -242,6 +263,9 @@ static class Scenes
         Set(player, "CameraManager", "CameraLookTimeControl", Get(player, "CameraLookTimeControl"));
         Set(player, "CameraManager", "CameraAnimation", Get(head, "UnityEngine.Animation"));
         Child(Child(player, "Hands", null), "Standard", null);
+        // Found by no one (CameraLookTimeControl reads its lockLookShifter): PlayerDebugActions, with MainDebug.allowDebugKeys,
+        // opens the console (AppSHConsole) on the backquote and switches god mode on G.
+        Add(player, "PlayerDebugActions");
         Child(player, "Collider", null, "CustomCollider");
         // HandManager.Start gives the player the takedown (bare hands) weapon from this prefab; the weapon sets the
         // state of its PlayerHand every frame, and the cyberspace steps hide the hand's renderer.
@@ -273,6 +297,17 @@ static class Scenes
         Obj("Folders", null, "Folders");
         // CommentaryManager.Instance: the scripts of TowerTop3 and the ending say their one-liners through it.
         Obj("CommentaryManager", null, "CommentaryManager");
+        // Found by no one: SpeedrunTimers shows its real-time and level-time texts as speedrun.exe's setting
+        // (config.json) says; the scene leaves both off.
+        GameObject timers = Obj("SpeedrunTimers", null, "SpeedrunTimers");
+        foreach (string field in new[] { "SpeedrunTimerRT", "SpeedrunTimerVT" })
+        {
+            Component text = Add(Child(timers, field, null), "UnityEngine.UI.Text");
+            ((Behaviour)text).enabled = false;
+            Set(timers, "SpeedrunTimers", field, text);
+        }
+        // Found by no one: AttractMode loads "AttractPC" when "_Player" has not moved or turned for its idle time.
+        Obj("AttractMode", null, "AttractMode");
         // GlowHitter.THIS: PlayerActions and the weapons flash the hits through its statics.
         Obj("GlowHitter", null, "GlowHitter");
         // Pause.Instance: PlayerActions leaves to the menu through it. BralarixPlayer.Current: the replay after a

@@ -87,6 +87,21 @@ public class AppsTests : System.IDisposable
         Assert.Same(apps, Top());
     }
 
+    // A lua item runs its script (StreamingAssets) through NLua; the script binds its function, which the game calls
+    // with "Hello" and which logs it back.
+    [Fact]
+    public void TheLuaItemRunsItsScriptWhichIsCalledBack()
+    {
+        Start("SHMenu");
+        Open("APPS");
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter stderr = System.Console.Error;
+        System.Console.SetError(log);
+        Open("lua.exe", 0.1f);
+        System.Console.SetError(stderr);
+        Assert.Contains("Hello", log.ToString());
+    }
+
     [Fact]
     public void TheClickerAlternatesSuperAndHotAndFastClickingLaunchesTheNextLevel()
     {

@@ -57,16 +57,11 @@ public class MediaTests
     [Fact]
     public void SpeedrunTimersCountUntilTheLevelIsWon()
     {
-        Text rt = null, vt = null;
         ConfigurationManager.Instance.Config.speedrun_timer = 3;
-        Load("BeltatixDarkAlley_P", () =>
-        {
-            SpeedrunTimers timers = new GameObject("SpeedrunTimers").AddComponent<SpeedrunTimers>();
-            timers.SpeedrunTimerRT = rt = new GameObject("RT").AddComponent<Text>();
-            timers.SpeedrunTimerVT = vt = new GameObject("VT").AddComponent<Text>();
-            rt.enabled = vt.enabled = false;
-        });
+        Load("BeltatixDarkAlley_P");
         ConfigurationManager.Instance.Config.speedrun_timer = 0;
+        SpeedrunTimers timers = Object.FindObjectOfType<SpeedrunTimers>();
+        Text rt = timers.SpeedrunTimerRT, vt = timers.SpeedrunTimerVT;
         Run(1f);
         Assert.True(rt.enabled && vt.enabled);
         // Real time since the timers started; level time runs slower while the player stands still.
@@ -182,32 +177,13 @@ public class MediaTests
     [Fact]
     public void IdleMenuTurnsToAttractModeAndAKeyStartsTheStory()
     {
-        MovieTexture movie = null;
-        Load("SHMenu", () => new GameObject("AttractModeMenu").AddComponent<AttractModeMenu>());
-        SceneManager.SceneBuilder = name =>
-        {
-            Scenes.Build(name == "AttractPC" ? "SHMenu" : name);
-            if (name == "AttractPC")
-            {
-                // The attract scene: the terminal without the menu's launcher, and the movie on a screen.
-                Object.Destroy(Object.FindObjectOfType<piOsMenuLauncher>());
-                GameObject screen = new GameObject("AttractMovie");
-                screen.SetActive(false);
-                MeshRenderer renderer = screen.AddComponent<MeshRenderer>();
-                renderer.material = Resources.Load<Material>("Materials/AttractMovie");
-                renderer.material.mainTexture = movie = Resources.Load<MovieTexture>("Movies/attract");
-                screen.AddComponent<AudioSource>();
-                AttractSceneMovieTextureVideo attract = screen.AddComponent<AttractSceneMovieTextureVideo>();
-                attract.TextCamera = Camera.main;
-                attract.BlitRenderTexture = screen.AddComponent<BlitRenderTexture>();
-                screen.SetActive(true);
-            }
-        };
+        Load("SHMenu");
         Run(1f);
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
         EngineLoop.Step(100000f);
         Run(0.5f);
         Assert.Equal("AttractPC", SceneManager.GetActiveScene().name);
+        MovieTexture movie = (MovieTexture)Object.FindObjectOfType<AttractSceneMovieTextureVideo>().GetComponent<MeshRenderer>().material.mainTexture;
         Assert.True(movie.isPlaying && movie.loop);
 
         Input.PressKey(KeyCode.F);

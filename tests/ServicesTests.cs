@@ -18,7 +18,7 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Achievements, analytics, the game's own servers (messages, Killstagram), input, the debug console and Lua.
+// Achievements, analytics, the game's own servers (messages, Killstagram), input and the debug console.
 // The servers are stand-ins on this machine: no test calls any other address.
 public class ServicesTests
 {
@@ -42,8 +42,8 @@ public class ServicesTests
         TestSetup.Run(0.5f);
     }
 
-    // A level as the host builds it, with what the host leaves out: the enemies that its script wakes, the
-    // flash on a death, and the debug keys' component on the player.
+    // A level as the host builds it, with what the host leaves out: the enemies that its script wakes and the
+    // flash on a death.
     static void Level()
     {
         Scene("BeltatixDarkAlley_P", name =>
@@ -54,7 +54,6 @@ public class ServicesTests
                 return;
             script.EnemiesToSpawn = new GameObject("Enemies");
             new GameObject("GlowHitter").AddComponent<GlowHitter>();
-            Object.FindObjectOfType<PlayerActions>().gameObject.AddComponent<PlayerDebugActions>();
         });
     }
 
@@ -167,7 +166,6 @@ public class ServicesTests
         ForgetKillstagramId();
         SupershoutClient.Address = KillstagramController.FrontendAddress = Serve(3, ("/api/id", "[\"id7\",\"token7\"]"), ("/api/Messages/id7", "[\"HELLO THERE\",\"SECOND\"]"));
         Scene("SHMenu");
-        new GameObject("Supershout").AddComponent<SupershoutHandler>();
 
         Assert.True(RunUntil(() => Shown().Contains("HELLO THERE"), 5f));
         // The next message follows about a second later.
@@ -183,7 +181,6 @@ public class ServicesTests
         KillstagramController.FrontendAddress = server;
         SupershoutClient.Address = FreePort();
         Scene("SHMenu");
-        new GameObject("Supershout").AddComponent<SupershoutHandler>();
         Assert.True(RunUntil(() => KillstagramIdManager.Instance.GetCachedKillstagramId() != null, 5f));
         RunUntil(() => false, 0.5f);
 
@@ -255,19 +252,5 @@ public class ServicesTests
         TestSetup.Run(0.1f);
         MainDebug.allowDebugKeys = false;
         Assert.Null(AppSHConsole.Instance);
-    }
-
-    [Fact]
-    public void TheLuaScriptBindsItsFunctionAndIsCalledBack()
-    {
-        SaveTests.FreshStart();
-        SHGUI gui = SaveTests.NewTerminal();
-        StringWriter log = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(log);
-        gui.LaunchLuaAppByScriptName("luabinding.lua");
-        TestSetup.Run(0.1f);
-        Console.SetError(stderr);
-        Assert.Contains("Hello", log.ToString());
     }
 }

@@ -29,6 +29,7 @@ namespace Assets.Scripts.Utilities.Replays
 
         private volatile string _killstagramId;
         private volatile string _claimToken;
+        private volatile bool _failureLogged;
 
         public string GetCachedKillstagramId()
         {
@@ -69,7 +70,10 @@ namespace Assets.Scripts.Utilities.Replays
                 }
                 catch (Exception e)
                 {
-                    Debug.Log("Killstagram id not acquired: " + e.Message);
+                    // Once a run: the messages client (SupershoutHandler) asks again at every heartbeat.
+                    if (!_failureLogged)
+                        Debug.Log("Killstagram id not acquired: " + e.Message);
+                    _failureLogged = true;
                     return;
                 }
 
