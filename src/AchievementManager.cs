@@ -45,4 +45,12 @@ public class AchievementManager : MonoBehaviour
     {
         Instance = this;
     }
+
+    /// <summary>
+    /// When the level ends (won, restarted or left), the counts it added go on to the platform's stats.
+    /// </summary>
+    void OnDestroy()
+    {
+        SystemAchievementManager.Instance.Update();
+    }
 }

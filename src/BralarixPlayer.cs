@@ -367,7 +367,6 @@ public class BralarixPlayer : MonoBehaviour
             {
                 capturingReplay = false;
                 LevelFlowControl.StopCapturingReplay(true, LevelSetup.CurrentGameKills);
-                Assets.Scripts.Utilities.Replays.KillstagramController.Instance.UploadReplay(LevelSetup.CurrentGameKills);
                 replayEditingApp.UploadStarted();
             }
 

@@ -41,8 +41,9 @@ public class LevelButtonHandler : MonoBehaviour
 
     private void LoadLevel()
     {
-        // LevelSetup.Awake takes the level from CurrentLevelInfo, which still names the scene before the menu.
-        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName(levelFilename);
+        // LevelSetup.Awake takes the level from CurrentLevelInfo, which still names the scene before the menu;
+        // MenuScreen names the button after the level's unique name (a scene may hold several levels).
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoByUniqueSHName(name);
         Application.LoadLevel(levelFilename);
     }
 }

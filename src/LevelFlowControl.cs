@@ -8,6 +8,7 @@ using SHReplays;
 using UnityEngine;
 using UnityEngine.Audio;
 using Utilities.Replays;
+using Assets.Scripts.Utilities.Replays;
 
 namespace Assets.Scripts.Levels
 {
@@ -50,6 +51,8 @@ namespace Assets.Scripts.Levels
         private bool endingStarted;
         private bool endingWordsShown;
         private bool segwayStarted;
+        private bool nextLevelRequested;
+        private bool timeRecorded;
         private float stayTimer = -1f;
         private int lastShownSecond;
         private string endingOverridePhrases;
@@ -662,6 +665,10 @@ namespace Assets.Scripts.Levels
         /// </summary>
         public Status KillemAllEnding()
         {
+            if (nextLevelRequested)
+            {
+                return Status.Success;
+            }
             if (!endingWordsShown && KillemAllWaiter() != Status.Success)
             {
                 return Status.Running;
@@ -686,7 +693,7 @@ namespace Assets.Scripts.Levels
                 StartEnding(EndingRepeats);
                 return Status.Running;
             }
-            if (!TextManager.THIS.IsClean())
+            if (!EndingWordsGone())
             {
                 return Status.Running;
             }
@@ -704,12 +711,23 @@ namespace Assets.Scripts.Levels
                 StartEnding(count);
                 return Status.Running;
             }
-            if (!TextManager.THIS.IsClean() || ClickToContinue() != Status.Success)
+            if (!EndingWordsGone() || ClickToContinue() != Status.Success)
             {
                 return Status.Running;
             }
             endingStarted = false;
             return Status.Success;
+        }
+
+        /// <summary>
+        /// The words ran out, not taken away by a restart (which stops text display), and the
+        /// replay player lets the next level come (not while its editor is open or a clip is
+        /// captured).
+        /// </summary>
+        private bool EndingWordsGone()
+        {
+            return TextManager.THIS.IsClean() && TextManager.THIS.AllowTextDisplay
+                && (BralarixPlayer.Current == null || BralarixPlayer.Current.AllowNextLevel());
         }
 
         public void SetSuperHotOverridePhrases(string phrases, float time)
@@ -726,15 +744,22 @@ namespace Assets.Scripts.Levels
             ShowEndingWords(EndingRepeats);
         }
 
+        /// <summary>
+        /// The level is won: the player's state says so (PlayerActions restarts at one press, the
+        /// speedrun timers stop) and the level's time is recorded.
+        /// </summary>
         private void StartEnding(int count)
         {
             endingStarted = true;
+            PlayerActions.CURRENT.state = PlayerState.LevelWin;
+            RecordLevelTime();
             if (ThrowWeaponOnLevelEnding && HandManager.THIS.weapon != null)
             {
                 HandManager.THIS.Throw();
             }
             TextManager.THIS.Clear();
-            StopCapturingReplay(true, LevelSetup.CurrentGameKills);
+            StopCapturingReplay();
+            SHReplaysManager.Instance.StopRecording(true);
             if (EndWithReplay)
             {
                 PlaybackMostRecentReplayForCurrentLevel();
@@ -773,23 +798,74 @@ namespace Assets.Scripts.Levels
         /// </summary>
         public Status LoadNextLevelWithTunnels()
         {
+            if (nextLevelRequested)
+            {
+                return Status.Success;
+            }
+            nextLevelRequested = true;
             AppHotswitch scramble = SHGUI.current.LaunchAppByName("AppHotswitch") as AppHotswitch;
             scramble.IsFilling = true;
             scramble.dontDrawViewsBelow = false;
             scramble.PlayScrambleOutSound();
-            DelayedInvokeMarshal.Instance.Enqueue(() => LoadNextLevelWith("INTERtunnelsIn"), 0.5f);
+            DelayedInvokeMarshal.Instance.Enqueue(() => RequestNextLevel("INTERtunnelsIn"), 0.5f);
+            return Status.Success;
+        }
+
+        /// <summary>
+        /// The first call of a level leaves it for the next one; the steps that poll it again get
+        /// Success and nothing more.
+        /// </summary>
+        private Status LoadNextLevelWith(string interApp)
+        {
+            if (!nextLevelRequested)
+            {
+                nextLevelRequested = true;
+                RequestNextLevel(interApp);
+            }
             return Status.Success;
         }
 
         /// <summary>
         /// Records the level as finished and launches the next one through the given intermission.
         /// </summary>
-        private Status LoadNextLevelWith(string interApp)
+        private void RequestNextLevel(string interApp)
         {
+            RecordLevelTime();
             LevelSetup.UnlockNextLevel();
             TextManager.THIS.Clear();
             SHGUI.current.AddViewOnTop(new APPnextlevel(interApp));
-            return Status.Success;
+        }
+
+        /// <summary>
+        /// The game time from the level's start to its win, under the running challenge's ID when
+        /// there is one; kept in the save (with the real time) when it beats the saved time.
+        /// </summary>
+        private void RecordLevelTime()
+        {
+            if (timeRecorded)
+            {
+                return;
+            }
+            timeRecorded = true;
+            LevelInfo level = LevelSetup.CurrentLevelInfo;
+            LevelInfo.TimeInfo times = level.LoadLevelTime();
+            float time = Time.time - LevelSetup.GameTimeStartTime;
+            float best;
+            if (GameplayModifiers.CurrentChallenge != null)
+            {
+                int id = GameplayModifiers.CurrentChallenge.ID;
+                if (!times.challengesTime.TryGetValue(id, out best) || time < best)
+                {
+                    times.challengesTime[id] = time;
+                }
+            }
+            else if (times.gameTime <= 0f || time < times.gameTime)
+            {
+                times.gameTime = time;
+                times.realTime = Time.realtimeSinceStartup - LevelSetup.RealTimeStartTime;
+            }
+            level.LevelTime = times;
+            level.SaveLevelTime();
         }
 
         /*
@@ -805,7 +881,7 @@ namespace Assets.Scripts.Levels
         }
 
         /// <summary>
-        /// Stops the capture; a final stop also ends the level's replay recording.
+        /// Stops the capture; a final stop uploads the captured clip with the level's kills.
         /// </summary>
         public static void StopCapturingReplay(bool final = false, int kills = 0)
         {
@@ -815,7 +891,7 @@ namespace Assets.Scripts.Levels
             }
             if (final)
             {
-                SHReplaysManager.Instance.StopRecording(true);
+                KillstagramController.Instance.UploadReplay(kills);
             }
         }
 

@@ -630,6 +630,7 @@ public class LevelSetup : MonoBehaviour
         // the "challenge_<id>" pars of loaded challenges.
         PrepareMods();
         PrepareChallenges();
+        RefreshChallengeData();
         PrepereLevels();
 
         // An ID of -1 means the stored info came from a failed lookup. It is looked up again using

@@ -70,6 +70,7 @@ public class LevelFlowTests
     public void StepsRunInOrderShowTheirTextWaitInScaledAndRealTimeAndLoadTheNextLevel()
     {
         GameCoreTestLevelFlowControl.Steps.Clear();
+        SaveManager.Instance.SaveData.Remove("GameCoreTestLevelPlayCount");
         List<string> loaded = new List<string>();
         Load(typeof(GameCoreTestLevelFlowControl), loaded);
         Time.timeScale = 0.5f;
@@ -93,5 +94,7 @@ public class LevelFlowTests
         Assert.InRange(steps[3].Value - steps[2].Value, 0.95f, 1.2f);
         // A scene that GameData does not list counts as the start, so the next level is the second story level.
         Assert.Equal(new[] { "GameCoreTestLevel", LevelSetup.Levels[1].SceneFileName }, loaded);
+        // The last step is polled every frame until the next scene comes; the level counts as played once.
+        Assert.Equal(1, SaveManager.Instance.GetValue("GameCoreTestLevelPlayCount", 0));
     }
 }

@@ -89,12 +89,71 @@ public class LevelsTests
     [Fact]
     public void ALevelLaunchedFromTheMenuRunsItsScriptAndWinningUnlocksItAndLoadsTheNext()
     {
+        SaveManager.Instance.SaveData.Remove("BeltatixDarkAlley_PlevelTime");
         GameObject secondWave = PlayDarkAlley(0f, 0);
         Run(30f, () => loaded.Count > 2);
         Assert.Contains(shown, s => s.Contains("BeltatixDarkAlley.02"));
         Assert.True(secondWave.activeSelf);
         Assert.Equal("SEG_THATWASCLOSE", loaded[2]);
         Assert.Equal("DARKALLEY", SaveManager.Instance.GetValue("highestfinishedLevel", null));
+        // The won level's game time, in the save.
+        Assert.InRange(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P").LoadLevelTime().gameTime, 0.01f, 30f);
+    }
+
+    // Played until the title words show at the level's end.
+    static void PlayDarkAlleyToItsEnding()
+    {
+        PlayDarkAlley(0f, 0);
+        Run(30f, () => TextManager.THIS.MainText.text == "SUPER");
+        Assert.Equal("SUPER", TextManager.THIS.MainText.text);
+    }
+
+    [Fact]
+    public void OnePressOfTheRestartKeyDuringTheEndingRestartsTheLevel()
+    {
+        PlayDarkAlleyToItsEnding();
+        Input.PressKey(KeyCode.R);
+        Run(10f, () => loaded.Count > 2);
+        Assert.Equal("BeltatixDarkAlley_P", loaded[2]);
+        Assert.Equal(1, LevelSetup.CurrentLevelPlayCount);
+    }
+
+    [Fact]
+    public void TheReplayEditorOpenedAtTheEndingHoldsTheNextLevelUntilEscape()
+    {
+        PlayDarkAlleyToItsEnding();
+        Input.PressKey(KeyCode.F5);
+        Run(5f);
+        Assert.True(BralarixPlayer.Current.Editing);
+        Assert.Equal(2, loaded.Count);
+        Input.PressKey(KeyCode.Escape);
+        Run(30f, () => loaded.Count > 2);
+        Assert.Equal("SEG_THATWASCLOSE", loaded[2]);
+    }
+
+    // In a challenge the next level is the next one it plays; the time goes under the challenge's ID, and both it and
+    // the challenge's progress are read back after the program starts again.
+    [Fact]
+    public void ALevelWonInAChallengeKeepsItsTimeAndTheChallengesProgressAfterARestart()
+    {
+        GameplayModifiers.ChallengeProgressData.Clear();
+        PlayDarkAlley(0f, 0);
+        ChallengeInfo challenge = GameplayModifiers.AllChallenges.Find(c => c.Name == "BIGHEAD");
+        GameplayModifiers.CurrentChallenge = challenge;
+        Run(30f, () => loaded.Count > 2);
+        GameplayModifiers.ResetChallenge();
+        Assert.Equal("BeltatixDesperadosBar_P", loaded[2]);
+
+        GameplayModifiers.ChallengeProgressData.Clear();
+        challenge.HighestFinishedLevelName = null;
+        SaveManager.Instance.SaveData.Clear();
+        SaveManager.Instance.Load();
+        Start("SHMenu");
+        int total, finished;
+        challenge.GetChallengeProgress(out total, out finished);
+        // AddictIntro and DarkAlley.
+        Assert.Equal(2, finished);
+        Assert.InRange(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P").LoadLevelTime().challengesTime[challenge.ID], 0.01f, 30f);
     }
 
     static void Hold(KeyCode key, float seconds)

@@ -269,6 +269,18 @@ public class MediaTests
         Assert.False(main.NavigationActive);
     }
 
+    // J31: a level button loads its own level, also where one scene holds several (the HackerRoom's variants).
+    [Fact]
+    public void LegacyMenuLevelButtonLoadsItsOwnVariantOfAScene()
+    {
+        System.Collections.Generic.List<string> loaded = LegacyMenu(1);
+        LevelsScreen levels = Object.FindObjectOfType<LevelsScreen>();
+        levels.ButtonsList.Find(b => b.name == "ENDING").GetComponent<LevelButtonHandler>().OnLevelButtonClicked(true);
+        Run(0.3f);
+        Assert.Equal(new[] { "MenuNC", "LevelTest#77 HackerRoom" }, loaded);
+        Assert.Equal("ENDING", LevelSetup.CurrentLevelInfo.UniqueSHName);
+    }
+
     // J31: Escape on the intro screen reloads the menu, which skips the intro and opens the level list at the last
     // played level (the save holds its LevelInfo).
     [Fact]

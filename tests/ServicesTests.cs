@@ -220,7 +220,8 @@ public class ServicesTests
         SaveTests.FreshStart();
         KillstagramController.FrontendAddress = Serve(1, ("/api/replays", "ok"));
         ReplayManager.Instance.Frames = new List<byte[]> { new byte[5], new byte[7] };
-        KillstagramController.Instance.UploadReplay(3);
+        // What the replay player calls once the edited clip is captured.
+        Assets.Scripts.Levels.LevelFlowControl.StopCapturingReplay(true, 3);
         Assert.True(RunUntil(() => received.Any(r => r.StartsWith("/api/replays?") && r.Contains("&kills=3&fps=60 12")), 5f));
     }
 
