@@ -28,6 +28,8 @@ public class SHGUI : MonoBehaviour {
 
 	public List<SHGUIview> views = new List<SHGUIview>();
 	public List<SHGUIview> viewQueue = new List<SHGUIview>();
+	//the view taken from the queue that holds the rest of it back while it is open
+	SHGUIview queuedViewShown;
 
 	public Text forgroundText;
 	public Text backgroundText;
@@ -140,13 +142,24 @@ public class SHGUI : MonoBehaviour {
 		return SHGUIinput.none;
 	}
 
-	//a view that has faded out leaves the stack; when it was the top one, the next queued view follows
+	//a view that has faded out leaves the stack; the next queued view follows when the one that the
+	//queue shows has closed or been taken out of it (views opened on top do not move the queue on)
 	void RemoveClosedViews()
 	{
-		bool topClosed = views.Count > 0 && views[views.Count - 1].remove;
 		views.RemoveAll(v => v.remove);
-		if ((topClosed || views.Count == 0) && viewQueue.Count > 0)
-			PopViewFromQueue();
+		if (!QueuedViewOpen && viewQueue.Count > 0)
+			ShowNextQueuedView();
+	}
+
+	bool QueuedViewOpen {
+		get { return queuedViewShown != null && !queuedViewShown.remove; }
+	}
+
+	void ShowNextQueuedView()
+	{
+		queuedViewShown = viewQueue[0];
+		viewQueue.RemoveAt(0);
+		AddViewOnTop(queuedViewShown);
 	}
 
 	int GetFirstDrawnViewIndex()
@@ -214,15 +227,18 @@ public class SHGUI : MonoBehaviour {
 		return view;
 	}
 
-	//the first queued view goes on top of the stack; null when the queue is empty
+	//the open view that the queue shows is taken out of it and returned (the caller may close it), so
+	//the next queued view follows; with none open, the next queued view shows and null is returned
 	public SHGUIview PopViewFromQueue()
 	{
-		if (viewQueue.Count == 0)
-			return null;
-		SHGUIview view = viewQueue[0];
-		viewQueue.RemoveAt(0);
-		AddViewOnTop(view);
-		return view;
+		if (QueuedViewOpen) {
+			SHGUIview view = queuedViewShown;
+			queuedViewShown = null;
+			return view;
+		}
+		if (viewQueue.Count > 0)
+			ShowNextQueuedView();
+		return null;
 	}
 
 	public void SetDelayedQueuePop(float delay)
@@ -251,7 +267,7 @@ public class SHGUI : MonoBehaviour {
 	}
 
 	public int VisibleViewCount {
-		get { return views.FindAll(v => !v.remove).Count; }
+		get { return views.FindAll(v => !v.remove && !v.hidden).Count; }
 	}
 
 	public void KillAll()
@@ -272,6 +288,7 @@ public class SHGUI : MonoBehaviour {
 	{
 		viewQueue.Clear();
 		views.Clear();
+		queuedViewShown = null;
 		queuePopDelay = -1f;
 		ClearBuffers();
 	}

@@ -127,10 +127,9 @@ public class AppsTests : System.IDisposable
         Run(20f, () => loaded.Count > 1);
         Assert.Equal("FirstLaunch", loaded[1]);
         Assert.False((bool)SaveManager.Instance.GetValue(SaveManager.WasPlayedBefore, false));
-        // The incoming message waits for a key, then the chat is skipped line by line, up to the last menu
-        // before the queued next level.
+        // Escape dismisses the incoming message, then leaves the chat, up to the last menu before the queued next level.
         for (int i = 0; i < 30 && !(Top() is SHGUIcommanderview && SHGUI.current.viewQueue.All(v => v is APPnextlevel)); i++)
-            Press(KeyCode.Space, 0.5f);
+            Press(KeyCode.Escape, 0.5f);
         Open("h4ck.exe");
         Run(30f, () => loaded.Count > 2);
         int first = LevelSetup.Levels.FindIndex(l => l.SceneFileName == "FirstLaunch");

@@ -75,21 +75,42 @@ public class SHGUITests
         Assert.Equal(new[] { SHGUIinput.enter }, below.keys);
     }
 
-    [Fact]
-    public void AQueuedViewFollowsTheOneThatCloses()
+    // The story scripts' queue: a menu that pops the queue over itself, the message that skips 0, 1 or 2 queued views
+    // when a key dismisses it, the chat, a second menu. A hidden overlay doesn't hold the queue back, the chat is what
+    // shows after the key, a folder closing over it doesn't move the queue on, and the second menu follows the chat.
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void TheChatFollowsTheDismissedMessageAndTheNextMenuTheChat(int queueSkips)
     {
         SHGUI gui = NewTerminal();
-        SHGUIview first = new SHGUIview();
-        SHGUIview second = new SHGUIview();
-        gui.AddViewToQueue(first);
-        gui.AddViewToQueue(second);
-        Run(0.1f);
-        Assert.Equal(new[] { first }, gui.views);
+        SHGUIview overlay = gui.AddViewOnTop(new SHGUIview { hidden = true, interactable = false });
+        SHGUIview menu = new SHGUIview();
+        menu.AddSubView(new SHGUIqueuepop(0f));
+        SHGUIview chat = new SHGUIview();
+        SHGUIview menu2 = new SHGUIview();
+        gui.AddViewToQueue(menu);
+        gui.AddViewToQueue(new APPErrorMessage("ERROR").SetQueueSkips(queueSkips));
+        gui.AddViewToQueue(chat);
+        gui.AddViewToQueue(menu2);
+        Run(2f);
+        Assert.IsType<APPErrorMessage>(gui.GetInteractableView());
 
-        first.Kill();
+        Input.PressKey(KeyCode.Space);
         Run(1f);
-        Assert.Equal(new[] { second }, gui.views);
-        Assert.Empty(gui.viewQueue);
+        Assert.Equal(new[] { overlay, menu, chat }, gui.views);
+        gui.AddViewOnTop(new SHGUIview()).Kill();
+        Run(1f);
+        Assert.Equal(new[] { overlay, menu, chat }, gui.views);
+
+        chat.Kill();
+        Run(1f);
+        Assert.Equal(new[] { overlay, menu, menu2 }, gui.views);
+        menu.Kill();
+        menu2.Kill();
+        Run(1f);
+        Assert.Equal(0, gui.VisibleViewCount);
     }
 
     [Fact]
