@@ -18,6 +18,8 @@ public class BriraroAiLookAtController : MonoBehaviour
 
 	Vector3 distractionPoint;
 
+	Vector3 lastLookPoint;
+
 	float distractionTimeLeft;
 
 	float weight;
@@ -76,11 +78,11 @@ public class BriraroAiLookAtController : MonoBehaviour
 
 	void Apply()
 	{
-		if (Head == null || !IsLooking())
+		if (Head == null || weight <= 0f)
 		{
 			return;
 		}
-		Vector3 point = GetLookPoint();
+		Vector3 point = lastLookPoint = IsLooking() ? GetLookPoint() : lastLookPoint;
 		if (BriraroAiLookAtTarget != null)
 		{
 			BriraroAiLookAtTarget.Follow(point);

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// One word (or line) that TextManager shows in the middle of the screen, with fluent setters.
-/// It stays for animationTime times durationScale seconds of real time.
+/// It stays for animationTime times durationScale seconds of real time; with blackFading its
+/// colour fades to black over that time.
 /// </summary>
 [Serializable]
 public class OverlayWord

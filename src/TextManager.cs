@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// The words on screen. Sits on the "_TextOverlay" object and owns its text children: the main
 /// text in the middle (words shown one after another, each for its own time), the subtitle below
 /// and the uptitle above (each fed from a queue that may loop), the static subtitle, uptitle and
-/// timer (that may blink), and a second subtitle line. All timing is real time, so the words run
+/// timer, and a second subtitle line (each of them may blink). All timing is real time, so the words run
 /// while game time stands still.
 /// In a note, '|' separates the words shown one after another and ';' breaks a word into lines.
 /// </summary>
@@ -67,6 +67,7 @@ public class TextManager : MonoBehaviour
     private bool staticSubtitleBlink;
     private bool staticUptitleBlink;
     private bool staticTimerBlink;
+    private bool subtitle2Blink;
     private bool staticHidden;
 
     private SHGUIview shguiTextView;
@@ -141,15 +142,15 @@ public class TextManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the notes one after another, each for delay seconds. They carry no sound of their
-    /// own, so silent changes nothing.
+    /// Shows the notes one after another, each for delay seconds, each with the shutter sound
+    /// unless silent.
     /// </summary>
     public static void DisplayQuick(string[] notes, bool silent = false, float delay = 0.4f)
     {
         OverlayWord[] quickWords = new OverlayWord[notes.Length];
         for (int i = 0; i < notes.Length; i++)
         {
-            quickWords[i] = new OverlayWord(notes[i]).SetAnimationType(TextOverlayAnimationTypes.NoEffect, delay);
+            quickWords[i] = new OverlayWord(notes[i]).SetAnimationType(TextOverlayAnimationTypes.NoEffect, delay).SetAudio(silent ? null : AudioManager.AudioClips["Sounds/Source/R_Migawka"]);
         }
         Display(quickWords);
     }
@@ -318,6 +319,7 @@ public class TextManager : MonoBehaviour
     public static void SetSubtitle2(string text, bool blink)
     {
         THIS.Subtitle2.text = text;
+        THIS.subtitle2Blink = blink;
     }
 
     public static void SetUptitle(string text, bool immediate = true, bool clearQueue = false, bool clearStatic = false)
@@ -464,10 +466,14 @@ public class TextManager : MonoBehaviour
         bool blinkOn = Mathf.Repeat(Time.unscaledTime, 1f) < 0.5f;
         MainText.enabled = Active;
         Color color = currentWord != null ? currentWord.color : MainText.color;
+        if (currentWord != null && currentWord.blackFading && currentWord.Duration > 0f)
+        {
+            color = Color.Lerp(color, Color.black, 1f - wordTimer / currentWord.Duration);
+        }
         color.a = currentAlpha;
         MainText.color = color;
         Subtitle1.enabled = Active;
-        Subtitle2.enabled = Active;
+        Subtitle2.enabled = Active && (!subtitle2Blink || blinkOn);
         Uptitle.enabled = Active;
         StaticTimer.enabled = Active && (!staticTimerBlink || blinkOn);
         if (UpdateSubUpTitlesVisibility)
