@@ -151,6 +151,15 @@ public class BodyPartMeshCutter : MonoBehaviour {
         return this.isRemoved;
     }
 
+    private bool shatterOnHit;
+
+    public void ShatterOnHit() {
+        if (this.shatterOnHit) {
+            this.shatterOnHit = this.isRemoved = false;
+            this.RemoveBodyPart(BodyPartMeshCutter.CutMode.Shatter, true, true);
+        }
+    }
+
     public void SpawnCutOffParticles() {
         for (int index = 0; index < this.CutOffParticles.Count; ++index) {
             BodyPartMeshCutter.CutOffParticlesData cutOffParticlesData = this.CutOffParticles[index];
@@ -246,6 +255,14 @@ public class BodyPartMeshCutter : MonoBehaviour {
                         }
                     }
                 }
+            }
+            else if (cutMode == BodyPartMeshCutter.CutMode.ShatterOnNormalSurfaceHit) {
+                // The part comes off now and shatters on its first Environment hit (ShatterOnHit).
+                gameObjects.Add(this.gameObject);
+                this.BreakJoints(true, false);
+                this.isRemoved = this.shatterOnHit = true;
+                for (int i = 0; i < RigidBodies.Count; i++)
+                    RigidBodies[i].gameObject.AddComponent<ShatterPartOnCollision>().Part = this;
             }
             else if (!this.isNailed) {
                 gameObjects.Add(this.gameObject);
@@ -450,6 +467,7 @@ public class BodyPartMeshCutter : MonoBehaviour {
         Shatter,
         Cut,
         None,
+        ShatterOnNormalSurfaceHit,
     }
 
     [Serializable]

@@ -252,7 +252,7 @@ public class BriraroAiBody : MonoBehaviour
 		{
 			BodyPartMeshCutter bodyPartMeshCutter = list[i];
 			// About nine parts in ten shatter on surface hit and the rest shatter at once.
-			bodyPartMeshCutter.RemoveBodyPart((Random.value <= 0.9f) ? BodyPartMeshCutter.CutMode.Shatter : BodyPartMeshCutter.CutMode.Shatter, true, !controller.IsCivilian(), 0f);
+			bodyPartMeshCutter.RemoveBodyPart((Random.value <= 0.9f) ? BodyPartMeshCutter.CutMode.ShatterOnNormalSurfaceHit : BodyPartMeshCutter.CutMode.Shatter, true, !controller.IsCivilian(), 0f);
 		}
 		if (animator != null)
 		{
