@@ -34,10 +34,7 @@ public class BriraroAiSpawner : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (BriraroAiManager.CURRENT != null)
-		{
-			BriraroAiManager.CURRENT.UnregisterSpawner(this);
-		}
+		BriraroAiManager.CURRENT.UnregisterSpawner(this);
 	}
 
 	void Update()

@@ -34,14 +34,6 @@ public class DampedCameraFollower : MonoBehaviour
 		current = this;
 	}
 
-	void OnDestroy()
-	{
-		if (current == this)
-		{
-			current = null;
-		}
-	}
-
 	void LateUpdate()
 	{
 		if (snapNextFrame)

@@ -19,26 +19,6 @@ public class GlobalShaderValueControl : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		if (GlobalMonitorTexture == null)
-		{
-			GlobalMonitorTexture = new RenderTexture(Screen.width, Screen.height, 24);
-		}
-		if (GoldenBulletMaterial == null)
-		{
-			GoldenBulletMaterial = new Material((Shader)null);
-		}
-		if (GlassInsideMaterial == null)
-		{
-			GlassInsideMaterial = new Material((Shader)null);
-		}
-	}
-
-	void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
 	}
 
 	void Update()

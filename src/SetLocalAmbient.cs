@@ -13,14 +13,6 @@ public class SetLocalAmbient : MonoBehaviour
 		Instance = this;
 	}
 
-	void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	void Update()
 	{
 		publicUpdate();

@@ -19,14 +19,6 @@ namespace Utilities.CameraEffects
 			}
 		}
 
-		void OnDestroy()
-		{
-			if (Instance == this)
-			{
-				Instance = null;
-			}
-		}
-
 		void Update()
 		{
 			for (int i = 0; i < interpolators.Count; i++)
