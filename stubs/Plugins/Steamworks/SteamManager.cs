@@ -1,4 +1,4 @@
-// Stand-in for the game's Steam wrapper component over Steamworks.NET: Steam is not running, so it never initialises.
+// Stand-in for the Steamworks.NET plug-in's SteamManager component: Steam is not running, so it never initialises.
 using Steamworks;
 using UnityEngine;
 

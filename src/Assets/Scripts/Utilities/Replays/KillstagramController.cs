@@ -1,4 +1,4 @@
-// Stand-in for the Killstagram upload service: sends the captured clip to the server at FrontendAddress (a setting); with no server the replay editor's upload error path runs.
+// The game's own client of the Killstagram upload service (the server is what is absent here): sends the captured clip to the server at FrontendAddress (a setting); with no server the replay editor's upload error path runs.
 using System;
 using System.Collections.Generic;
 using System.IO;

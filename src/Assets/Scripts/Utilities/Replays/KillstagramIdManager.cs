@@ -1,4 +1,4 @@
-// Stand-in for the Killstagram account service: asks the server at KillstagramController.FrontendAddress for an id; with no server nothing is cached and the callers' failure paths run.
+// The game's own client of the Killstagram account service (the server is what is absent here): asks the server at KillstagramController.FrontendAddress for an id; with no server nothing is cached and the callers' failure paths run.
 using System;
 using System.Threading;
 using Newtonsoft.Json;
