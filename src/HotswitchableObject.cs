@@ -35,23 +35,12 @@ public class HotswitchableObject : MonoBehaviour
     /// </summary>
     public void SetHotswitchFocus(bool focus)
     {
-        focusEffectIntensity += focus ? Time.unscaledDeltaTime * 6f : -Time.unscaledDeltaTime * 2f;
-        focusEffectIntensity = Mathf.Clamp01(focusEffectIntensity);
+        focusEffectIntensity = InteractiveObject.FocusStep(focusEffectIntensity, focus);
     }
 
     private void Update()
     {
-        for (int i = 0; i < renderers.Length; i++)
-        {
-            if (renderers[i] == null)
-            {
-                continue;
-            }
-            for (int j = 0; j < renderers[i].materials.Length; j++)
-            {
-                renderers[i].materials[j].SetFloat("_Focus", focusEffectIntensity);
-            }
-        }
+        InteractiveObject.SetOnMaterials(renderers, "_Focus", focusEffectIntensity);
         SetHotswitchFocus(false);
     }
 }

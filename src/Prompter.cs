@@ -259,29 +259,20 @@ public class Prompter : MonoBehaviour
     private void ReadCode(bool fast)
     {
         char code = input[inputIndex + 1];
-        char arg = inputIndex + 2 < input.Length ? input[inputIndex + 2] : '0';
-        int digit = char.IsDigit(arg) ? arg - '0' : 0;
-        inputIndex += "CFMmWw".IndexOf(code) >= 0 ? 3 : 2;
-        switch (code)
+        char arg;
+        float delayFactor, wait;
+        inputIndex += SHGUIprompter.ReadCode(input, inputIndex, out arg, out delayFactor, out wait);
+        if (code == 'O' && thisConsoleCallback != null)
         {
-            case 'O':
-                if (thisConsoleCallback != null)
-                {
-                    thisConsoleCallback();
-                }
-                break;
-            case 'M':
-                speedFactor = 1 + digit;
-                break;
-            case 'm':
-                speedFactor = (10 - digit) / 5f;
-                break;
-            case 'W':
-                timer += fast ? 0f : digit * 0.5f;
-                break;
-            case 'w':
-                timer += fast ? 0f : digit * 0.1f;
-                break;
+            thisConsoleCallback();
+        }
+        if (delayFactor > 0f)
+        {
+            speedFactor = delayFactor;
+        }
+        if (!fast)
+        {
+            timer += wait;
         }
     }
 

@@ -117,26 +117,30 @@ public class SHGUIprompter : SHGUItext {
 	void ReadCode(bool fast)
 	{
 		char code = input[inputIndex + 1];
-		char arg = (inputIndex + 2 < input.Length) ? input[inputIndex + 2] : '0';
-		int digit = char.IsDigit(arg) ? arg - '0' : 0;
-		inputIndex += 2;
+		char arg;
+		float delayFactor, wait;
+		inputIndex += ReadCode(input, inputIndex, out arg, out delayFactor, out wait);
+		if (code == 'C')
+			currentColor = arg;
+		if (code == 'F')
+			frameColor = arg;
+		if (delayFactor > 0f)
+			charDelay = defaultCharDelay * delayFactor;
+		if (!fast)
+			timer += wait;
+	}
 
-		switch (code) {
-		case 'C': currentColor = arg; inputIndex++; break;
-		case 'F': frameColor = arg; inputIndex++; break;
-		case 'M': writingSpeed = digit; inputIndex++; break;
-		case 'm': charDelay = defaultCharDelay * (10 - digit) / 5f; inputIndex++; break;
-		case 'W':
-			if (!fast)
-				timer += digit * 0.5f;
-			inputIndex++;
-			break;
-		case 'w':
-			if (!fast)
-				timer += digit * 0.1f;
-			inputIndex++;
-			break;
-		}
+	//reads the code at input[index] ('^' and a letter): returns how many characters it takes, and
+	//gives its argument, the factor of the typing delay that ^M and ^m set (else 0) and the wait
+	//that ^W and ^w ask (else 0)
+	public static int ReadCode(string input, int index, out char arg, out float delayFactor, out float wait)
+	{
+		char code = input[index + 1];
+		arg = (index + 2 < input.Length) ? input[index + 2] : '0';
+		int digit = char.IsDigit(arg) ? arg - '0' : 0;
+		delayFactor = code == 'M' ? 1 + digit : code == 'm' ? (10 - digit) / 5f : 0f;
+		wait = code == 'W' ? digit * 0.5f : code == 'w' ? digit * 0.1f : 0f;
+		return "CFMmWw".IndexOf(code) >= 0 ? 3 : 2;
 	}
 
 	//moves the last word of a line longer than maxLineLength to a new line

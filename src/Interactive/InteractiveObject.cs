@@ -17,17 +17,7 @@ public class InteractiveObject : MonoBehaviour
 
     private void Update()
     {
-        for (int i = 0; i < highlightedRenderers.Count; i++)
-        {
-            if (highlightedRenderers[i] == null)
-            {
-                continue;
-            }
-            for (int j = 0; j < highlightedRenderers[i].materials.Length; j++)
-            {
-                highlightedRenderers[i].materials[j].SetFloat("_Focus", focusEffectIntensity);
-            }
-        }
+        SetOnMaterials(highlightedRenderers, "_Focus", focusEffectIntensity);
         // The aim calls SetFocus(true) each frame it stays on the object; this fades it otherwise.
         SetFocus(false);
         SetHighlight(!Used);
@@ -38,8 +28,12 @@ public class InteractiveObject : MonoBehaviour
     /// </summary>
     public virtual void SetFocus(bool focus)
     {
-        focusEffectIntensity += focus ? Time.unscaledDeltaTime * 6f : -Time.unscaledDeltaTime * 2f;
-        focusEffectIntensity = Mathf.Clamp01(focusEffectIntensity);
+        focusEffectIntensity = FocusStep(focusEffectIntensity, focus);
+    }
+
+    public static float FocusStep(float intensity, bool focus)
+    {
+        return Mathf.Clamp01(intensity + (focus ? Time.unscaledDeltaTime * 6f : -Time.unscaledDeltaTime * 2f));
     }
 
     /// <summary>
@@ -47,15 +41,23 @@ public class InteractiveObject : MonoBehaviour
     /// </summary>
     public void SetHighlight(bool highlight)
     {
-        for (int i = 0; i < highlightedRenderers.Count; i++)
+        SetOnMaterials(highlightedRenderers, "_Highlight", highlight ? 1f : 0f);
+    }
+
+    /// <summary>
+    /// Sets the shader value on every material of the renderers that still stand.
+    /// </summary>
+    public static void SetOnMaterials(IList<Renderer> renderers, string name, float value)
+    {
+        for (int i = 0; i < renderers.Count; i++)
         {
-            if (highlightedRenderers[i] == null)
+            if (renderers[i] == null)
             {
                 continue;
             }
-            for (int j = 0; j < highlightedRenderers[i].materials.Length; j++)
+            for (int j = 0; j < renderers[i].materials.Length; j++)
             {
-                highlightedRenderers[i].materials[j].SetFloat("_Highlight", highlight ? 1f : 0f);
+                renderers[i].materials[j].SetFloat(name, value);
             }
         }
     }

@@ -1,4 +1,5 @@
-// Stand-in for the NodeCanvas plug-in: a behaviour tree graph; its first node is the root, and a tree with no nodes fails.
+// Stand-in for the NodeCanvas plug-in: a behaviour tree graph. Its nodes come from a level's graph asset, which is not
+// here, so a tree has none, and a tree with no nodes fails.
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using UnityEngine;
@@ -7,16 +8,11 @@ namespace NodeCanvas.BehaviourTrees
 {
 	public class BehaviourTree
 	{
-		public readonly List<BTNode> allNodes = new List<BTNode>();
+		public readonly List<object> allNodes = new List<object>();
 
 		public Status Tick(Component agent, Blackboard blackboard)
 		{
-			return allNodes.Count > 0 ? allNodes[0].Execute(agent, blackboard) : Status.Failure;
+			return Status.Failure;
 		}
-	}
-
-	public abstract class BTNode
-	{
-		public abstract Status Execute(Component agent, Blackboard blackboard);
 	}
 }
