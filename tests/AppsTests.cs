@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSetup;
 
 // The terminal's apps and story scripts, opened from the menu as the host builds it (Scenes.Build).
 public class AppsTests : System.IDisposable
@@ -11,13 +12,9 @@ public class AppsTests : System.IDisposable
 
     static void Start(string scene)
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         // The level list as GameData gives it: earlier tests may have left a level's ID changed.
         LevelSetup.Levels.Clear();
-        LevelSetup.CurrentLevelInfo = null;
         GameplayModifiers.CurrentChallenge = null;
         loaded.Clear();
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
@@ -37,12 +34,6 @@ public class AppsTests : System.IDisposable
     {
         LevelSetup.CurrentLevelInfo = null;
         GameplayModifiers.CurrentChallenge = null;
-    }
-
-    static void Run(float seconds, System.Func<bool> until = null)
-    {
-        for (float t = 0; t < seconds && (until == null || !until()); t += 1f / 60f)
-            EngineLoop.Step(1f / 60f);
     }
 
     static SHGUIview Top()

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSetup;
 
 // Weapons, bullets, glass, enemies, endless waves, modifiers and pooling in a level scene as the host builds it.
 // Physics is inert: where a step needs a hit, the test delivers the collision the engine would.
@@ -9,59 +10,14 @@ public class CombatTests
 {
     static void Level(string scene)
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         // A static that an earlier test leaves: a challenge.
         GameplayModifiers.ResetChallenge();
         // The kill count is static too; launching a level from the menu zeroes it.
         LevelSetup.CurrentGameKills = 0;
-        SceneManager.SceneBuilder = name =>
-        {
-            Scenes.Build(name);
-            // The host's crosshairs have no material yet; the guns tint it (reported to the host).
-            foreach (Crosshair crosshair in Object.FindObjectsOfType<Crosshair>())
-                crosshair.GetComponent<MeshRenderer>().material = crosshair.GetComponent<MeshRenderer>().material ?? new Material((Shader)null);
-        };
+        SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene(scene);
         TestSetup.Run(0.2f);
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
-
-    static T Poolable<T>(GameObject prefabs, string name, int id) where T : Component
-    {
-        T component = Add<T>(prefabs, name);
-        PoolableObject poolable = component.gameObject.AddComponent<PoolableObject>();
-        poolable.ID = id;
-        poolable.LanridorThisArray = new LanridorThis[0];
-        if (component is IPoolable)
-            poolable.PoolableComponents.Add(component);
-        return component;
-    }
-
-    // A bullet prefab as a gun holds it: pooled, with its collider, body, renderer and sound.
-    static GameObject BulletPrefab(GameObject prefabs)
-    {
-        Bullet bullet = Poolable<Bullet>(prefabs, "Bullet", 7);
-        GameObject go = bullet.gameObject;
-        go.layer = LayerMask.NameToLayer("Bullets");
-        bullet.BulletCollider = go.AddComponent<SphereCollider>();
-        bullet.BulletRigidbody = go.AddComponent<Rigidbody>();
-        bullet.MeshRenderer = go.AddComponent<MeshRenderer>();
-        bullet.AudioSource = go.AddComponent<AudioSource>();
-        bullet.Trail = Add<TrailSocket>(go, "Trail");
-        bullet.Trail.gameObject.SetActive(false);
-        bullet.Trail.TrailPrefab = Poolable<TrailSimpleStretch>(prefabs, "Trail", 8).gameObject;
-        bullet.sliceParticlesPrefab = Poolable<Transform>(prefabs, "SliceParticles", 10).gameObject;
-        return go;
     }
 
     // A thrown weapon is recorded for the replay: its mesh and renderer.
@@ -88,84 +44,6 @@ public class CombatTests
         pickup.gunPrefab = gun.gameObject;
         gun.throwawayModel = pickup.gameObject;
         return gun.gameObject;
-    }
-
-    // An enemy as a factory holds it (the parts its controller, animator and body read), armed with a pistol
-    // that fires pooled bullets. Animation is inert, so its animator object stays off.
-    static GameObject EnemyPrefab(GameObject prefabs)
-    {
-        BriraroAiController c = Add<BriraroAiController>(prefabs, "Enemy");
-        GameObject enemy = c.gameObject;
-        c._agent = enemy.AddComponent<NavMeshAgent>();
-        c._rigidbody = enemy.AddComponent<Rigidbody>();
-        c._obstruction = enemy.AddComponent<CapsuleCollider>();
-        // Stunned, it falls as a brick onto what its rays meet on the Environment layer.
-        c._brick = Add<BoxCollider>(enemy, "Brick").gameObject;
-        c._brick.SetActive(false);
-        c.groundLayers = LayerMask.GetMask("Environment");
-        c._direction = Add<Transform>(enemy, "Direction");
-        c._eyes = Add<Transform>(enemy, "Eyes");
-        c._eyes.localPosition = new Vector3(0f, 1.6f, 0f);
-        c.NavigationTarget = Add<Transform>(enemy, "NavigationTarget");
-        c.aimTarget = Add<Transform>(enemy, "AimTarget");
-        c.aimTarget.localPosition = new Vector3(0f, 1.4f, 1f);
-        c.animationAimTarget = Add<Transform>(enemy, "AnimationAimTarget");
-        c.animationAimTarget.localPosition = new Vector3(0f, 1.4f, 1f);
-        c.ghostPrefab = Add<Transform>(prefabs, "Ghost").gameObject;
-        c.predictiveAimingChance = 0f;
-        BriraroAiBody body = Add<BriraroAiBody>(enemy, "Body");
-        c.Body = body.transform;
-        c.enemyBody = body;
-        body.controller = c;
-        body.head = Add<BriraroAiBodyPart>(body.gameObject, "Head");
-        body.head.isHead = true;
-        body.head.RemoveBodyPartOnBulletCollision = false;
-        body.head.BodyPartMeshCutter = body.head.gameObject.AddComponent<BodyPartMeshCutter>();
-        // The head sits at eye height on the Enemies layer, where the hotswitch's ray looks for bodies.
-        body.head.gameObject.layer = LayerMask.NameToLayer("Enemies");
-        body.head.transform.localPosition = new Vector3(0f, 1.6f, 0f);
-        body.head.gameObject.AddComponent<SphereCollider>();
-        BriraroAiAnimator animator = Add<BriraroAiAnimator>(enemy, "Animator");
-        animator.gameObject.SetActive(false);
-        animator.animator = animator.gameObject.AddComponent<Animator>();
-        animator.gameObject.AddComponent<EnemySpawnEffect>();
-        body.gameObject.AddComponent<EnemySpawnEffect>();
-        // The body's own animator, which the mesh cutter stops when the body breaks.
-        body.gameObject.AddComponent<Animator>();
-        body.bodyMeshCutter = body.gameObject.AddComponent<BodyMeshCutter>();
-        body.head.BodyPartMeshCutter.Parent = body.bodyMeshCutter;
-        // The glow of a shattered part fades in and out.
-        body.bodyMeshCutter.HDRFadeInCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.1f, 1f));
-        body.bodyMeshCutter.HDRFadeOutCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0f));
-        // The body's look, which the hotswitch turns black and back.
-        MaterialSwitchEffect skin = Add<MaterialSwitchEffect>(body.gameObject, "Skin");
-        skin.gameObject.AddComponent<MeshRenderer>().material = new Material((Shader)null);
-        skin.Renderer = skin.gameObject.AddComponent<RendererWrapper>();
-        skin.Renderer.Renderer = skin.GetComponent<MeshRenderer>();
-        skin.Manager = body.gameObject.AddComponent<MaterialSwitchEffectManager>();
-        skin.Manager.MaterialSwitchEffects.Add(skin);
-        animator.mind = c;
-        animator.Head = body.head.transform;
-        animator.LookAtIK = animator.gameObject.AddComponent<BriraroAiLookAtController>();
-        animator.meleeWeaponIK = Add<RootMotion.FinalIK.FullBodyBipedIK>(animator.gameObject, "MeleeWeaponIK");
-        WeaponSocket socket = Add<WeaponSocket>(enemy, "PistolSocket");
-        socket.WeaponType = WeaponType.Pistol;
-        socket.transform.localPosition = new Vector3(0.2f, 1.3f, 0.3f);
-        animator.WeaponSockets.Add(socket);
-        c._animator = animator;
-        c.AimTargetComponent = c.animationAimTarget.gameObject.AddComponent<AimTarget>();
-        c.AimTargetComponent.Animator = animator;
-        c.AimTargetComponent.Target = c.aimTarget;
-        GunBriraroAiWeapon gun = Add<GunBriraroAiWeapon>(prefabs, "EnemyPistol");
-        gun.attackDelay = 0.2f;
-        gun.bulletSpawnPoint = Add<Transform>(gun.gameObject, "BulletSpawnPoint");
-        gun.bulletSpawnPoint.localPosition = Vector3.forward;
-        gun.pickupPrefab = Add<Transform>(prefabs, "EnemyPistolPickup").gameObject;
-        gun.bulletPrefab = BulletPrefab(prefabs);
-        c.PistolWeaponPrefab = gun.gameObject;
-        // Its fists: a host that the player leaves unarmed holds them.
-        c.MeleeWeaponPrefab = Add<MeleeBriraroAiWeapon>(prefabs, "EnemyFists").gameObject;
-        return enemy;
     }
 
     // A glass pane as a level holds it: its fragments come from a prototype (the mesh cutter cuts nothing here).

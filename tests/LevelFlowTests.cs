@@ -37,11 +37,7 @@ public class LevelFlowTests
     internal static void Load(System.Type script, List<string> loaded, System.Action extra = null)
     {
         System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamecore-flow-" + System.Guid.NewGuid()));
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         string scene = script.Name.Replace("FlowControl", string.Empty);
         SceneManager.SceneBuilder = name =>
         {

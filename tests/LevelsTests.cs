@@ -13,10 +13,7 @@ public class LevelsTests
 
     static void Start(string scene)
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         loaded.Clear();
         built = null;
         shown.Clear();
@@ -25,7 +22,6 @@ public class LevelsTests
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
         SaveManager.Instance.SaveData.Remove(SaveManager.HighestFinishedLevel);
         piOsMenuLauncher.ForceFirstLaunch = false;
-        LevelSetup.CurrentLevelInfo = null;
         // The list is read afresh from GameData (other tests leave their levels' infos changed).
         LevelSetup.Levels.Clear();
         SceneManager.SceneBuilder = name =>
@@ -42,16 +38,19 @@ public class LevelsTests
     // Frames of real time; the words that TextManager shows are noted as they change.
     static void Run(float seconds, System.Func<bool> until = null)
     {
-        for (float t = 0; t < seconds && (until == null || !until()); t += 1f / 60f)
-        {
-            EngineLoop.Step(1f / 60f);
-            string text = TextManager.THIS != null ? TextManager.THIS.MainText.text : string.Empty;
-            if (text != string.Empty && (shown.Count == 0 || shown[shown.Count - 1] != text))
-                shown.Add(text);
-            text = TextManager.THIS != null ? TextManager.THIS.Subtitle1.text : string.Empty;
-            if (text != (subtitles.Count == 0 ? string.Empty : subtitles[subtitles.Count - 1]))
-                subtitles.Add(text);
-        }
+        TestSetup.Run(seconds, () => Note() || until != null && until());
+        Note();
+    }
+
+    static bool Note()
+    {
+        string text = TextManager.THIS != null ? TextManager.THIS.MainText.text : string.Empty;
+        if (text != string.Empty && (shown.Count == 0 || shown[shown.Count - 1] != text))
+            shown.Add(text);
+        text = TextManager.THIS != null ? TextManager.THIS.Subtitle1.text : string.Empty;
+        if (text != (subtitles.Count == 0 ? string.Empty : subtitles[subtitles.Count - 1]))
+            subtitles.Add(text);
+        return false;
     }
 
     // DarkAlley launched from the menu and played for some seconds. Its scene's second wave is an inactive holder

@@ -45,7 +45,7 @@ public class LocalizationTests : IDisposable
     {
         SaveTests.FreshStart();
         new GameObject("LocalizationLanguageSelector").AddComponent<LocalizationLanguageSelector>();
-        SHGUI gui = SaveTests.NewTerminal();
+        SHGUI gui = TestSetup.NewTerminal();
         gui.LaunchAppByName("APPControlsSettings");
         TestSetup.Run(1f);
 

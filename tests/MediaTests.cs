@@ -11,11 +11,7 @@ public class MediaTests
 {
     static void Load(string scene, System.Action extra = null)
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         SceneManager.SceneBuilder = name =>
         {
             Scenes.Build(name);

@@ -64,11 +64,7 @@ public class ReplayTests
     [Fact]
     public void ALevelIsRecordedPlaysBackAfterwardsAndLeavingItEndsTheReplay()
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("LevelTest#59 LabEndless2");
         TestSetup.Run(2f);

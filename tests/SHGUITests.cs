@@ -17,17 +17,6 @@ public class SHGUITestKeyView : SHGUIview
 
 public class SHGUITests
 {
-    static SHGUI NewTerminal()
-    {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        // The terminal's typing and menu sounds go through it; its Update follows a player.
-        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
-        SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
-        EngineLoop.Step(1f / 60f);
-        return gui;
-    }
-
     static string Row(SHGUI gui, int y)
     {
         return gui.forgroundText.text.Split('\n')[y];
@@ -36,6 +25,7 @@ public class SHGUITests
     [Fact]
     public void AFrameLandsInTheBufferAndTheText()
     {
+        FreshScene();
         SHGUI gui = NewTerminal();
         SHGUIview view = new SHGUIview();
         view.AddSubView(new SHGUIframe(0, 0, 10, 3, 'r'));
@@ -56,6 +46,7 @@ public class SHGUITests
     [Fact]
     public void KeysGoToTheTopInteractableView()
     {
+        FreshScene();
         SHGUI gui = NewTerminal();
         SHGUITestKeyView below = new SHGUITestKeyView();
         SHGUITestKeyView top = new SHGUITestKeyView();
@@ -78,6 +69,7 @@ public class SHGUITests
     [Fact]
     public void AQueuedViewFollowsTheOneThatCloses()
     {
+        FreshScene();
         SHGUI gui = NewTerminal();
         SHGUIview first = new SHGUIview();
         SHGUIview second = new SHGUIview();
@@ -95,6 +87,7 @@ public class SHGUITests
     [Fact]
     public void AnAppLaunchedByNameOpensOnTop()
     {
+        FreshScene();
         SHGUI gui = NewTerminal();
         SHGUIview app = gui.LaunchAppByName("APPprompter");
         Assert.IsType<APPprompter>(app);
@@ -106,6 +99,7 @@ public class SHGUITests
     [Fact]
     public void AScrollConsoleShowsItsLinesInOrder()
     {
+        FreshScene();
         SHGUI gui = NewTerminal();
         APPscrollconsole console = new APPscrollconsole();
         console.AddTextToQueue("HELLO", 0.1f, 'w', 2);

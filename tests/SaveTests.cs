@@ -19,7 +19,6 @@ public class SaveTests : IDisposable
     // A fresh save folder and an empty save in memory, as on a first start.
     internal static string FreshStart()
     {
-        TestSetup.Init();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         EngineLoop.Reset();
@@ -40,16 +39,6 @@ public class SaveTests : IDisposable
     {
         FreshStart();
         SceneManager.SceneBuilder = hostBuilder;
-    }
-
-    internal static SHGUI NewTerminal()
-    {
-        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
-        new GameObject("GlobalShaderValueControl").AddComponent<GlobalShaderValueControl>();
-        new GameObject("CameraEffectsManager").AddComponent<Utilities.CameraEffects.CameraEffectsManager>();
-        SHGUI gui = new GameObject("SHGUI").AddComponent<SHGUI>();
-        Run(1f / 60f);
-        return gui;
     }
 
     // What a restart reads: the file alone.

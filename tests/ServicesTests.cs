@@ -199,7 +199,7 @@ public class ServicesTests
         ForgetKillstagramId();
         KillstagramController.FrontendAddress = FreePort();
         SaveTests.FreshStart();
-        SaveTests.NewTerminal().LaunchAppByName("APPkillstagram");
+        TestSetup.NewTerminal().LaunchAppByName("APPkillstagram");
         RunUntil(() => false, 6f);
         Assert.Contains("APPkillstagram.commandText.02.FAILED_TO_REACH_SERVER".T(), Shown());
 
@@ -214,14 +214,20 @@ public class ServicesTests
         Assert.Contains(KillstagramController.FrontendAddress + "/u/id7/token7", log.ToString());
     }
 
+    // After a level its replay plays; F5 opens the editor, F5 again captures the replay once through and uploads the
+    // clip with the level's kills, and the editor says so.
     [Fact]
     public void AnEditedReplayIsUploadedWithItsKills()
     {
-        SaveTests.FreshStart();
+        Scene("LevelTest#59 LabEndless2");
+        LevelSetup.CurrentGameKills = 3;
+        Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
+        Input.PressKey(KeyCode.F5);
+        TestSetup.Run(0.5f);
         KillstagramController.FrontendAddress = Serve(1, ("/api/replays", "ok"));
-        ReplayManager.Instance.Frames = new List<byte[]> { new byte[5], new byte[7] };
-        KillstagramController.Instance.UploadReplay(3);
-        Assert.True(RunUntil(() => received.Any(r => r.StartsWith("/api/replays?") && r.Contains("&kills=3&fps=60 12")), 5f));
+        Input.PressKey(KeyCode.F5);
+        Assert.True(RunUntil(() => received.Any(r => r.StartsWith("/api/replays?") && r.Contains("&kills=3&fps=60")), 10f));
+        Assert.True(RunUntil(() => Shown().Contains("EDITREPLAY_UPLOADCOMPLETE".T()), 2f));
     }
 
     [Fact]
@@ -261,7 +267,7 @@ public class ServicesTests
     public void TheLuaScriptBindsItsFunctionAndIsCalledBack()
     {
         SaveTests.FreshStart();
-        SHGUI gui = SaveTests.NewTerminal();
+        SHGUI gui = TestSetup.NewTerminal();
         StringWriter log = new StringWriter();
         TextWriter stderr = Console.Error;
         Console.SetError(log);

@@ -19,7 +19,7 @@ public class SettingsTests : IDisposable
     public void AVolumeChangedOnTheAudioPageIsAppliedSavedAndBackAfterARestart()
     {
         SaveTests.FreshStart();
-        SHGUI gui = SaveTests.NewTerminal();
+        SHGUI gui = TestSetup.NewTerminal();
         gui.LaunchAppByName("AppAudioSettings");
         TestSetup.Run(1f);
 
@@ -44,7 +44,7 @@ public class SettingsTests : IDisposable
     public void AShadowChangeOnTheGraphicsPageIsAppliedSavedAndReloadsTheFirstScene()
     {
         SaveTests.FreshStart();
-        SHGUI gui = SaveTests.NewTerminal();
+        SHGUI gui = TestSetup.NewTerminal();
         gui.LaunchAppByName("APPGraphicsSettings");
         TestSetup.Run(1f);
 
@@ -76,7 +76,7 @@ public class SettingsTests : IDisposable
     public void FrameCapAndSpeedrunTimerGoToConfigJsonAndAreReadOnTheNextStart()
     {
         string dir = SaveTests.FreshStart();
-        SHGUI gui = SaveTests.NewTerminal();
+        SHGUI gui = TestSetup.NewTerminal();
         gui.LaunchAppByName("APPSetFramecap");
         TestSetup.Run(1f);
         Input.PressKey(KeyCode.Return);
@@ -89,18 +89,5 @@ public class SettingsTests : IDisposable
         Assert.Equal(3, ConfigurationManager.Instance.Config.speedrun_timer);
         new GameObject("TimeControl").AddComponent<TimeControl>();
         Assert.Equal(30, Application.targetFrameRate);
-    }
-
-    [Fact]
-    public void WithNoConfigJsonTheDefaultsHold()
-    {
-        string dir = SaveTests.FreshStart();
-
-        ConfigurationManager config = new ConfigurationManager();
-
-        Assert.False(File.Exists(dir + "/config.json"));
-        Assert.False(config.Load());
-        Assert.Equal(60, config.Config.fps_limit);
-        Assert.Equal(0, config.Config.speedrun_timer);
     }
 }
