@@ -90,4 +90,28 @@ public class LevelFlowTests
         // A scene that GameData does not list counts as the start, so the next level is the second story level.
         Assert.Equal(new[] { "GameCoreTestLevel", LevelSetup.Levels[1].SceneFileName }, loaded);
     }
+
+    // Quick notes sound the shutter unless they are silent, a black-fading word darkens to black over its time, and
+    // the second subtitle blinks when asked.
+    [Fact]
+    public void TheWordsOnScreenSoundFadeAndBlinkAsTheirCallersAsk()
+    {
+        TestSetup.FreshScene();
+        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+        new GameObject("_TextOverlay").AddComponent<TextManager>();
+        System.Func<int> shutters = () => System.Array.FindAll(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "R_Migawka").Length;
+        TextManager.DisplayQuick("QUIET", true, 1f);
+        Assert.Equal(0, shutters());
+        TextManager.THIS.ClearOnlyMainText();
+        TextManager.DisplayQuick("LOUD", false, 1f);
+        Assert.Equal(1, shutters());
+
+        TestSetup.Run(0.5f);
+        Assert.InRange(TextManager.THIS.MainText.color.r, 0.4f, 0.6f);
+
+        TextManager.SetSubtitle2("NEWS", true);
+        HashSet<bool> seen = new HashSet<bool>();
+        TestSetup.Run(1f, () => seen.Add(TextManager.THIS.Subtitle2.enabled) && seen.Count == 2);
+        Assert.Equal(2, seen.Count);
+    }
 }
