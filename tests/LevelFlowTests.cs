@@ -37,11 +37,7 @@ public class LevelFlowTests
     internal static void Load(System.Type script, List<string> loaded, System.Action extra = null)
     {
         System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamecore-flow-" + System.Guid.NewGuid()));
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        MainDebug.AnalyticsActive = false;
-        LevelSetup.CurrentLevelInfo = null;
-        APPlaunchlevel.IsLoadingAlreadyInProgress = false;
+        TestSetup.FreshScene();
         string scene = script.Name.Replace("FlowControl", string.Empty);
         SceneManager.SceneBuilder = name =>
         {
@@ -96,5 +92,29 @@ public class LevelFlowTests
         Assert.Equal(new[] { "GameCoreTestLevel", LevelSetup.Levels[1].SceneFileName }, loaded);
         // The last step is polled every frame until the next scene comes; the level counts as played once.
         Assert.Equal(1, SaveManager.Instance.GetValue("GameCoreTestLevelPlayCount", 0));
+    }
+
+    // Quick notes sound the shutter unless they are silent, a black-fading word darkens to black over its time, and
+    // the second subtitle blinks when asked.
+    [Fact]
+    public void TheWordsOnScreenSoundFadeAndBlinkAsTheirCallersAsk()
+    {
+        TestSetup.FreshScene();
+        new GameObject("AudioManager").AddComponent<AudioManager>().enabled = false;
+        new GameObject("_TextOverlay").AddComponent<TextManager>();
+        System.Func<int> shutters = () => System.Array.FindAll(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "R_Migawka").Length;
+        TextManager.DisplayQuick("QUIET", true, 1f);
+        Assert.Equal(0, shutters());
+        TextManager.THIS.ClearOnlyMainText();
+        TextManager.DisplayQuick("LOUD", false, 1f);
+        Assert.Equal(1, shutters());
+
+        TestSetup.Run(0.5f);
+        Assert.InRange(TextManager.THIS.MainText.color.r, 0.4f, 0.6f);
+
+        TextManager.SetSubtitle2("NEWS", true);
+        HashSet<bool> seen = new HashSet<bool>();
+        TestSetup.Run(1f, () => seen.Add(TextManager.THIS.Subtitle2.enabled) && seen.Count == 2);
+        Assert.Equal(2, seen.Count);
     }
 }
