@@ -185,11 +185,19 @@ public class SHGUIcommanderbutton : SHGUItext {
 		}
 	}
 
+	//a modifier's entry toggles it: the save key of the field's name, the field itself and the mark
 	public virtual void Activate()
 	{
-		if (locked || onActivate == null)
+		if (locked)
 			return;
-		onActivate(this);
+		if (AssignedModifier != null) {
+			SetActive(!Active);
+			SaveManager.Instance.SaveData[AssignedModifier.Name] = Active;
+			AssignedModifier.SetValue(GameplayModifiers.CURRENT, Active);
+			SaveManager.Instance.Save();
+		}
+		if (onActivate != null)
+			onActivate(this);
 	}
 
 	public virtual void Deactiavate()

@@ -32,11 +32,12 @@ public class AppsTests : System.IDisposable
         Run(10f, () => Top() is SHGUIcommanderview);
     }
 
-    // The level that the test left loaded is not the next test's.
+    // The level that the test left loaded is not the next test's, nor is a finished story.
     public void Dispose()
     {
         LevelSetup.CurrentLevelInfo = null;
         GameplayModifiers.CurrentChallenge = null;
+        SaveManager.Instance.SaveData.Remove(SaveManager.StoryModeFinished);
     }
 
     static void Run(float seconds, System.Func<bool> until = null)
@@ -85,6 +86,27 @@ public class AppsTests : System.IDisposable
         Assert.IsType<APPcube>(Top());
         Press(KeyCode.Escape, 2f);
         Assert.Same(apps, Top());
+    }
+
+    [Fact]
+    public void EnterOnAModSwitchesItInTheSaveAndTheGameAndAgainOff()
+    {
+        Start("SHMenu");
+        SaveManager.Instance.SetValue(SaveManager.StoryModeFinished, true);
+        Open("MODS");
+        Open("BIGHEAD", 0.3f);
+        SHGUIcommanderbutton mod = ((SHGUIcommanderview)Top()).buttons.Find(b => b.ButtonText.StartsWith("BIGHEAD"));
+        Assert.True(mod.Active);
+        Assert.True(GameplayModifiers.CURRENT.BigHead);
+        // What a restart reads: the file alone.
+        SaveManager.Instance.SaveData.Clear();
+        SaveManager.Instance.Load();
+        Assert.Equal(true, SaveManager.Instance.GetValue("BigHead"));
+
+        Press(KeyCode.Return);
+        Assert.False(mod.Active);
+        Assert.False(GameplayModifiers.CURRENT.BigHead);
+        Assert.Equal(false, SaveManager.Instance.GetValue("BigHead"));
     }
 
     [Fact]
