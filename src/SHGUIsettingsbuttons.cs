@@ -348,13 +348,15 @@ public class SHGUIEnumButton<T> : SHGUISettingsButton where T : struct, ICompara
 			stringBuilder.Insert(0, "<");
 			stringBuilder.Insert(7, ">");
 		}
+		// A name longer than the six letters between the marks is cut to them.
+		string name = enumeration.ToString().Substring(0, Math.Min(6, enumeration.ToString().Length));
 		int num = 0;
-		if (enumeration.ToString().Length % 2 == 0)
+		if (name.Length % 2 == 0)
 		{
 			num = 1;
 		}
-		stringBuilder.Insert((stringBuilder.Length - 2) / 2 - enumeration.ToString().Length / 2 + num, enumeration.ToString());
-		stringBuilder.Remove((stringBuilder.Length - 2) / 2 - enumeration.ToString().Length / 2 + enumeration.ToString().Length - num, enumeration.ToString().Length);
+		stringBuilder.Insert((stringBuilder.Length - 2) / 2 - name.Length / 2 + num, name);
+		stringBuilder.Remove((stringBuilder.Length - 2) / 2 - name.Length / 2 + name.Length - num, name.Length);
 		suffixView.text = stringBuilder.ToString();
 		suffixView.fade = 0f;
 		suffixView.fadingIn = true;

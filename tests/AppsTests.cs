@@ -110,6 +110,35 @@ public class AppsTests : System.IDisposable
     }
 
     [Fact]
+    public void TheGraphicsPresetIsSavedAndThePageOpensAgainFromTheMenu()
+    {
+        Start("SHMenu");
+        SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            Scenes.Build(name);
+        };
+        Open("SETTINGS");
+        Open("graphics");
+        Assert.Equal("APPGraphicsSettings", Top().GetType().Name);
+        // Down past gamma and vsync to the preset, one step lower (Best to Fast, which sets the shadows to
+        // Undefined), Escape, and Yes to "apply unsaved changes": the first scene loads again.
+        foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow })
+            Press(key, 0.05f);
+        Assert.Equal(SHQuality.SHQualityOption.Fast, Settings.Instance.QualitySettings);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Return);
+        Run(20f, () => loaded.Count > 2 && Top() is SHGUIcommanderview);
+        Assert.Equal(new[] { "SHMenu", "PCFirst", "SHMenu" }, loaded);
+
+        // The menu opens at the settings; the saved page opens again.
+        Open("graphics");
+        Assert.Equal("APPGraphicsSettings", Top().GetType().Name);
+        Assert.Equal(Assets.Scripts.SHQualitySettings.QualityLevelID.Undefined, Settings.Instance.SavedQualitySettings);
+        Settings.Instance.RevertChanges(new Settings());
+    }
+
+    [Fact]
     public void TheClickerAlternatesSuperAndHotAndFastClickingLaunchesTheNextLevel()
     {
         Start("SHMenu");
