@@ -459,7 +459,7 @@ public class SHGUI : MonoBehaviour {
 		return new SHGUItext(art, centerX - width / 2, centerY - lines.Length / 2, 'w', false);
 	}
 
-	//the art with every line padded to the screen width and the block centred on the screen
+	//the art centred on the screen as one flat string, resolutionX characters a row (as AppAsciiMorph reads it)
 	public string GetPaddedAndCenteredAsciiArtByName(string name)
 	{
 		string[] lines = GetASCIIartByName(name).Split('\n');
@@ -477,8 +477,6 @@ public class SHGUI : MonoBehaviour {
 			if (line.Length > resolutionX)
 				line = line.Substring(0, resolutionX);
 			sb.Append(line.PadRight(resolutionX));
-			if (row < resolutionY - 1)
-				sb.Append('\n');
 		}
 		return sb.ToString();
 	}

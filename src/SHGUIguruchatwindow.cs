@@ -129,13 +129,16 @@ public class SHGUIguruchatwindow : SHGUIview {
 			onFinished();
 	}
 
+	//a new frame of the new size, with the old one's colour and hidden mark
 	void RebuildFrame()
 	{
 		char frameColor = (frameElement != null) ? frameElement.color : color;
+		bool frameHidden = frameElement != null && frameElement.hidden;
 		if (frameElement != null)
 			children.Remove(frameElement);
 		frameElement = new SHGUIframe(0, 0, Mathf.Max(1, width - 1), Mathf.Max(1, height - 1), frameColor);
 		frameElement.fade = fade;
+		frameElement.hidden = frameHidden;
 		children.Remove(labelElement);
 		children.Remove(instructionsElement);
 		AddSubViewBottom(frameElement);

@@ -86,6 +86,12 @@ public class AppsTests : System.IDisposable
         Assert.IsType<APPcube>(Top());
         Press(KeyCode.Escape, 2f);
         Assert.Same(apps, Top());
+
+        // backers.exe lifts its cover off the morphing art after 13 s and the art flies in: it keeps to the screen's
+        // rows.
+        Open("backers.exe", 16f);
+        Assert.IsType<APPcredits2>(Top());
+        Assert.Equal(SHGUI.current.resolutionY, SHGUI.current.forgroundText.text.Split('\n').Length);
     }
 
     [Fact]

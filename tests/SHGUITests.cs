@@ -110,12 +110,16 @@ public class SHGUITests
         APPscrollconsole console = new APPscrollconsole();
         console.AddTextToQueue("HELLO", 0.1f, 'w', 2);
         console.AddTextToQueue("WORLD", 0.1f, 'z', 2);
+        console.AddOtherMessage(string.Empty, "CHAT");
         gui.AddViewOnTop(console);
-        Run(1.5f);
+        Run(2.5f);
 
         Assert.Equal("HELLO", Row(gui, 0).Substring(2, 5));
         Assert.Equal("WORLD", Row(gui, 1).Substring(2, 5));
         Assert.Equal('z', gui.GetColorFront(2, 1));
+        // A chat in a console that did not ask for frames shows none.
+        Assert.Contains("CHAT", gui.forgroundText.text);
+        Assert.DoesNotContain('┌', gui.forgroundText.text);
         Assert.True(console.isEmptyAndFinished);
     }
 }
