@@ -601,7 +601,7 @@ public class piCyberSpace1_FFlowControlVariant_3 : LevelTimeline
         }
 
         // The app is started by name here, unlike the instances created in the other variants.
-        RunSHApp ( "APPmindcopyCopyBrainLeaveConnection", true, true );
+        RunSHApp ( "APPmindcopyPhaseShowConnection", true, true );
 
         WaitRealtime (9999999f);
     }
