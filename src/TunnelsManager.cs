@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -74,16 +76,13 @@ public class TunnelsManager
     }
 
     /// <summary>
-    /// A recording is a JSON list of frames in Resources; a missing one plays as a single black
-    /// frame.
+    /// A recording in Resources is a BinaryFormatter-wrapped JSON list of frames, as
+    /// APPplayrecordedtext reads the others.
     /// </summary>
     private static List<TextFrame> LoadRecording(string name)
     {
         TextAsset recording = Resources.Load<TextAsset>(name);
-        if (recording == null || string.IsNullOrEmpty(recording.text))
-        {
-            return new List<TextFrame> { new TextFrame { color = new string('0', SHGUI.current.resolutionX * SHGUI.current.resolutionY) } };
-        }
-        return JsonConvert.DeserializeObject<List<TextFrame>>(recording.text);
+        string json = new BinaryFormatter().Deserialize(new MemoryStream(recording.bytes)).ToString();
+        return JsonConvert.DeserializeObject<List<TextFrame>>(json);
     }
 }
