@@ -91,7 +91,7 @@ public class LevelsTests
     {
         GameObject secondWave = PlayDarkAlley(0f, 0);
         Run(30f, () => loaded.Count > 2);
-        Assert.Contains(shown, s => s.Contains("BeltatixDarkAlley.02"));
+        Assert.Contains("IT WAS A SETUP", shown);
         Assert.True(secondWave.activeSelf);
         Assert.Equal("SEG_THATWASCLOSE", loaded[2]);
         Assert.Equal("DARKALLEY", SaveManager.Instance.GetValue("highestfinishedLevel", null));
