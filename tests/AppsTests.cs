@@ -29,11 +29,12 @@ public class AppsTests : System.IDisposable
         Run(10f, () => Top() is SHGUIcommanderview);
     }
 
-    // The level that the test left loaded is not the next test's.
+    // The level that the test left loaded is not the next test's, nor is a finished story.
     public void Dispose()
     {
         LevelSetup.CurrentLevelInfo = null;
         GameplayModifiers.CurrentChallenge = null;
+        SaveManager.Instance.SaveData.Remove(SaveManager.StoryModeFinished);
     }
 
     static SHGUIview Top()
@@ -76,6 +77,68 @@ public class AppsTests : System.IDisposable
         Assert.IsType<APPcube>(Top());
         Press(KeyCode.Escape, 2f);
         Assert.Same(apps, Top());
+
+        // backers.exe lifts its cover off the morphing art after 13 s and the art flies in: it keeps to the screen's
+        // rows.
+        Open("backers.exe", 16f);
+        Assert.IsType<APPcredits2>(Top());
+        Assert.Equal(SHGUI.current.resolutionY, SHGUI.current.forgroundText.text.Split('\n').Length);
+    }
+
+    [Fact]
+    public void EnterOnAModSwitchesItInTheSaveAndTheGameAndAgainOff()
+    {
+        Start("SHMenu");
+        SaveManager.Instance.SetValue(SaveManager.StoryModeFinished, true);
+        Open("MODS");
+        Open("BIGHEAD", 0.3f);
+        SHGUIcommanderbutton mod = ((SHGUIcommanderview)Top()).buttons.Find(b => b.ButtonText.StartsWith("BIGHEAD"));
+        Assert.True(mod.Active);
+        Assert.True(GameplayModifiers.CURRENT.BigHead);
+        // What a restart reads: the file alone.
+        SaveManager.Instance.SaveData.Clear();
+        SaveManager.Instance.Load();
+        Assert.Equal(true, SaveManager.Instance.GetValue("BigHead"));
+
+        Press(KeyCode.Return);
+        Assert.False(mod.Active);
+        Assert.False(GameplayModifiers.CURRENT.BigHead);
+        Assert.Equal(false, SaveManager.Instance.GetValue("BigHead"));
+    }
+
+    [Fact]
+    public void TheGraphicsPresetIsSavedAndThePageOpensAgainFromTheMenu()
+    {
+        Start("SHMenu");
+        SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            if (name != "PCFirst")
+                Scenes.Build(name);
+        };
+        Open("SETTINGS");
+        Open("graphics");
+        Assert.Equal("APPGraphicsSettings", Top().GetType().Name);
+        // Down past gamma and vsync to the preset, one step lower (Best to Fast, which sets the shadows to
+        // Undefined), Escape, and Yes to "apply unsaved changes": the first scene loads again.
+        foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow })
+            Press(key, 0.05f);
+        Assert.Equal(SHQuality.SHQualityOption.Fast, Settings.Instance.QualitySettings);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Return);
+        Run(10f, () => loaded.Count > 1);
+        Assert.Equal("PCFirst", loaded[1]);
+
+        // SettingsInit keeps its start done for the whole run, so the test does its part of a new start: the saved
+        // settings read back, then the menu, which opens at the settings, where the saved page opens again.
+        Settings.Instance.RevertChanges(new Settings());
+        Settings.Instance.LoadSettings();
+        SceneManager.LoadScene("SHMenu");
+        Run(10f, () => Top() is SHGUIcommanderview);
+        Open("graphics");
+        Assert.Equal("APPGraphicsSettings", Top().GetType().Name);
+        Assert.Equal(Assets.Scripts.SHQualitySettings.QualityLevelID.Undefined, Settings.Instance.SavedQualitySettings);
+        Settings.Instance.RevertChanges(new Settings());
     }
 
     // A lua item runs its script (StreamingAssets) through NLua; the script binds its function, which the game calls
