@@ -46,12 +46,12 @@ public class StartTests : System.IDisposable
         Run(1f);
         Input.PressKey(KeyCode.Space);
         Run(3f);
-        Assert.Contains("FirstLaunch.01.YOU_PLAYING_SUPERHOT_YET_I_VE".T().Substring(0, 20), Terminal());
+        Shows("FirstLaunch.01.YOU_PLAYING_SUPERHOT_YET_I_VE");
 
         Input.PressKey(KeyCode.Escape);
         Run(2f);
         SHGUIcommanderview menu = (SHGUIcommanderview)SHGUI.current.GetInteractableView();
-        Assert.Contains("FirstLaunch.10.M_SENDING_YOU_THE_FILES_CHECK".T().Substring(0, 20), Terminal());
+        Shows("FirstLaunch.10.M_SENDING_YOU_THE_FILES_CHECK");
         int levels = menu.buttons.FindIndex(b => b.ButtonText.StartsWith("LEVELS"));
         while (menu.currentButton < levels)
         {
@@ -67,8 +67,10 @@ public class StartTests : System.IDisposable
         Assert.Equal("FirstLaunch", SceneManager.GetActiveScene().name);
     }
 
-    static string Terminal()
+    // Each word of the text is on the terminal (the file transfer's noise may cover the blanks between them).
+    static void Shows(string key)
     {
-        return SHGUI.current.GetComponent<UnityEngine.UI.Text>().text;
+        foreach (string word in key.T().Split(' '))
+            Assert.Contains(word, SHGUI.current.GetComponent<UnityEngine.UI.Text>().text);
     }
 }
