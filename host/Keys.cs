@@ -1,15 +1,27 @@
-// The start: turns typed keys (a terminal's keys, or stdin lines when stdin is not a terminal) into presses for Input, one per frame.
+// The start: turns typed keys (a terminal's keys, or stdin lines when stdin is not a terminal) into Input's keys, one
+// step a frame. A terminal sends no key-up: a key it sends stays held while the terminal's repeats of it keep coming.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
 static class Keys
 {
-    static readonly ConcurrentQueue<(KeyCode key, string text, float wait)> typed = new ConcurrentQueue<(KeyCode, string, float)>();
+    enum Kind { Press, Repeatable, Wait, Hold, Quit }
+
+    // A held key's repeats come a few hundredths of a second apart (after a first pause of about half a second, in
+    // which the key is let go); without one for this long, the key is let go.
+    const float RepeatGap = 0.2f;
+
+    // value: a Wait's or Hold's seconds, or when a Repeatable key was read.
+    static readonly ConcurrentQueue<(Kind kind, KeyCode key, string text, float value)> typed = new ConcurrentQueue<(Kind, KeyCode, string, float)>();
+    static readonly Dictionary<KeyCode, float> releaseAt = new Dictionary<KeyCode, float>();
+    static readonly Dictionary<KeyCode, float> lastRead = new Dictionary<KeyCode, float>();
     static float waitUntil;
-    static volatile bool quitTyped;
+    static bool quitTyped;
 
     public static bool QuitTyped
     {
@@ -17,7 +29,8 @@ static class Keys
     }
 
     // Piped input: each line's characters are typed in order; <up> <down> <left> <right> <enter> <esc>
-    // or any KeyCode name (<backspace>, <f5>) name a key, <wait 1.5> pauses the typing, Ctrl-Q (\x11) ends.
+    // or any KeyCode name (<backspace>, <f5>) name a key, <wait 1.5> pauses the typing, <hold w 2> holds a key
+    // down for 2 seconds while the typing goes on, Ctrl-Q (\x11) ends the program when its turn comes.
     public static void StartReadingLines()
     {
         new Thread(() =>
@@ -28,7 +41,7 @@ static class Keys
         }) { IsBackground = true }.Start();
     }
 
-    static void Parse(string line)
+    internal static void Parse(string line)
     {
         for (int i = 0; i < line.Length; i++)
         {
@@ -38,15 +51,18 @@ static class Keys
                 AddChar(line[i]);
                 continue;
             }
-            string name = line.Substring(i + 1, end - i - 1).Trim().ToLowerInvariant();
+            string[] words = line.Substring(i + 1, end - i - 1).Trim().ToLowerInvariant().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             i = end;
-            if (name.StartsWith("wait") && float.TryParse(name.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
-                typed.Enqueue((KeyCode.None, null, seconds));
-            else
-                Add(Named(name), null);
+            float seconds = 0f;
+            bool timed = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+            if (timed && words.Length == 2 && words[0] == "wait")
+                typed.Enqueue((Kind.Wait, KeyCode.None, null, seconds));
+            else if (timed && words.Length == 3 && words[0] == "hold")
+                typed.Enqueue((Kind.Hold, Named(words[1]), null, seconds));
+            else if (words.Length == 1)
+                typed.Enqueue((Kind.Press, Named(words[0]), null, 0f));
         }
     }
-
     // A key's name in KeyCode (f5, space, backspace, tab …) or one of the short names.
     static KeyCode Named(string name)
     {
@@ -62,16 +78,17 @@ static class Keys
         return Enum.TryParse(name, true, out KeyCode key) ? key : KeyCode.None;
     }
 
-    // Terminal input: every key waiting at the console.
+    // Terminal input: every key waiting at the console, with the time it was read.
     public static void ReadConsole()
     {
+        float now = UnityEngine.Time.realtimeSinceStartup;
         while (Console.KeyAvailable)
         {
             ConsoleKeyInfo info = Console.ReadKey(true);
             if (info.Key == ConsoleKey.Q && (info.Modifiers & ConsoleModifiers.Control) != 0)
-                quitTyped = true;
+                typed.Enqueue((Kind.Quit, KeyCode.None, null, 0f));
             else
-                Add(FromConsole(info), null, info.KeyChar);
+                typed.Enqueue((Kind.Repeatable, FromConsole(info), info.KeyChar >= ' ' ? info.KeyChar.ToString() : null, now));
         }
     }
 
@@ -105,26 +122,49 @@ static class Keys
     static void AddChar(char c)
     {
         if (c == '\x11')
-            quitTyped = true;
+            typed.Enqueue((Kind.Quit, KeyCode.None, null, 0f));
         else
-            Add(CharKey(c), c.ToString());
+            typed.Enqueue((Kind.Press, CharKey(c), c.ToString(), 0f));
     }
 
-    static void Add(KeyCode key, string text, char typedChar = '\0')
-    {
-        if (text == null && typedChar >= ' ')
-            text = typedChar.ToString();
-        typed.Enqueue((key, text, 0f));
-    }
-
-    // Hands at most one key to Input each frame, so that the game sees each press on its own.
+    // Lets go of the held keys whose time is up, then takes the next step: one a frame, so that the game sees each
+    // press on its own. A terminal's key that comes again while it is held is a repeat, unless it was read together
+    // with the last one (keys sent at once): then the key is let go for a frame before it is pressed again.
     public static void FeedOne()
     {
-        if (UnityEngine.Time.realtimeSinceStartup < waitUntil || !typed.TryDequeue(out var next))
+        float now = UnityEngine.Time.realtimeSinceStartup;
+        foreach (KeyCode key in releaseAt.Where(pair => pair.Value <= now).Select(pair => pair.Key).ToArray())
+            LetGo(key);
+        if (now < waitUntil || !typed.TryPeek(out var next))
             return;
-        if (next.key == KeyCode.None && next.text == null)
-            waitUntil = UnityEngine.Time.realtimeSinceStartup + next.wait;
-        else
-            Input.PressKey(next.key, next.text);
+        if (next.kind == Kind.Repeatable && releaseAt.ContainsKey(next.key) && lastRead.TryGetValue(next.key, out float read) && read == next.value)
+        {
+            LetGo(next.key);
+            return;
+        }
+        typed.TryDequeue(out next);
+        switch (next.kind)
+        {
+            case Kind.Press:
+                Input.PressKey(next.key, next.text);
+                break;
+            case Kind.Wait:
+                waitUntil = now + next.value;
+                break;
+            case Kind.Quit:
+                quitTyped = true;
+                break;
+            default:
+                Input.SetKey(next.key, true, next.text);
+                releaseAt[next.key] = now + (next.kind == Kind.Hold ? next.value : RepeatGap);
+                lastRead[next.key] = next.kind == Kind.Hold ? -1f : next.value;
+                break;
+        }
+    }
+
+    static void LetGo(KeyCode key)
+    {
+        Input.SetKey(key, false);
+        releaseAt.Remove(key);
     }
 }

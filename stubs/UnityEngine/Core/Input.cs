@@ -25,7 +25,7 @@ namespace UnityEngine
         static bool reset;
         static readonly HashSet<KeyCode> releaseNextFrame = new HashSet<KeyCode>();
         static readonly Queue<(KeyCode key, string text)> presses = new Queue<(KeyCode, string)>();
-        static readonly Queue<(KeyCode key, bool down)> changes = new Queue<(KeyCode, bool)>();
+        static readonly Queue<(KeyCode key, bool down, string text)> changes = new Queue<(KeyCode, bool, string)>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static string inputString { get; private set; } = "";
@@ -44,10 +44,11 @@ namespace UnityEngine
             presses.Enqueue((key, text ?? TextOf(key)));
         }
 
-        // A key held down (true) or let go (false) from the next frame on.
-        public static void SetKey(KeyCode key, bool down)
+        // A key held down (true) or let go (false) from the next frame on, typing the given text that frame (null: the
+        // key's own character); a key that is down stays down, so a held key's repeats type again.
+        public static void SetKey(KeyCode key, bool down, string text = "")
         {
-            changes.Enqueue((key, down));
+            changes.Enqueue((key, down, text ?? TextOf(key)));
         }
 
         // An axis value (such as "Mouse X") that holds until set again.
@@ -72,6 +73,7 @@ namespace UnityEngine
             reset = false;
             held.ExceptWith(releaseNextFrame);
             releaseNextFrame.Clear();
+            string typed = "";
             while (changes.Count > 0)
             {
                 var change = changes.Dequeue();
@@ -79,8 +81,8 @@ namespace UnityEngine
                     held.Add(change.key);
                 else
                     held.Remove(change.key);
+                typed += change.text;
             }
-            string typed = "";
             while (presses.Count > 0)
             {
                 var press = presses.Peek();
