@@ -232,8 +232,15 @@ static class Scenes
         // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
         GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions", "CameraLookTimeControl");
         Child(player, "Forward", null);
-        // PlayerController stands on what its rays meet on the Environment layer.
+        // PlayerController stands on what its rays meet on the Environment layer: the level's floor, a wide box whose
+        // top is 1.6 below the player's start, where the code puts his feet (his position is his eyes). The controller's
+        // capsule hangs below the eyes, so that PlayerController stands him that high (0.11 + height + center.y / 2).
         Set(player, "PlayerController", "groundLayers", (LayerMask)LayerMask.GetMask("Environment"));
+        player.GetComponent<CharacterController>().center = new Vector3(0f, -1f, 0f);
+        GameObject floor = Obj("Floor", null, "UnityEngine.BoxCollider");
+        floor.layer = LayerMask.NameToLayer("Environment");
+        floor.GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+        floor.transform.position = player.transform.position + Vector3.down * 2.1f;
         GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);

@@ -11,7 +11,8 @@ public class SHGUIrenderingtestbase : SHGUIappbase {
 	public string label = string.Empty;
 
 	const string shading = "█▓▒░";
-	const float fieldOfView = 0.5f;
+	// The view's width at distance 1: the test object, 100 units ahead, fills about a third of the window.
+	const float fieldOfView = 0.05f;
 
 	SHGUIscrolltext labelView;
 
@@ -45,7 +46,8 @@ public class SHGUIrenderingtestbase : SHGUIappbase {
 				RaycastHit hit;
 				if (!Physics.Raycast(Vector3.zero, direction, out hit, 200f))
 					continue;
-				int shade = Mathf.Clamp((int)((hit.distance - 90f) / 5f), 0, shading.Length - 1);
+				// nearer is denser: the object's surface, 99 to 101 units away, spans the four shades
+				int shade = Mathf.Clamp((int)((hit.distance - 99f) * 2f), 0, shading.Length - 1);
 				SHGUI.current.SetPixelFront(shading[shade], x + offx + i, y + offy + j, 'w');
 			}
 		}

@@ -83,6 +83,12 @@ public class AppsTests : System.IDisposable
         Assert.Contains(apps.buttons, b => b.ButtonText.StartsWith("cube.exe"));
         Open("cube.exe");
         Assert.IsType<APPcube>(Top());
+        // Its rays meet the cube's mesh 100 units ahead: a cube shaded by depth (above the scrolling label), which turns.
+        string Picture() => string.Join("\n", SHGUI.current.forgroundText.text.Split('\n').Take(SHGUI.current.resolutionY - 2));
+        string cube = Picture();
+        Assert.InRange(cube.Count(c => "█▓▒░".IndexOf(c) >= 0), 50, 400);
+        Run(1f);
+        Assert.NotEqual(cube, Picture());
         Press(KeyCode.Escape, 2f);
         Assert.Same(apps, Top());
     }

@@ -55,9 +55,9 @@ public class LevelsTests
     }
 
     // DarkAlley launched from the menu and played for some seconds. Its scene's second wave is an inactive holder
-    // with a spawner of that many enemies (none: the level is won once its script has run). Without a floor the
-    // player falls, and its jump keeps time running.
-    static GameObject PlayDarkAlley(float seconds, int secondWave = 1, bool floor = false)
+    // with a spawner of that many enemies (none: the level is won once its script has run). The player stands on the
+    // level's floor, where time nearly stands still, unless he walks (W held from the start on).
+    static GameObject PlayDarkAlley(float seconds, int secondWave = 1, bool walk = true)
     {
         Start("SHMenu");
         GameObject enemies = null;
@@ -68,22 +68,13 @@ public class LevelsTests
             if (secondWave > 0)
                 enemies.AddComponent<BriraroAiSpawner>().EnemiesLeft = secondWave;
             Object.FindObjectOfType<BeltatixDarkAlley_PFlowControl>().EnemiesToSpawn = enemies;
-            if (floor)
-                Floor();
         };
         SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P", -1));
         Run(20f, () => loaded.Count > 1);
         Assert.Equal("BeltatixDarkAlley_P", loaded[1]);
+        Input.SetKey(KeyCode.W, walk);
         Run(seconds);
         return enemies;
-    }
-
-    // The engine's part: the alley's floor, a plane on the Environment layer at the feet of the player as the rig
-    // stands it, met by the rays that point down to it.
-    static void Floor()
-    {
-        PlayerController player = Object.FindObjectOfType<PlayerController>();
-        TestSetup.Aim(null, player.transform.position.y - player.GetComponent<CharacterController>().height);
     }
 
     [Fact]
@@ -122,7 +113,7 @@ public class LevelsTests
     [Fact]
     public void WithoutInputTimeFallsToTheMinimumAndLookingOrPunchingRaisesItWithinItsLimits()
     {
-        PlayDarkAlley(6f, 1, true);
+        PlayDarkAlley(6f, 1, false);
         float min = TimeControl.Instance.minTimescale;
         Assert.Equal(min, Time.timeScale, 4);
         Hold(KeyCode.L, 0.2f);
@@ -143,7 +134,7 @@ public class LevelsTests
     [Fact]
     public void WalkingMovesThePlayerAndTimeAndAJumpLeavesTheGroundAtTheJumpsTimeRate()
     {
-        PlayDarkAlley(6f, 1, true);
+        PlayDarkAlley(6f, 1, false);
         PlayerController player = PlayerController.Instance;
         Vector3 start = player.transform.position;
         Assert.True(player.IsGrounded);

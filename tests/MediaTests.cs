@@ -42,6 +42,9 @@ public class MediaTests
         Assert.True(music.isPlaying);
         Assert.Equal(AudioManager.Instance.mixerMusic, music.outputAudioMixerGroup);
 
+        // At full time (a time shifter's, as while the player moves) the sounds play at their pitch.
+        TimeControl.GetNewInstantTimeShifter().CurrentTimeModifier = 1f;
+        Run(1f);
         float pitch;
         AudioManager.Instance.mixer.GetFloat("Pitch", out pitch);
         Assert.Equal(1f, pitch);
@@ -69,11 +72,11 @@ public class MediaTests
         ConfigurationManager.Instance.Config.speedrun_timer = 0;
         Run(1f);
         Assert.True(rt.enabled && vt.enabled);
-        // Real time since the timers started; level time runs slower while the player stands still.
+        // Real time since the timers started; level time nearly stands while the player stands still.
         Assert.Matches(@"^RT:00:01\.[0-9]{3}$", rt.text);
-        Assert.Matches(@"^VT:00:0[01]\.[0-9]{3}$", vt.text);
+        Assert.Matches(@"^VT:00:00\.[0-9]{3}$", vt.text);
         Assert.InRange(float.Parse(rt.text.Substring(6)), 1.45f, 1.51f);
-        Assert.InRange(float.Parse(vt.text.Substring(6)), 0.5f, 1.3f);
+        Assert.InRange(float.Parse(vt.text.Substring(6)), 0.01f, 0.5f);
 
         PlayerActions.CURRENT.state = PlayerState.LevelWin;
         string shown = rt.text;
@@ -92,6 +95,8 @@ public class MediaTests
         string address = Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress;
         Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = "http://127.0.0.1:9";
         Load("BeltatixDarkAlley_P", () => recorder = Camera.main.GetComponent<Utilities.Replays.ReplayRecorder>());
+        // The level's (recorded) time runs in full, as while the player moves.
+        TimeControl.forcedTimeScale = 1f;
         Run(2f);
         Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
         BralarixPlayer player = BralarixPlayer.Current;

@@ -69,7 +69,6 @@ namespace UnityEngine
             invokes.Clear();
             buildingAssets = holdMessages = 0;
             QuitRequested = false;
-            Physics.RayHits = null;
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();

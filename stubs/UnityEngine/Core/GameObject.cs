@@ -206,6 +206,7 @@ namespace UnityEngine
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             GameObject go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer));
+            go.GetComponent<MeshFilter>().sharedMesh = Mesh.Primitive(type);
             switch (type)
             {
                 case PrimitiveType.Sphere:

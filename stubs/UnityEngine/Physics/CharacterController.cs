@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: a character controller that moves its transform by the asked motion, with nothing to collide with.
+// Stand-in for the Unity engine: a character controller that moves its transform by the asked motion, with nothing to
+// collide with; a ray meets it as an upright capsule.
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -13,6 +14,13 @@ namespace UnityEngine
             transform.position += motion;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.None;
+        }
+
+        internal override bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
+        {
+            Vector3 scale = transform.lossyScale;
+            float across = Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
+            return CapsuleRaycast(origin, direction, transform.TransformPoint(center), transform.up, height * Mathf.Abs(scale.y), radius * across, out hit);
         }
     }
 

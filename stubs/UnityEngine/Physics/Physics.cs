@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: scene queries of an inert physics world, which finds nothing but what RayHits tells.
-using System;
+// Stand-in for the Unity engine: scene queries of an inert physics world, where a ray meets the enabled colliders of the
+// active objects by their shape.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -10,13 +11,16 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        // Set by a test (or the host): what a ray from origin along direction (made unit length) meets within
-        // maxDistance on the layers of layerMask, in any order. Unset, rays meet nothing. EngineLoop.Reset clears it.
-        public static Func<Vector3, Vector3, float, int, RaycastHit[]> RayHits;
-
-        static RaycastHit[] Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        // One hit for each collider that the ray meets, in no order; triggers too unless the query ignores them.
+        static RaycastHit[] Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
         {
-            return RayHits != null ? RayHits(origin, direction.normalized, maxDistance, layerMask) : new RaycastHit[0];
+            direction = direction.normalized;
+            var hits = new List<RaycastHit>();
+            foreach (Collider collider in EngineLoop.FindObjects(typeof(Collider), false))
+                if (collider.enabled && (layerMask & 1 << collider.gameObject.layer) != 0 && !(collider.isTrigger && triggers == QueryTriggerInteraction.Ignore)
+                    && collider.Raycast(origin, direction, out RaycastHit hit) && hit.distance <= maxDistance)
+                    hits.Add(hit);
+            return hits.ToArray();
         }
 
         static bool Nearest(RaycastHit[] hits, out RaycastHit hitInfo)
@@ -27,20 +31,20 @@ namespace UnityEngine
 
         // A sphere is cast as its centre ray, whose hits the sphere's front meets radius sooner (exactly so for a
         // surface met face-on); what lies within the radius at the start is not met, as in the engine.
-        static RaycastHit[] SphereHits(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
+        static RaycastHit[] SphereHits(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
         {
-            return Hits(origin, direction, maxDistance + radius, layerMask).Where(h => h.distance >= radius)
+            return Hits(origin, direction, maxDistance + radius, layerMask, triggers).Where(h => h.distance >= radius)
                 .Select(h => { h.distance -= radius; return h; }).ToArray();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Hits(origin, direction, maxDistance, layerMask).Length > 0;
+            return Hits(origin, direction, maxDistance, layerMask, queryTriggerInteraction).Length > 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Nearest(Hits(origin, direction, maxDistance, layerMask), out hitInfo);
+            return Nearest(Hits(origin, direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -50,27 +54,27 @@ namespace UnityEngine
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Hits(ray.origin, ray.direction, maxDistance, layerMask);
+            return Hits(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Hits(origin, direction, maxDistance, layerMask);
+            return Hits(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Nearest(SphereHits(ray.origin, radius, ray.direction, maxDistance, layerMask), out hitInfo);
+            return Nearest(SphereHits(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
         }
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return Nearest(SphereHits(origin, radius, direction, maxDistance, layerMask), out hitInfo);
+            return Nearest(SphereHits(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
         }
 
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return SphereHits(ray.origin, radius, ray.direction, maxDistance, layerMask);
+            return SphereHits(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: meshes keep their vertex data as arrays; MeshFilter gives each object its own copy on first use.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -84,6 +85,80 @@ namespace UnityEngine
                 max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
             }
             return new Bounds((min + max) * 0.5f, max - min);
+        }
+
+        // The engine's own mesh of a primitive, as big as its collider: a cube of side 1, a sphere of radius 0.5, an
+        // upright capsule and cylinder of radius 0.5 and height 2, a plane of 10 by 10 facing up and a quad of 1 by 1
+        // facing -z. Each triangle's corners wind clockwise seen from the side it faces.
+        internal static Mesh Primitive(PrimitiveType type)
+        {
+            var points = new List<Vector3>();
+            var triangles = new List<int>();
+            switch (type)
+            {
+                case PrimitiveType.Cube:
+                    foreach (Vector3 normal in new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back })
+                    {
+                        Vector3 up = (normal.y == 0f ? Vector3.up : Vector3.forward) * 0.5f;
+                        Face(points, triangles, normal * 0.5f, up, Vector3.Cross(normal, up));
+                    }
+                    break;
+                case PrimitiveType.Plane:
+                    Face(points, triangles, Vector3.zero, Vector3.forward * 5f, Vector3.right * 5f);
+                    break;
+                case PrimitiveType.Quad:
+                    Face(points, triangles, Vector3.zero, Vector3.up * 0.5f, Vector3.right * 0.5f);
+                    break;
+                case PrimitiveType.Sphere:
+                    Lathe(points, triangles, Arc(0f, -90f, 90f));
+                    break;
+                case PrimitiveType.Capsule:
+                    Lathe(points, triangles, Arc(-0.5f, -90f, 0f).Concat(Arc(0.5f, 0f, 90f)).ToList());
+                    break;
+                case PrimitiveType.Cylinder:
+                    Lathe(points, triangles, new List<Vector2> { new Vector2(0f, -1f), new Vector2(0.5f, -1f), new Vector2(0.5f, 1f), new Vector2(0f, 1f) });
+                    break;
+            }
+            return new Mesh { name = type.ToString(), vertices = points.ToArray(), triangles = triangles.ToArray() };
+        }
+
+        // A rectangle around centre, facing the side of Cross(up, right).
+        static void Face(List<Vector3> points, List<int> triangles, Vector3 centre, Vector3 up, Vector3 right)
+        {
+            int first = points.Count;
+            points.AddRange(new[] { centre - right - up, centre + right - up, centre - right + up, centre + right + up });
+            triangles.AddRange(new[] { 0, 3, 1, 3, 0, 2 }.Select(i => first + i));
+        }
+
+        // (distance from the axis, height) of the points of a half circle's arc of radius 0.5 around the given height.
+        static List<Vector2> Arc(float height, float fromDegrees, float toDegrees)
+        {
+            var arc = new List<Vector2>();
+            for (int step = 0; step <= 6; step++)
+            {
+                float angle = Mathf.Lerp(fromDegrees, toDegrees, step / 6f) * Mathf.Deg2Rad;
+                arc.Add(new Vector2(0.5f * Mathf.Cos(angle), height + 0.5f * Mathf.Sin(angle)));
+            }
+            return arc;
+        }
+
+        // The surface that the profile (from the bottom up) sweeps as it turns around the y axis.
+        static void Lathe(List<Vector3> points, List<int> triangles, List<Vector2> profile)
+        {
+            const int segments = 24;
+            int first = points.Count;
+            foreach (Vector2 ring in profile)
+                for (int j = 0; j < segments; j++)
+                {
+                    float angle = j * 2f * Mathf.PI / segments;
+                    points.Add(new Vector3(ring.x * Mathf.Cos(angle), ring.y, ring.x * Mathf.Sin(angle)));
+                }
+            for (int i = 0; i + 1 < profile.Count; i++)
+                for (int j = 0; j < segments; j++)
+                {
+                    int a = first + i * segments + j, c = first + i * segments + (j + 1) % segments;
+                    triangles.AddRange(new[] { a, a + segments, c, a + segments, c + segments, c });
+                }
         }
 
         internal void CopyFrom(Mesh source)
