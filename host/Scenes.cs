@@ -241,7 +241,11 @@ static class Scenes
         floor.layer = LayerMask.NameToLayer("Environment");
         floor.GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
         floor.transform.position = player.transform.position + Vector3.down * 2.1f;
-        GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
+        // The head's Animation holds the camera's death clip (blank), whose event at its end tells the receiver beside it.
+        GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation", "CameraDeathAnimationEventReciever");
+        AnimationClip death = new AnimationClip { name = "PlayerCameraDeath", length = 1f };
+        death.AddEvent(new AnimationEvent { time = death.length, functionName = "OnDeathAnimationComplete" });
+        head.GetComponent<Animation>().AddClip(death, death.name);
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);
         // CameraManager hands the camera to its CameraLookTimeControl, whose turning moves time; CameraAnimation:

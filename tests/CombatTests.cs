@@ -427,6 +427,26 @@ public class CombatTests
         Assert.Equal(4, LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.normalBest);
     }
 
+    // POWERPLANT's endless timer (20 s of game time) runs out: the player is killed, the camera's death clip ends in
+    // the Dead state (its event), and the endless summary shows and saves the run's record.
+    [Fact]
+    public void WhenTheEndlessTimerRunsOutThePlayerDiesAndTheSummarySavesTheRecord()
+    {
+        Level("PowerPlant3");
+        LevelInfo level = LevelSetup.CurrentLevelInfo;
+        level.endlessInfo.EndlessKillInfo.normalBest = 0;
+        LevelSetup.CurrentGameKills = 3;
+        TestSetup.Run(19f);
+        Assert.Equal(PlayerState.None, PlayerActions.CURRENT.state);
+        TestSetup.Run(2f);
+        Assert.Equal(PlayerState.Dying, PlayerActions.CURRENT.state);
+        TestSetup.Run(6f);
+        Assert.Equal(PlayerState.Dead, PlayerActions.CURRENT.state);
+        Assert.Contains(SHGUI.current.views, v => v is APPendlesssummary);
+        level.endlessInfo.EndlessKillInfo.normalBest = 0;
+        Assert.Equal(3, level.LoadLevelKillInfo().normalBest);
+    }
+
     // The player aims at an enemy and presses the hotswitch key: he takes the enemy's place, the enemy is put where
     // he stood and dies as the host's body.
     [Fact]

@@ -165,8 +165,8 @@ public class LevelsTests
         PlayerActions.CURRENT.Kill(player.position + player.forward);
         Run(0.5f);
         Assert.True(PlayerActions.CURRENT.IsDead());
-        // The event at the end of the camera's death animation.
-        PlayerActions.CURRENT.OnCameraDeathComplete();
+        // The camera's death clip plays on; its event at the end tells the player, who restarts the level.
+        Run(10f, () => PlayerActions.CURRENT.state == PlayerState.Dead);
         Run(10f, () => loaded.Count > 3);
         Assert.Equal("BeltatixDarkAlley_P", loaded[3]);
         Assert.Equal(2, LevelSetup.CurrentLevelPlayCount);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the frame loop (Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy), the object registry and destroys.
+// Stand-in for the Unity engine: the frame loop (Awake/OnEnable/Start/FixedUpdate/Update/animation/LateUpdate/OnDisable/OnDestroy), the object registry and destroys.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -35,6 +35,7 @@ namespace UnityEngine
             Broadcast("Update");
             RunInvokes();
             Coroutines.Step(false);
+            Animation.StepAll(Time.deltaTime);
             Broadcast("LateUpdate");
             BroadcastToCameras("OnPreRender");
             BroadcastToCameras("OnPostRender");
