@@ -328,6 +328,8 @@ static class Scenes
         GameObject levels = Child(menu, "Levels", null, "UnityEngine.RectTransform", "LevelsScreen");
         GameObject button = Child(levels, "Button", null, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "LevelButtonHandler");
         Child(button, "Label", null, "UnityEngine.RectTransform", "UnityEngine.UI.Text");
+        // A click (the event system's submit) on a level's button asks its handler to load the level.
+        button.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener((MonoBehaviour)Get(button, "LevelButtonHandler"), "OnLevelButtonClicked", false);
         Set(levels, "LevelsScreen", "ButtonPrototype", button);
         Set(levels, "LevelsScreen", "FillLevelsList", true);
         Set(levels, "LevelsScreen", "xmlElementsToLoad", "Story");

@@ -275,9 +275,9 @@ public class MediaTests
     }
 
     // J31: Escape on the intro screen reloads the menu, which skips the intro and opens the level list at the last
-    // played level (the save holds its LevelInfo).
+    // played level (the save holds its LevelInfo); Enter submits that level's button, whose click launches the level.
     [Fact]
-    public void LegacyMenuEscapeReopensAtTheLastPlayedLevel()
+    public void LegacyMenuEscapeReopensAtTheLastPlayedLevelWhichEnterLaunches()
     {
         SaveManager.Instance.SetValue("lastPlayedLevel", new LevelInfo { SceneFileName = "BeltatixDarkAlley_P" });
         System.Collections.Generic.List<string> loaded = LegacyMenu(2);
@@ -287,6 +287,10 @@ public class MediaTests
         Assert.Equal(new[] { "MenuNC", "MenuNC" }, loaded);
         Assert.IsType<LevelsScreen>(MainMenu.Instance.ActiveScreen);
         Assert.Equal("BeltatixDarkAlley_P", MainMenu.Instance.ActiveScreen.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
+
+        Input.PressKey(KeyCode.Return);
+        Run(0.5f);
+        Assert.Equal(new[] { "MenuNC", "MenuNC", "BeltatixDarkAlley_P" }, loaded);
     }
 
     // J33: Hotcraft lays a random block world on its grid and puts the player above it; the editor gun, aimed at

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the UI event system, which keeps the selected object (no pointer or navigation events are sent).
+// Stand-in for the Unity engine: the UI event system, which keeps the selected object and submits it on the submit
+// keys (Return, keypad Enter), as its standalone input module does; no pointer or navigation events are sent.
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
@@ -17,6 +18,12 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected)
         {
             currentSelectedGameObject = selected;
+        }
+
+        void Update()
+        {
+            if (currentSelectedGameObject != null && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+                currentSelectedGameObject.GetComponent<UI.Button>()?.OnSubmit();
         }
     }
 }
