@@ -23,4 +23,39 @@ public class StartTests
         Assert.NotNull(Object.FindObjectOfType<piOsMenu>());
         Assert.Contains("LEVELS", SHGUI.current.GetComponent<UnityEngine.UI.Text>().text);
     }
+
+    // Piped keys as the host reads them, one step a frame. In ADDICTINTRO time nearly stands until the player walks
+    // (<hold w 2> holds W for two seconds while the typing goes on), and only then do the first words show; Ctrl-Q ends
+    // the program in its turn, after the wait before it.
+    [Fact]
+    public void APipedHoldWalksThroughTheStillIntroAndCtrlQWaitsItsTurn()
+    {
+        EngineLoop.Reset();
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SceneManager.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("SHMenu");
+        Run(1f);
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("BeltatixAddictIntro_P", -1));
+        string words = SUPERHOT.Localization.LocalizationManager.Instance.GetLocalized("BeltatixAddictIntro.01.TIME_MOVES_ONLY_WHEN_YOU_MOVE");
+        Keys.Parse("<wait 20><hold w 2><wait 5>\x11");
+        float seconds = 0f;
+        void Feed(float until, bool toWords = false)
+        {
+            for (; seconds < until && !(toWords && TextManager.THIS.MainText.text.Contains(words)); seconds += 1f / 60f)
+            {
+                Keys.FeedOne();
+                EngineLoop.Step(1f / 60f);
+            }
+        }
+        Feed(24f, true);
+        Assert.InRange(seconds, 20f, 22f);
+        Assert.True(Input.GetKey(KeyCode.W));
+        Feed(24.5f);
+        Assert.False(Input.GetKey(KeyCode.W));
+        Assert.False(Keys.QuitTyped);
+        Feed(25.5f);
+        Assert.True(Keys.QuitTyped);
+        // The level that the test left loaded is not the next test's.
+        LevelSetup.CurrentLevelInfo = null;
+    }
 }
