@@ -253,9 +253,20 @@ static class Scenes
         // yaw and the head's for pitch; CameraManager puts "_Camera" under its Container, the head.
         GameObject player = Obj("_Player", "Player", "UnityEngine.CharacterController", "CameraLook", "CameraManager", "HandManager", "PlayerController", "PlayerActions", "CameraLookTimeControl");
         Child(player, "Forward", null);
-        // PlayerController stands on what its rays meet on the Environment layer.
+        // PlayerController stands on what its rays meet on the Environment layer: the level's floor, a wide box whose
+        // top is 1.6 below the player's start, where the code puts his feet (his position is his eyes). The controller's
+        // capsule hangs below the eyes, so that PlayerController stands him that high (0.11 + height + center.y / 2).
         Set(player, "PlayerController", "groundLayers", (LayerMask)LayerMask.GetMask("Environment"));
-        GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation");
+        player.GetComponent<CharacterController>().center = new Vector3(0f, -1f, 0f);
+        GameObject floor = Obj("Floor", null, "UnityEngine.BoxCollider");
+        floor.layer = LayerMask.NameToLayer("Environment");
+        floor.GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+        floor.transform.position = player.transform.position + Vector3.down * 2.1f;
+        // The head's Animation holds the camera's death clip (blank), whose event at its end tells the receiver beside it.
+        GameObject head = Child(player, "Head", null, "CameraLook", "UnityEngine.Animation", "CameraDeathAnimationEventReciever");
+        AnimationClip death = new AnimationClip { name = "PlayerCameraDeath", length = 1f };
+        death.AddEvent(new AnimationEvent { time = death.length, functionName = "OnDeathAnimationComplete" });
+        head.GetComponent<Animation>().AddClip(death, death.name);
         Set(head, "CameraLook", "axes", 2);
         Set(player, "CameraManager", "Container", head.transform);
         // CameraManager hands the camera to its CameraLookTimeControl, whose turning moves time; CameraAnimation:
@@ -352,6 +363,8 @@ static class Scenes
         GameObject levels = Child(menu, "Levels", null, "UnityEngine.RectTransform", "LevelsScreen");
         GameObject button = Child(levels, "Button", null, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "LevelButtonHandler");
         Child(button, "Label", null, "UnityEngine.RectTransform", "UnityEngine.UI.Text");
+        // A click (the event system's submit) on a level's button asks its handler to load the level.
+        button.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener((MonoBehaviour)Get(button, "LevelButtonHandler"), "OnLevelButtonClicked", false);
         Set(levels, "LevelsScreen", "ButtonPrototype", button);
         Set(levels, "LevelsScreen", "FillLevelsList", true);
         Set(levels, "LevelsScreen", "xmlElementsToLoad", "Story");

@@ -38,6 +38,9 @@ public class MediaTests
         Assert.True(music.isPlaying);
         Assert.Equal(AudioManager.Instance.mixerMusic, music.outputAudioMixerGroup);
 
+        // At full time (a time shifter's, as while the player moves) the sounds play at their pitch.
+        TimeControl.GetNewInstantTimeShifter().CurrentTimeModifier = 1f;
+        Run(1f);
         float pitch;
         AudioManager.Instance.mixer.GetFloat("Pitch", out pitch);
         Assert.Equal(1f, pitch);
@@ -60,11 +63,11 @@ public class MediaTests
         Text rt = timers.SpeedrunTimerRT, vt = timers.SpeedrunTimerVT;
         Run(1f);
         Assert.True(rt.enabled && vt.enabled);
-        // Real time since the timers started; level time runs slower while the player stands still.
+        // Real time since the timers started; level time nearly stands while the player stands still.
         Assert.Matches(@"^RT:00:01\.[0-9]{3}$", rt.text);
-        Assert.Matches(@"^VT:00:0[01]\.[0-9]{3}$", vt.text);
+        Assert.Matches(@"^VT:00:00\.[0-9]{3}$", vt.text);
         Assert.InRange(float.Parse(rt.text.Substring(6)), 1.45f, 1.51f);
-        Assert.InRange(float.Parse(vt.text.Substring(6)), 0.5f, 1.3f);
+        Assert.InRange(float.Parse(vt.text.Substring(6)), 0.01f, 0.5f);
 
         PlayerActions.CURRENT.state = PlayerState.LevelWin;
         string shown = rt.text;
@@ -83,6 +86,8 @@ public class MediaTests
         string address = Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress;
         Assets.Scripts.Utilities.Replays.KillstagramController.FrontendAddress = "http://127.0.0.1:9";
         Load("BeltatixDarkAlley_P", () => recorder = Camera.main.GetComponent<Utilities.Replays.ReplayRecorder>());
+        // The level's (recorded) time runs in full, as while the player moves.
+        TimeControl.forcedTimeScale = 1f;
         Run(2f);
         Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
         BralarixPlayer player = BralarixPlayer.Current;
@@ -254,9 +259,9 @@ public class MediaTests
     }
 
     // J31: Escape on the intro screen reloads the menu, which skips the intro and opens the level list at the last
-    // played level (the save holds its LevelInfo).
+    // played level (the save holds its LevelInfo); Enter submits that level's button, whose click launches the level.
     [Fact]
-    public void LegacyMenuEscapeReopensAtTheLastPlayedLevel()
+    public void LegacyMenuEscapeReopensAtTheLastPlayedLevelWhichEnterLaunches()
     {
         SaveManager.Instance.SetValue("lastPlayedLevel", new LevelInfo { SceneFileName = "BeltatixDarkAlley_P" });
         System.Collections.Generic.List<string> loaded = LegacyMenu(2);
@@ -266,6 +271,10 @@ public class MediaTests
         Assert.Equal(new[] { "MenuNC", "MenuNC" }, loaded);
         Assert.IsType<LevelsScreen>(MainMenu.Instance.ActiveScreen);
         Assert.Equal("BeltatixDarkAlley_P", MainMenu.Instance.ActiveScreen.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
+
+        Input.PressKey(KeyCode.Return);
+        Run(0.5f);
+        Assert.Equal(new[] { "MenuNC", "MenuNC", "BeltatixDarkAlley_P" }, loaded);
     }
 
     // J33: Hotcraft lays a random block world on its grid and puts the player above it; the editor gun, aimed at
