@@ -6,8 +6,10 @@ namespace Assets.Scripts.Utilities
 {
     /// <summary>
     /// Runs actions after a delay. The delay counts real time, so the actions run while time is
-    /// stopped, unless fromTimeControlScale asks for game time. Created on first use and kept across
-    /// scene loads.
+    /// stopped: the callers need it whichever fromTimeControlScale they pass (the hotswitch's steps
+    /// while time is forced to 0, the restart's and the exit's after their realtime effect while the
+    /// player stands still, DogPrison's countdown beside its unscaled timer). Created on first use
+    /// and kept across scene loads.
     /// </summary>
     public class DelayedInvokeMarshal : MonoBehaviour
     {
@@ -16,7 +18,6 @@ namespace Assets.Scripts.Utilities
             public Guid Handle;
             public Action Action;
             public float TimeLeft;
-            public bool FromTimeControlScale;
         }
 
         private static DelayedInvokeMarshal instance;
@@ -43,8 +44,7 @@ namespace Assets.Scripts.Utilities
             {
                 Handle = Guid.NewGuid(),
                 Action = action,
-                TimeLeft = timeout,
-                FromTimeControlScale = fromTimeControlScale
+                TimeLeft = timeout
             };
             // Locked: the messages client enqueues from its download thread (SupershoutHandler).
             lock (actions)
@@ -78,7 +78,7 @@ namespace Assets.Scripts.Utilities
             {
                 foreach (DelayedAction delayed in actions)
                 {
-                    delayed.TimeLeft -= delayed.FromTimeControlScale ? Time.deltaTime : Time.unscaledDeltaTime;
+                    delayed.TimeLeft -= Time.unscaledDeltaTime;
                     if (delayed.TimeLeft <= 0f)
                     {
                         due.Add(delayed);
