@@ -593,7 +593,8 @@ namespace Assets.Scripts.Levels
         }
 
         /// <summary>
-        /// Runs the intro view over the level; withScrambleOut clears a scramble after it, and
+        /// Runs the intro view over the level, which fades in after it (the levels that open with
+        /// one have no fade-in step of their own); withScrambleOut clears a scramble after it, and
         /// instantKill lets the view go without fading out.
         /// </summary>
         public Status PlainTextIntro(SHGUIview intro, bool withScrambleOut, bool instantKill)
@@ -603,9 +604,9 @@ namespace Assets.Scripts.Levels
                 intro.overrideFadeOutSpeed = float.MaxValue;
             }
             Status status = LaunchSHGUIApp(intro, true, true);
-            if (status == Status.Success && withScrambleOut)
+            if (status == Status.Success)
             {
-                ScrambleOut(1f);
+                StandarizedFadeIn(withScrambleOut ? 1f : 0f);
             }
             return status;
         }

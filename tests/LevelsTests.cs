@@ -146,6 +146,32 @@ public class LevelsTests
         Assert.InRange(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P").LoadLevelTime().challengesTime[challenge.ID], 0.01f, 30f);
     }
 
+    // CORRIDOR opens with a chat and has no fade-in step of its own: the level fades in after the chat, so the player
+    // walks and its script runs on to its ending, which loads the next level once and counts the level once.
+    [Fact]
+    public void ALevelOpeningWithAChatFadesInAfterItAndItsEndingLoadsTheNextLevelOnce()
+    {
+        Start("SHMenu");
+        SaveManager.Instance.SaveData.Remove("Beltatix_oldboy_corridor_PPlayCount");
+        System.Action<string> build = SceneManager.SceneBuilder;
+        SceneManager.SceneBuilder = name =>
+        {
+            build(name);
+            Beltatix_oldboy_corridor_PFlowControl corridor = Object.FindObjectOfType<Beltatix_oldboy_corridor_PFlowControl>();
+            if (corridor != null)
+                corridor.PistolEnemiesToSpawn = corridor.Enemy5 = corridor.LastEnemiesToSpawn = new GameObject("Enemies");
+        };
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("Beltatix_oldboy_corridor_P", -1));
+        Run(20f, () => loaded.Count > 1);
+        Input.SetKey(KeyCode.W, true);
+        Run(40f, () => loaded.Count > 2);
+        Run(3f);
+        Input.SetKey(KeyCode.W, false);
+        Assert.Contains("WATCH YOUR BACK", shown);
+        Assert.Equal(new[] { "SHMenu", "Beltatix_oldboy_corridor_P", "MenuAfterCorridor" }, loaded);
+        Assert.Equal(1, SaveManager.Instance.GetValue("Beltatix_oldboy_corridor_PPlayCount", 0));
+    }
+
     static void Hold(KeyCode key, float seconds)
     {
         Input.SetKey(key, true);
