@@ -54,10 +54,10 @@ static class Scenes
         {
             // SHGUI.current and PlayerActions.CURRENT: AudioManager.UpdateMixers reads them every frame.
             Obj("SHGUI", null, "SHGUI");
-            HollowPlayer();
             // AudioManager.Instance: the Prompter's keys and the title's words (TextManager); IntroPrompterScript takes
-            // the title's clips from AudioManager.AudioClips, which it fills.
+            // the title's clips from AudioManager.AudioClips, which it fills before the player's Awake reads them.
             Obj("AudioManager", null, "AudioManager");
+            HollowPlayer();
             // CameraEffectsManager.Instance: IntroPrompterScript.endIntro looks for it.
             Obj("CameraEffectsManager", null, "Utilities.CameraEffects.CameraEffectsManager");
             // TextManager.THIS: the title, the hints and the intro screen's words.

@@ -201,6 +201,9 @@ public class MediaTests
     {
         EngineLoop.Reset();
         EngineLoop.RethrowExceptions = true;
+        // As in a fresh process, no scene has loaded the sounds yet: the menu's own AudioManager does.
+        AudioManager.AudioClips.Clear();
+        AudioManager.AreAudioClipsPrecached = false;
         SaveManager.Instance.SetValue("highestfinishedLevel", LocalizationAccessHelperExtensions.T("DESPERADOS"));
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
         SaveManager.Instance.Save();
