@@ -143,7 +143,8 @@ public class CombatTests
 
         GameObject bullet = PoolerScript.Instance.GetObject(BulletPrefab(prefabs));
         Touch(bullet, glass);
-        Assert.NotEqual(CachedExplosionState.Ready, shatterable.state);
+        // Shattered, and its explosion (0.03 s of game time, which runs in full here) is over.
+        Assert.Equal(CachedExplosionState.Finished, shatterable.state);
         Assert.False(glass.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(3, glass.GetComponentsInChildren<Rigidbody>().Length);
         // Glass is on the default layer, so the bullet stops there and goes back to its pool.
@@ -368,7 +369,7 @@ public class CombatTests
         glass.transform.position = CameraManager.Instance.GetCrosshairRay().GetPoint(1f);
         Press(KeyCode.F);
         Assert.NotNull(Object.FindObjectOfType<TrailController>());
-        Assert.NotEqual(CachedExplosionState.Ready, glass.state);
+        Assert.Equal(CachedExplosionState.Finished, glass.state);
     }
 
     [Fact]
