@@ -213,7 +213,8 @@ public class LevelsTests
     [Fact]
     public void HoldingTheRestartKeyOrDyingRestartsTheLevel()
     {
-        PlayDarkAlley(1f);
+        // Standing still, where game time nearly stops: the restart's steps count real time.
+        PlayDarkAlley(1f, 1, false);
         Hold(KeyCode.R, 1f);
         Run(10f, () => loaded.Count > 2);
         Assert.Equal("BeltatixDarkAlley_P", loaded[2]);
