@@ -53,13 +53,14 @@ public class StartTests : System.IDisposable
         SHGUIcommanderview menu = (SHGUIcommanderview)SHGUI.current.GetInteractableView();
         Shows("FirstLaunch.10.M_SENDING_YOU_THE_FILES_CHECK");
         int levels = menu.buttons.FindIndex(b => b.ButtonText.StartsWith("LEVELS"));
-        while (menu.currentButton < levels)
+        // Typed as the host pipes "<down><down><enter>", with no waits between the keys.
+        Keys.Parse(string.Concat(System.Linq.Enumerable.Repeat("<down>", levels - menu.currentButton)) + "<enter>");
+        for (int i = 0; i < 60; i++)
         {
-            Input.PressKey(KeyCode.DownArrow);
-            Run(0.1f);
+            Keys.FeedOne();
+            EngineLoop.Step(1f / 60f);
         }
-        Input.PressKey(KeyCode.Return);
-        Run(1f);
+        Assert.Equal(levels, menu.currentButton);
         Assert.NotSame(menu, SHGUI.current.GetInteractableView());
         Input.PressKey(KeyCode.Escape);
         Run(3f);

@@ -83,12 +83,10 @@ namespace UnityEngine
                     held.Remove(change.key);
                 typed += change.text;
             }
-            while (presses.Count > 0)
+            // One press a frame, so that the game sees each on its own (a key pressed again is up for a frame first).
+            if (presses.Count > 0 && !(previous.Contains(presses.Peek().key) && !held.Contains(presses.Peek().key)))
             {
-                var press = presses.Peek();
-                if (releaseNextFrame.Contains(press.key) || previous.Contains(press.key) && !held.Contains(press.key))
-                    break;
-                presses.Dequeue();
+                var press = presses.Dequeue();
                 held.Add(press.key);
                 releaseNextFrame.Add(press.key);
                 typed += press.text;
