@@ -593,8 +593,8 @@ namespace Assets.Scripts.Levels
         }
 
         /// <summary>
-        /// Runs the intro view over the level; withScrambleOut clears a scramble after it, and
-        /// instantKill lets the view go without fading out.
+        /// Runs the intro view over the level, then fades the level in (the player walks from then on);
+        /// withScrambleOut clears a scramble after it, and instantKill lets the view go without fading out.
         /// </summary>
         public Status PlainTextIntro(SHGUIview intro, bool withScrambleOut, bool instantKill)
         {
@@ -603,9 +603,9 @@ namespace Assets.Scripts.Levels
                 intro.overrideFadeOutSpeed = float.MaxValue;
             }
             Status status = LaunchSHGUIApp(intro, true, true);
-            if (status == Status.Success && withScrambleOut)
+            if (status == Status.Success)
             {
-                ScrambleOut(1f);
+                StandarizedFadeIn(withScrambleOut ? 1f : 0f);
             }
             return status;
         }

@@ -9,6 +9,7 @@ public class LevelsTests
     static readonly List<string> loaded = new List<string>();
     static readonly List<string> shown = new List<string>();
     static readonly List<string> subtitles = new List<string>();
+    // Fills in the launched level's scene (and its restarts) where the host builds no content.
     static System.Action built;
 
     static void Start(string scene)
@@ -28,7 +29,7 @@ public class LevelsTests
         {
             loaded.Add(name);
             Scenes.Build(name);
-            if (name == "BeltatixDarkAlley_P" && built != null)
+            if (built != null && name == loaded[1])
                 built();
         };
         SceneManager.LoadScene(scene);
@@ -166,6 +167,35 @@ public class LevelsTests
         SHGUI.current.LaunchAppByName("APPplaylast");
         Run(20f, () => loaded.Count > 3);
         Assert.Equal("BeltatixDarkAlley_P", loaded[3]);
+    }
+
+    // CORRIDOR opens with a chat over the level, after which the player walks (W held from the start on) and time moves;
+    // the story's next step, MenuAfterCorridor, shows its ERROR over the menu, after a key its view, and after Escape
+    // moves on to the next level.
+    [Fact]
+    public void AfterAChatIntroThePlayerWalksAndTheMenuAfterTheLevelShowsItsErrorThenItsViewThenMovesOn()
+    {
+        Start("SHMenu");
+        // Its scene's enemy waves: empty holders.
+        built = () =>
+        {
+            Beltatix_oldboy_corridor_PFlowControl corridor = Object.FindObjectOfType<Beltatix_oldboy_corridor_PFlowControl>();
+            corridor.PistolEnemiesToSpawn = corridor.Enemy5 = corridor.LastEnemiesToSpawn = new GameObject("Enemies");
+        };
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("Beltatix_oldboy_corridor_P", -1));
+        Run(20f, () => loaded.Count > 1);
+        Input.SetKey(KeyCode.W, true);
+        Run(60f, () => loaded.Count > 2);
+        Input.SetKey(KeyCode.W, false);
+        Assert.Equal("MenuAfterCorridor", loaded[2]);
+        Run(1f);
+        Assert.IsType<APPErrorMessage>(SHGUI.current.GetInteractableView());
+        Input.PressKey(KeyCode.Space);
+        Run(2f);
+        Assert.IsType<APPscrollconsole>(SHGUI.current.GetInteractableView());
+        Input.PressKey(KeyCode.Escape);
+        Run(20f, () => loaded.Count > 3);
+        Assert.Equal("Beltatix_dog_ballroom_P", loaded[3]);
     }
 
     [Fact]
