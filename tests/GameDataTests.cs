@@ -50,6 +50,8 @@ public class GameDataTests
             Assert.Contains(root.buttons, b => b.ButtonText.StartsWith(folder));
         }
         XDocument tree = XDocument.Parse(Resources.Load<TextAsset>("FolderStructure").text);
+        // Each entry's name fits the 12 columns before the menu's '│', so the columns line up.
+        Assert.All(tree.Descendants("item"), i => Assert.True(((string)i.Attribute("name")).T().Length <= 12, (string)i.Attribute("name")));
         foreach (XElement app in tree.Descendants("item").Where(i => (string)i.Attribute("type") == "app" && (string)i.Attribute("appclass") != "APPquit"))
         {
             Assert.NotNull(typeof(LevelTimeline).Assembly.GetType((string)app.Attribute("appclass")));
