@@ -9,6 +9,7 @@ public class LevelsTests
     static readonly List<string> loaded = new List<string>();
     static readonly List<string> shown = new List<string>();
     static readonly List<string> subtitles = new List<string>();
+    // Fills in the launched level's scene (and its restarts) where the host builds no content.
     static System.Action built;
 
     static void Start(string scene)
@@ -28,7 +29,7 @@ public class LevelsTests
         {
             loaded.Add(name);
             Scenes.Build(name);
-            if (name == "BeltatixDarkAlley_P" && built != null)
+            if (built != null && name == loaded[1])
                 built();
         };
         SceneManager.LoadScene(scene);
@@ -146,32 +147,6 @@ public class LevelsTests
         Assert.InRange(LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P").LoadLevelTime().challengesTime[challenge.ID], 0.01f, 30f);
     }
 
-    // CORRIDOR opens with a chat and has no fade-in step of its own: the level fades in after the chat, so the player
-    // walks and its script runs on to its ending, which loads the next level once and counts the level once.
-    [Fact]
-    public void ALevelOpeningWithAChatFadesInAfterItAndItsEndingLoadsTheNextLevelOnce()
-    {
-        Start("SHMenu");
-        SaveManager.Instance.SaveData.Remove("Beltatix_oldboy_corridor_PPlayCount");
-        System.Action<string> build = SceneManager.SceneBuilder;
-        SceneManager.SceneBuilder = name =>
-        {
-            build(name);
-            Beltatix_oldboy_corridor_PFlowControl corridor = Object.FindObjectOfType<Beltatix_oldboy_corridor_PFlowControl>();
-            if (corridor != null)
-                corridor.PistolEnemiesToSpawn = corridor.Enemy5 = corridor.LastEnemiesToSpawn = new GameObject("Enemies");
-        };
-        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("Beltatix_oldboy_corridor_P", -1));
-        Run(20f, () => loaded.Count > 1);
-        Input.SetKey(KeyCode.W, true);
-        Run(40f, () => loaded.Count > 2);
-        Run(3f);
-        Input.SetKey(KeyCode.W, false);
-        Assert.Contains("WATCH YOUR BACK", shown);
-        Assert.Equal(new[] { "SHMenu", "Beltatix_oldboy_corridor_P", "MenuAfterCorridor" }, loaded);
-        Assert.Equal(1, SaveManager.Instance.GetValue("Beltatix_oldboy_corridor_PPlayCount", 0));
-    }
-
     static void Hold(KeyCode key, float seconds)
     {
         Input.SetKey(key, true);
@@ -192,6 +167,39 @@ public class LevelsTests
         SHGUI.current.LaunchAppByName("APPplaylast");
         Run(20f, () => loaded.Count > 3);
         Assert.Equal("BeltatixDarkAlley_P", loaded[3]);
+    }
+
+    // CORRIDOR opens with a chat and has no fade-in step of its own: the level fades in after the chat, so the player
+    // walks (W held from the start on) and its script runs on to its ending, which loads the next level once and counts
+    // the level once. The story's next step, MenuAfterCorridor, shows its ERROR over the menu, after a key its view, and
+    // after Escape moves on to the next level.
+    [Fact]
+    public void AfterAChatIntroThePlayerWalksToTheEndingAndTheMenuAfterTheLevelShowsItsErrorThenItsViewThenMovesOn()
+    {
+        Start("SHMenu");
+        SaveManager.Instance.SaveData.Remove("Beltatix_oldboy_corridor_PPlayCount");
+        // Its scene's enemy waves: empty holders.
+        built = () =>
+        {
+            Beltatix_oldboy_corridor_PFlowControl corridor = Object.FindObjectOfType<Beltatix_oldboy_corridor_PFlowControl>();
+            corridor.PistolEnemiesToSpawn = corridor.Enemy5 = corridor.LastEnemiesToSpawn = new GameObject("Enemies");
+        };
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("Beltatix_oldboy_corridor_P", -1));
+        Run(20f, () => loaded.Count > 1);
+        Input.SetKey(KeyCode.W, true);
+        Run(60f, () => loaded.Count > 2);
+        Input.SetKey(KeyCode.W, false);
+        Run(1f);
+        Assert.Contains("WATCH YOUR BACK", shown);
+        Assert.Equal(new[] { "SHMenu", "Beltatix_oldboy_corridor_P", "MenuAfterCorridor" }, loaded);
+        Assert.Equal(1, SaveManager.Instance.GetValue("Beltatix_oldboy_corridor_PPlayCount", 0));
+        Assert.IsType<APPErrorMessage>(SHGUI.current.GetInteractableView());
+        Input.PressKey(KeyCode.Space);
+        Run(2f);
+        Assert.IsType<APPscrollconsole>(SHGUI.current.GetInteractableView());
+        Input.PressKey(KeyCode.Escape);
+        Run(20f, () => loaded.Count > 3);
+        Assert.Equal("Beltatix_dog_ballroom_P", loaded[3]);
     }
 
     [Fact]
