@@ -11,16 +11,21 @@ public class StartTests : System.IDisposable
         typeof(SettingsInit).GetField("gameInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
-    [Fact]
-    public void TheFirstSceneLoadsTheSaveAndOpensTheMenuOnTheTerminal()
+    // The program's start on a save written before it, which SettingsInit reads back.
+    static void Boot(bool playedBefore)
     {
         EngineLoop.Reset();
         EngineLoop.RethrowExceptions = true;
-        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
+        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, playedBefore);
         SaveManager.Instance.Save();
         SaveManager.Instance.SaveData.Clear();
-
         Program.Boot();
+    }
+
+    [Fact]
+    public void TheFirstSceneLoadsTheSaveAndOpensTheMenuOnTheTerminal()
+    {
+        Boot(true);
         Run(3f);
 
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
@@ -35,14 +40,8 @@ public class StartTests : System.IDisposable
     [Fact]
     public void TheFirstStartShowsTheChatAfterTheIncomingMessageThenTheMenuThatSendsTheFiles()
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
-        SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, false);
-        SaveManager.Instance.Save();
-
-        Program.Boot();
-        for (int i = 0; i < 600 && !(SHGUI.current != null && SHGUI.current.GetInteractableView() is APPmessage); i++)
-            Run(0.05f);
+        Boot(false);
+        Run(30f, () => SHGUI.current != null && SHGUI.current.GetInteractableView() is APPmessage);
         Run(1f);
         Input.PressKey(KeyCode.Space);
         Run(3f);
