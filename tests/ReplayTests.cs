@@ -67,8 +67,6 @@ public class ReplayTests
         TestSetup.FreshScene();
         SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("LevelTest#59 LabEndless2");
-        // The player walks, so game time (the replay's and the way out's) runs.
-        Input.SetKey(KeyCode.W, true);
         TestSetup.Run(2f);
         Assert.True(SHReplaysManager.Instance.IsRecording);
 

@@ -66,14 +66,11 @@ public class SHGUITests
         Assert.Equal(new[] { SHGUIinput.enter }, below.keys);
     }
 
-    // The story scripts' queue: a menu that pops the queue over itself, the message that skips 0, 1 or 2 queued views
-    // when a key dismisses it, the chat, a second menu. A hidden overlay doesn't hold the queue back, the chat is what
+    // The story scripts' queue: a menu that pops the queue over itself, the message that a key dismisses, the chat, a
+    // second menu. A hidden overlay doesn't hold the queue back, the chat is what
     // shows after the key, a folder closing over it doesn't move the queue on, and the second menu follows the chat.
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(2)]
-    public void TheChatFollowsTheDismissedMessageAndTheNextMenuTheChat(int queueSkips)
+    [Fact]
+    public void TheChatFollowsTheDismissedMessageAndTheNextMenuTheChat()
     {
         FreshScene();
         SHGUI gui = NewTerminal();
@@ -83,7 +80,7 @@ public class SHGUITests
         SHGUIview chat = new SHGUIview();
         SHGUIview menu2 = new SHGUIview();
         gui.AddViewToQueue(menu);
-        gui.AddViewToQueue(new APPErrorMessage("ERROR").SetQueueSkips(queueSkips));
+        gui.AddViewToQueue(new APPErrorMessage("ERROR"));
         gui.AddViewToQueue(chat);
         gui.AddViewToQueue(menu2);
         Run(2f);

@@ -231,8 +231,6 @@ public class ServicesTests
     public void EscapeInALevelGoesBackToTheMenuAndKeepsTheLevel()
     {
         Level();
-        // The player walks, so the game time that the way out waits for runs.
-        Input.SetKey(KeyCode.W, true);
         Input.PressKey(KeyCode.Escape);
         TestSetup.Run(3f);
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
