@@ -352,6 +352,25 @@ public class CombatTests
         Assert.True(ai.IsDead);
     }
 
+    // A blast as a level holds it (Explosion on a renderer) reaches the enemy beside it and not the one 6 m away.
+    [Fact]
+    public void ABlastKillsTheEnemyWithinItsRadiusAndNotTheOneBeyond()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject prefab = EnemyPrefab(Prefabs());
+        BriraroAiController near = Object.Instantiate(prefab).GetComponent<BriraroAiController>();
+        BriraroAiController far = Object.Instantiate(prefab).GetComponent<BriraroAiController>();
+        near.transform.position = new Vector3(20f, 0f, 1f);
+        far.transform.position = new Vector3(20f, 0f, 6f);
+        GameObject blast = new GameObject("Explosion");
+        blast.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        blast.transform.position = new Vector3(20f, 1.6f, 0f);
+        blast.AddComponent<Explosion>();
+        TestSetup.Run(1f);
+        Assert.True(near.IsDead);
+        Assert.False(far.IsDead);
+    }
+
     // The katana's cut finds its targets by rays: the pane in front of the player, a box, is met and cut.
     [Fact]
     public void AKatanaSwingsFromTheKeyAndCutsGlassItsRayMeets()

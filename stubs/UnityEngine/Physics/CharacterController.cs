@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: a character controller that moves its transform by the asked motion, with nothing to
-// collide with; a ray meets it as an upright capsule.
+// collide with; a ray or an overlap query meets it as an upright capsule.
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -21,6 +21,13 @@ namespace UnityEngine
             Vector3 scale = transform.lossyScale;
             float across = Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
             return CapsuleRaycast(origin, direction, transform.TransformPoint(center), transform.up, height * Mathf.Abs(scale.y), radius * across, out hit);
+        }
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 scale = transform.lossyScale;
+            float across = Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
+            return CapsuleClosest(point, transform.TransformPoint(center), transform.up, height * Mathf.Abs(scale.y), radius * across);
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: colliders keep their shape settings, and a ray meets each by its shape (Physics);
-// the inert physics tests no contact between them.
+// Stand-in for the Unity engine: colliders keep their shape settings, and a ray or an overlap query meets each by its
+// shape (Physics); the inert physics tests no contact between them.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -19,6 +19,13 @@ namespace UnityEngine
         {
             hit = default(RaycastHit);
             return false;
+        }
+
+        // The point of the shape nearest to a point (the point itself when the shape holds it); a collider without a
+        // shape is nowhere near.
+        internal virtual Vector3 ClosestPoint(Vector3 point)
+        {
+            return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
         }
 
         internal RaycastHit Hit(Vector3 origin, Vector3 direction, float distance, Vector3 normal)
@@ -64,6 +71,23 @@ namespace UnityEngine
             Vector3 point = origin + direction * best;
             hit = Hit(origin, direction, best, point - Closest(bottom, axis, half * 2f, point));
             return true;
+        }
+
+        // The nearest point of the capsule of radius around the segment along the (unit) axis through centre.
+        internal static Vector3 CapsuleClosest(Vector3 point, Vector3 centre, Vector3 axis, float height, float radius)
+        {
+            float half = Mathf.Max(height * 0.5f - radius, 0f);
+            Vector3 core = Closest(centre - axis * half, axis, half * 2f, point), away = point - core;
+            return away.magnitude <= radius ? point : core + away.normalized * radius;
+        }
+
+        // The nearest point of a box given in the object's own space by its centre and size.
+        internal Vector3 BoxClosest(Vector3 point, Vector3 centre, Vector3 size)
+        {
+            Vector3 local = transform.InverseTransformPoint(point) - centre;
+            for (int i = 0; i < 3; i++)
+                local[i] = Mathf.Clamp(local[i], -Mathf.Abs(size[i]) * 0.5f, Mathf.Abs(size[i]) * 0.5f);
+            return transform.TransformPoint(local + centre);
         }
 
         static Vector3 Closest(Vector3 start, Vector3 axis, float length, Vector3 point)
@@ -113,6 +137,11 @@ namespace UnityEngine
             hit = Hit(origin, direction, enter, transform.rotation * normal);
             return true;
         }
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            return BoxClosest(point, center, size);
+        }
     }
 
     public class SphereCollider : Collider
@@ -130,6 +159,12 @@ namespace UnityEngine
             hit = Hit(origin, direction, distance, origin + direction * distance - centre);
             return true;
         }
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 scale = transform.lossyScale;
+            return CapsuleClosest(point, transform.TransformPoint(center), Vector3.up, 0f, radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -146,6 +181,14 @@ namespace UnityEngine
             Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
             float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
             return CapsuleRaycast(origin, rayDirection, transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across, out hit);
+        }
+
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 scale = transform.lossyScale;
+            Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
+            float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
+            return CapsuleClosest(point, transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across);
         }
     }
 
@@ -201,6 +244,13 @@ namespace UnityEngine
             hit = Hit(origin, direction, best, Vector3.Cross(transform.TransformPoint(points[triangles[found + 1]]) - a, transform.TransformPoint(points[triangles[found + 2]]) - a));
             hit.triangleIndex = found / 3;
             return true;
+        }
+
+        // By the mesh's bounds.
+        internal override Vector3 ClosestPoint(Vector3 point)
+        {
+            Mesh shape = sharedMesh;
+            return shape == null ? base.ClosestPoint(point) : BoxClosest(point, shape.bounds.center, shape.bounds.size);
         }
     }
 

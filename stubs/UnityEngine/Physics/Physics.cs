@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: scene queries of an inert physics world, where a ray meets the enabled colliders of the
-// active objects by their shape.
+// Stand-in for the Unity engine: scene queries of an inert physics world, where a ray or a sphere's overlap meets the
+// enabled colliders of the active objects by their shape.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,14 +11,22 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        // One hit for each collider that the ray meets, in no order; triggers too unless the query ignores them.
+        // The colliders a query can meet: enabled, of active objects, on the mask's layers; triggers too unless the
+        // query ignores them.
+        static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction triggers)
+        {
+            foreach (Collider collider in EngineLoop.FindObjects(typeof(Collider), false))
+                if (collider.enabled && (layerMask & 1 << collider.gameObject.layer) != 0 && !(collider.isTrigger && triggers == QueryTriggerInteraction.Ignore))
+                    yield return collider;
+        }
+
+        // One hit for each collider that the ray meets, in no order.
         static RaycastHit[] Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
         {
             direction = direction.normalized;
             var hits = new List<RaycastHit>();
-            foreach (Collider collider in EngineLoop.FindObjects(typeof(Collider), false))
-                if (collider.enabled && (layerMask & 1 << collider.gameObject.layer) != 0 && !(collider.isTrigger && triggers == QueryTriggerInteraction.Ignore)
-                    && collider.Raycast(origin, direction, out RaycastHit hit) && hit.distance <= maxDistance)
+            foreach (Collider collider in Colliders(layerMask, triggers))
+                if (collider.Raycast(origin, direction, out RaycastHit hit) && hit.distance <= maxDistance)
                     hits.Add(hit);
             return hits.ToArray();
         }
@@ -77,9 +85,10 @@ namespace UnityEngine
             return SphereHits(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
+        // Each collider whose shape comes within radius of the position, in no order.
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            return new Collider[0];
+            return Colliders(layerMask, queryTriggerInteraction).Where(c => (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
