@@ -16,6 +16,9 @@ static class Keys
     // which the key is let go); without one for this long, the key is let go.
     const float RepeatGap = 0.2f;
 
+    // The longest that a terminal's repeats of a held key come apart: a key read again later than this was tapped again.
+    const float RepeatInterval = 0.1f;
+
     // value: a Wait's or Hold's seconds, or when a Repeatable key was read.
     static readonly ConcurrentQueue<(Kind kind, KeyCode key, string text, float value)> typed = new ConcurrentQueue<(Kind, KeyCode, string, float)>();
     static readonly Dictionary<KeyCode, float> releaseAt = new Dictionary<KeyCode, float>();
@@ -129,7 +132,8 @@ static class Keys
 
     // Lets go of the held keys whose time is up, then takes the next step: one a frame, so that the game sees each
     // press on its own. A terminal's key that comes again while it is held is a repeat, unless it was read together
-    // with the last one (keys sent at once): then the key is let go for a frame before it is pressed again.
+    // with the last one (keys sent at once) or longer than a repeat interval after it (tapped again): then the key is
+    // let go for a frame before it is pressed again.
     public static void FeedOne()
     {
         float now = UnityEngine.Time.realtimeSinceStartup;
@@ -137,7 +141,8 @@ static class Keys
             LetGo(key);
         if (now < waitUntil || !typed.TryPeek(out var next))
             return;
-        if (next.kind == Kind.Repeatable && releaseAt.ContainsKey(next.key) && lastRead.TryGetValue(next.key, out float read) && read == next.value)
+        if (next.kind == Kind.Repeatable && releaseAt.ContainsKey(next.key) && lastRead.TryGetValue(next.key, out float read)
+            && (read == next.value || next.value - read > RepeatInterval))
         {
             LetGo(next.key);
             return;
