@@ -194,8 +194,11 @@ public class AppsTests : System.IDisposable
         Assert.Equal(next, loaded[1]);
     }
 
-    [Fact]
-    public void RebootResetsTheStoryAndFirstLaunchPlaysToTheNextLevel()
+    // The last menu's ways in, the exploit and the story's own entry (as play.exe after a reset), lead to the first level.
+    [Theory]
+    [InlineData("h4ck.exe")]
+    [InlineData("superhot.exe")]
+    public void RebootResetsTheStoryAndFirstLaunchPlaysToTheNextLevel(string entry)
     {
         Start("SHMenu");
         Open("reboot.exe");
@@ -205,10 +208,9 @@ public class AppsTests : System.IDisposable
         // Escape dismisses the incoming message, then leaves the chat, up to the last menu before the queued next level.
         for (int i = 0; i < 30 && !(Top() is SHGUIcommanderview && SHGUI.current.viewQueue.All(v => v is APPnextlevel)); i++)
             Press(KeyCode.Escape, 0.5f);
-        Open("h4ck.exe");
+        Open(entry);
         Run(30f, () => loaded.Count > 2);
-        int first = LevelSetup.Levels.FindIndex(l => l.SceneFileName == "FirstLaunch");
-        Assert.Equal(LevelSetup.Levels[first + 1].SceneFileName, loaded[2]);
+        Assert.Equal("BeltatixAddictIntro_P", loaded[2]);
     }
 
     [Fact]
