@@ -50,6 +50,7 @@ namespace Assets.Scripts.Levels
         private bool appCoversLevel;
         private bool endingStarted;
         private bool endingWordsShown;
+        private bool menuAllowedAtEnding;
         private bool segwayStarted;
         private bool nextLevelRequested;
         private bool timeRecorded;
@@ -721,13 +722,14 @@ namespace Assets.Scripts.Levels
         }
 
         /// <summary>
-        /// The words ran out, not taken away by a restart (which stops text display), and the
+        /// The words ran out, not taken away by a restart (which stops text display) or by an exit
+        /// to the menu (which turns off the menu that was allowed when the words began), and the
         /// replay player lets the next level come (not while its editor is open or a clip is
         /// captured).
         /// </summary>
         private bool EndingWordsGone()
         {
-            return TextManager.THIS.IsClean() && TextManager.THIS.AllowTextDisplay
+            return TextManager.THIS.IsClean() && TextManager.THIS.AllowTextDisplay && (!menuAllowedAtEnding || Pause.Instance.MenuAllowed)
                 && (BralarixPlayer.Current == null || BralarixPlayer.Current.AllowNextLevel());
         }
 
@@ -753,6 +755,7 @@ namespace Assets.Scripts.Levels
         {
             endingStarted = true;
             PlayerActions.CURRENT.state = PlayerState.LevelWin;
+            menuAllowedAtEnding = Pause.Instance != null && Pause.Instance.MenuAllowed;
             RecordLevelTime();
             if (ThrowWeaponOnLevelEnding && HandManager.THIS.weapon != null)
             {

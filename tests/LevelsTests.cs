@@ -99,14 +99,17 @@ public class LevelsTests
         Assert.Equal("SUPER", TextManager.THIS.MainText.text);
     }
 
-    [Fact]
-    public void OnePressOfTheRestartKeyDuringTheEndingRestartsTheLevel()
+    // A restart or an exit to the menu, pressed while the ending's words show, holds the next level back.
+    [Theory]
+    [InlineData(KeyCode.R, "BeltatixDarkAlley_P", 1)]
+    [InlineData(KeyCode.Escape, "SHMenu", 0)]
+    public void OnePressOfTheRestartKeyOrEscapeDuringTheEndingRestartsTheLevelOrGoesToTheMenu(KeyCode key, string scene, int plays)
     {
         PlayDarkAlleyToItsEnding();
-        Input.PressKey(KeyCode.R);
+        Input.PressKey(key);
         Run(10f, () => loaded.Count > 2);
-        Assert.Equal("BeltatixDarkAlley_P", loaded[2]);
-        Assert.Equal(1, LevelSetup.CurrentLevelPlayCount);
+        Assert.Equal(scene, loaded[2]);
+        Assert.Equal(plays, LevelSetup.CurrentLevelPlayCount);
     }
 
     [Fact]
