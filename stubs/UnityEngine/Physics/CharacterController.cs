@@ -16,18 +16,23 @@ namespace UnityEngine
             return CollisionFlags.None;
         }
 
-        internal override bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
+        // In world space: an upright capsule whose height follows the vertical scale, its radius the larger across.
+        (Vector3 centre, float height, float radius) WorldShape()
         {
             Vector3 scale = transform.lossyScale;
-            float across = Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
-            return CapsuleRaycast(origin, direction, transform.TransformPoint(center), transform.up, height * Mathf.Abs(scale.y), radius * across, out hit);
+            return (transform.TransformPoint(center), height * Mathf.Abs(scale.y), radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z)));
+        }
+
+        internal override bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
+        {
+            var shape = WorldShape();
+            return CapsuleRaycast(origin, direction, shape.centre, transform.up, shape.height, shape.radius, out hit);
         }
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 scale = transform.lossyScale;
-            float across = Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
-            return CapsuleClosest(point, transform.TransformPoint(center), transform.up, height * Mathf.Abs(scale.y), radius * across);
+            var shape = WorldShape();
+            return CapsuleClosest(point, shape.centre, transform.up, shape.height, shape.radius);
         }
     }
 

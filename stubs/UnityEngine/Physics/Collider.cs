@@ -150,11 +150,17 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
 
         // The radius grows with the largest scale, so the sphere stays round.
+        float WorldRadius()
+        {
+            Vector3 scale = transform.lossyScale;
+            return radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
+        }
+
         internal override bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
         {
             hit = default(RaycastHit);
-            Vector3 scale = transform.lossyScale, centre = transform.TransformPoint(center);
-            if (!SphereEntry(origin, direction, centre, radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)), out float distance))
+            Vector3 centre = transform.TransformPoint(center);
+            if (!SphereEntry(origin, direction, centre, WorldRadius(), out float distance))
                 return false;
             hit = Hit(origin, direction, distance, origin + direction * distance - centre);
             return true;
@@ -162,8 +168,7 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 scale = transform.lossyScale;
-            return CapsuleClosest(point, transform.TransformPoint(center), Vector3.up, 0f, radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+            return CapsuleClosest(point, transform.TransformPoint(center), Vector3.up, 0f, WorldRadius());
         }
     }
 
@@ -174,21 +179,25 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
 
-        // The height follows the scale along its axis (0 x, 1 y, 2 z), the radius the larger of the other two.
-        internal override bool Raycast(Vector3 origin, Vector3 rayDirection, out RaycastHit hit)
+        // In world space: the height follows the scale along its axis (0 x, 1 y, 2 z), the radius the larger of the other two.
+        (Vector3 centre, Vector3 axis, float height, float radius) WorldShape()
         {
             Vector3 scale = transform.lossyScale;
             Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
             float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
-            return CapsuleRaycast(origin, rayDirection, transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across, out hit);
+            return (transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across);
+        }
+
+        internal override bool Raycast(Vector3 origin, Vector3 rayDirection, out RaycastHit hit)
+        {
+            var shape = WorldShape();
+            return CapsuleRaycast(origin, rayDirection, shape.centre, shape.axis, shape.height, shape.radius, out hit);
         }
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 scale = transform.lossyScale;
-            Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
-            float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
-            return CapsuleClosest(point, transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across);
+            var shape = WorldShape();
+            return CapsuleClosest(point, shape.centre, shape.axis, shape.height, shape.radius);
         }
     }
 
