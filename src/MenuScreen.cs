@@ -176,19 +176,16 @@ public abstract class MenuScreen : MonoBehaviour {
     /// </summary>
     public void LockUnfinishedLevels() {
         var lastFinishedLevel = (string) SaveManager.Instance.GetValue("highestfinishedLevel", "nope");
-        // The save names the level by its unique name (LevelSetup.SaveIfHighest), the buttons by its scene.
-        var finishedScene = LevelSetup.GetLevelInfoByUniqueSHName(lastFinishedLevel).SceneFileName;
-        lastFinishedLevel = finishedScene != string.Empty ? finishedScene : lastFinishedLevel;
         int indexForLevelThatShouldBeUnlocked = 0;
         Debug.Log(lastFinishedLevel);
         if(lastFinishedLevel != "nope") {
-            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == lastFinishedLevel);
+            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.name == lastFinishedLevel);
             if(indexForLevelThatShouldBeUnlocked == -1) {
                 var nameOfLevelAfterIntermission = GetLevelAfterIntermission(lastFinishedLevel);
                 if(nameOfLevelAfterIntermission == string.Empty) {
                     nameOfLevelAfterIntermission = GetLevelBeforeIntermission(lastFinishedLevel);
                 }
-                indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == nameOfLevelAfterIntermission);
+                indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.name == nameOfLevelAfterIntermission);
 
             }
         }
@@ -204,7 +201,7 @@ public abstract class MenuScreen : MonoBehaviour {
     }
 
     /// <summary>
-    /// Walks forward from the given level itself to the first scene that has a button. Past the end
+    /// Walks forward from the given level itself to the first level that has a button. Past the end
     /// it returns an empty string.
     /// </summary>
     public string GetLevelAfterIntermission(string intermissionLevelName) {
@@ -212,12 +209,12 @@ public abstract class MenuScreen : MonoBehaviour {
         int indexForLevelThatShouldBeUnlocked = -1;
         var nextLevelName = string.Empty;
         while (indexForLevelThatShouldBeUnlocked == -1) {
-            if(LevelSetup.GetLevelIndexByLevelName(intermissionLevelName)+i >= LevelSetup.Levels.Count) {
+            if(LevelSetup.GetLevelIndexByName(intermissionLevelName)+i >= LevelSetup.Levels.Count) {
                 nextLevelName = string.Empty;
                 break;
             }
-            nextLevelName = LevelSetup.Levels[LevelSetup.GetLevelIndexByLevelName(intermissionLevelName)+i].SceneFileName;
-            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == nextLevelName);
+            nextLevelName = LevelSetup.Levels[LevelSetup.GetLevelIndexByName(intermissionLevelName)+i].UniqueSHName;
+            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.name == nextLevelName);
             i++;
         }
         return nextLevelName;
@@ -231,12 +228,12 @@ public abstract class MenuScreen : MonoBehaviour {
         int indexForLevelThatShouldBeUnlocked = -1;
         var nextLevelName = string.Empty;
         while (indexForLevelThatShouldBeUnlocked == -1) {
-            if(LevelSetup.GetLevelIndexByLevelName(intermissionLevelName)+i < 0) {
+            if(LevelSetup.GetLevelIndexByName(intermissionLevelName)+i < 0) {
                 nextLevelName = "nope";
                 break;
             }
-            nextLevelName = LevelSetup.Levels[LevelSetup.GetLevelIndexByLevelName(intermissionLevelName)+i].SceneFileName;
-            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == nextLevelName);
+            nextLevelName = LevelSetup.Levels[LevelSetup.GetLevelIndexByName(intermissionLevelName)+i].UniqueSHName;
+            indexForLevelThatShouldBeUnlocked = ButtonsList.FindIndex(btn => btn.name == nextLevelName);
             i--;
         }
         return nextLevelName;
@@ -259,17 +256,17 @@ public abstract class MenuScreen : MonoBehaviour {
     }
 
     public void SetFocusOnLastPlayedLevel(){
-        // The save holds the last played level's LevelInfo.
-        var lastPlayedLevel = (SaveManager.Instance.GetValue("lastPlayedLevel", null) as LevelInfo)?.SceneFileName ?? "nope";
+        // The save holds the last played level's LevelInfo; its button bears the level's unique name.
+        var lastPlayedLevel = (SaveManager.Instance.GetValue("lastPlayedLevel", null) as LevelInfo)?.UniqueSHName ?? "nope";
         int index = 0;
         Debug.Log(lastPlayedLevel);
         if(lastPlayedLevel != "nope") {
-            index = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == lastPlayedLevel);
+            index = ButtonsList.FindIndex(btn => btn.name == lastPlayedLevel);
             if(index == -1) {
                 // The next LevelSetup entry must have a button, otherwise index is -1 and the
                 // lookup below throws.
-                var nameOfLevelAfterIntermission = LevelSetup.Levels[LevelSetup.GetLevelIndexByLevelName(lastPlayedLevel)+1].SceneFileName;
-                index = ButtonsList.FindIndex(btn => btn.GetComponent<LevelButtonHandler>().levelFilename == nameOfLevelAfterIntermission);
+                var nameOfLevelAfterIntermission = LevelSetup.Levels[LevelSetup.GetLevelIndexByName(lastPlayedLevel)+1].UniqueSHName;
+                index = ButtonsList.FindIndex(btn => btn.name == nameOfLevelAfterIntermission);
             }
         } else {
             return;

@@ -194,7 +194,7 @@ public class MediaTests
         Assert.Equal(LevelSetup.GetLevelInfoByID(1).SceneFileName, SceneManager.GetActiveScene().name);
     }
 
-    // The legacy menu as SEG_WELCOMEBACK ends in it, for a returning player who has finished Desperados (as
+    // The legacy menu as SEG_WELCOMEBACK ends in it, for a returning player whose furthest level is WELCOMEBACK (as
     // LevelSetup.SaveIfHighest stores it: the level's unique name); the first scenes loaded are built, later ones
     // only noted.
     static System.Collections.Generic.List<string> LegacyMenu(int built)
@@ -204,7 +204,7 @@ public class MediaTests
         // As in a fresh process, no scene has loaded the sounds yet: the menu's own AudioManager does.
         AudioManager.AudioClips.Clear();
         AudioManager.AreAudioClipsPrecached = false;
-        SaveManager.Instance.SetValue("highestfinishedLevel", LocalizationAccessHelperExtensions.T("DESPERADOS"));
+        SaveManager.Instance.SetValue("highestfinishedLevel", LocalizationAccessHelperExtensions.T("WELCOMEBACK"));
         SaveManager.Instance.SetValue(SaveManager.WasPlayedBefore, true);
         SaveManager.Instance.Save();
         LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("SEG_WELCOMEBACK");
@@ -226,26 +226,27 @@ public class MediaTests
         return loaded;
     }
 
-    // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one; once the intro lets the
+    // J31: the legacy menu lists the story's levels, unlocked up to the highest finished one (an intermission opens the
+    // level after it, matched by unique name, as ENDING shares its scene with HACKERDOG1); once the intro lets the
     // player in, Enter on the intro screen loads the furthest unlocked level, after the fade.
     [Fact]
     public void LegacyMenuUnlocksFinishedLevelsAndEnterLoadsTheFurthest()
     {
         System.Collections.Generic.List<string> loaded = LegacyMenu(1);
         MainMenu main = MainMenu.Instance;
-        // AddictIntro, DarkAlley and Desperados are open; the rest stay locked.
+        // Every level through ENDING, the last button, is open.
         LevelsScreen levels = Object.FindObjectOfType<LevelsScreen>();
-        Assert.Equal(new[] { true, true, true, false }, levels.ButtonsList.GetRange(0, 4).ConvertAll(b => b.interactable));
-        Assert.Equal("BeltatixDesperadosBar_P", levels.ActiveButton.GetComponent<LevelButtonHandler>().levelFilename);
-        Assert.Null(levels.RightScreen);
+        Assert.True(levels.ButtonsList.TrueForAll(b => b.interactable));
+        Assert.Equal("ENDING", levels.ActiveButton.name);
+        Assert.Same(levels.ButtonsList[levels.ButtonsList.Count - 1], levels.ActiveButton);
 
         Assert.True(main.NavigationActive);
         Input.PressKey(KeyCode.Return);
         Run(0.15f);
         Assert.Equal(new[] { "MenuNC" }, loaded);
         Run(0.15f);
-        Assert.Equal(new[] { "MenuNC", "BeltatixDesperadosBar_P" }, loaded);
-        Assert.Equal("BeltatixDesperadosBar_P", LevelSetup.CurrentLevelInfo.SceneFileName);
+        Assert.Equal(new[] { "MenuNC", "LevelTest#77 HackerRoom" }, loaded);
+        Assert.Equal("ENDING", LevelSetup.CurrentLevelInfo.UniqueSHName);
         Assert.False(main.NavigationActive);
     }
 
@@ -266,7 +267,7 @@ public class MediaTests
     [Fact]
     public void LegacyMenuEscapeReopensAtTheLastPlayedLevelWhichEnterLaunches()
     {
-        SaveManager.Instance.SetValue("lastPlayedLevel", new LevelInfo { SceneFileName = "BeltatixDarkAlley_P" });
+        SaveManager.Instance.SetValue("lastPlayedLevel", new LevelInfo { SceneFileName = "BeltatixDarkAlley_P", UniqueSHName = LocalizationAccessHelperExtensions.T("DARKALLEY") });
         System.Collections.Generic.List<string> loaded = LegacyMenu(2);
         Input.PressKey(KeyCode.Escape);
         Run(0.5f);
