@@ -16,23 +16,10 @@ namespace UnityEngine
             return CollisionFlags.None;
         }
 
-        // In world space: an upright capsule whose height follows the vertical scale, its radius the larger across.
-        (Vector3 centre, float height, float radius) WorldShape()
+        // An upright capsule: along the object's y axis.
+        internal override (Vector3 centre, Vector3 axis, float height, float radius)? WorldCapsule()
         {
-            Vector3 scale = transform.lossyScale;
-            return (transform.TransformPoint(center), height * Mathf.Abs(scale.y), radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z)));
-        }
-
-        internal override bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
-        {
-            var shape = WorldShape();
-            return CapsuleRaycast(origin, direction, shape.centre, transform.up, shape.height, shape.radius, out hit);
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 point)
-        {
-            var shape = WorldShape();
-            return CapsuleClosest(point, shape.centre, transform.up, shape.height, shape.radius);
+            return CapsuleAlong(1, center, height, radius);
         }
     }
 

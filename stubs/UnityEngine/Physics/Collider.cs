@@ -14,18 +14,38 @@ namespace UnityEngine
         }
 
         // Where a ray from origin along the unit direction first enters the shape; a ray that starts inside it does
-        // not meet it, as in the engine.
+        // not meet it, as in the engine. Here a capsule-shaped collider's; other shapes override it.
         internal virtual bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
         {
             hit = default(RaycastHit);
-            return false;
+            var capsule = WorldCapsule();
+            return capsule.HasValue && CapsuleRaycast(origin, direction, capsule.Value.centre, capsule.Value.axis, capsule.Value.height, capsule.Value.radius, out hit);
         }
 
         // The point of the shape nearest to a point (the point itself when the shape holds it); a collider without a
-        // shape is nowhere near.
+        // shape is nowhere near. Here a capsule-shaped collider's; other shapes override it.
         internal virtual Vector3 ClosestPoint(Vector3 point)
         {
-            return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+            var capsule = WorldCapsule();
+            if (!capsule.HasValue)
+                return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+            return CapsuleClosest(point, capsule.Value.centre, capsule.Value.axis, capsule.Value.height, capsule.Value.radius);
+        }
+
+        // A capsule-shaped collider's capsule in world space; none for the other shapes.
+        internal virtual (Vector3 centre, Vector3 axis, float height, float radius)? WorldCapsule()
+        {
+            return null;
+        }
+
+        // A capsule along the object's axis (0 x, 1 y, 2 z) in world space: the height follows the scale along that
+        // axis, the radius the larger of the other two.
+        internal (Vector3 centre, Vector3 axis, float height, float radius) CapsuleAlong(int direction, Vector3 center, float height, float radius)
+        {
+            Vector3 scale = transform.lossyScale;
+            Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
+            float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
+            return (transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across);
         }
 
         internal RaycastHit Hit(Vector3 origin, Vector3 direction, float distance, Vector3 normal)
@@ -179,25 +199,9 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
 
-        // In world space: the height follows the scale along its axis (0 x, 1 y, 2 z), the radius the larger of the other two.
-        (Vector3 centre, Vector3 axis, float height, float radius) WorldShape()
+        internal override (Vector3 centre, Vector3 axis, float height, float radius)? WorldCapsule()
         {
-            Vector3 scale = transform.lossyScale;
-            Vector3 axis = direction == 0 ? transform.right : direction == 2 ? transform.forward : transform.up;
-            float across = Mathf.Max(Mathf.Abs(scale[(direction + 1) % 3]), Mathf.Abs(scale[(direction + 2) % 3]));
-            return (transform.TransformPoint(center), axis, height * Mathf.Abs(scale[direction]), radius * across);
-        }
-
-        internal override bool Raycast(Vector3 origin, Vector3 rayDirection, out RaycastHit hit)
-        {
-            var shape = WorldShape();
-            return CapsuleRaycast(origin, rayDirection, shape.centre, shape.axis, shape.height, shape.radius, out hit);
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 point)
-        {
-            var shape = WorldShape();
-            return CapsuleClosest(point, shape.centre, shape.axis, shape.height, shape.radius);
+            return CapsuleAlong(direction, center, height, radius);
         }
     }
 
