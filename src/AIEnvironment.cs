@@ -362,9 +362,9 @@ public class AIEnvironment : MonoBehaviour {
                 }
             }
         }
-        // The comparer never returns 1, so the order is only approximately nearest first. Throws
+        // Sorted nearest first. Throws
         // if no probe qualifies.
-        pathFreeProbes.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, startLocation) < Vector3.Distance(probe1.Position, startLocation) ? -1 : 0);
+        pathFreeProbes.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, startLocation).CompareTo(Vector3.Distance(probe1.Position, startLocation)));
         probe = pathFreeProbes[0];
         return probe.Position;
     }
@@ -392,7 +392,7 @@ public class AIEnvironment : MonoBehaviour {
                 }
             }
         }
-        pathFreeProbes.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, startLocation) < Vector3.Distance(probe1.Position, startLocation) ? -1 : 0);
+        pathFreeProbes.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, startLocation).CompareTo(Vector3.Distance(probe1.Position, startLocation)));
 
         // Up to 10 rounds, lowering the bar by 0.8 each time: 0.9, 0.72, 0.576 ... down to about
         // 0.121. Each candidate is rescored before being accepted.
