@@ -75,7 +75,7 @@ public class APPErrorMessage : SHGUIview
 		back = AddSubView(new SHGUIrect(-3, -1, num + 4, 3, '0', '▒', 2));
 		frame = AddSubView(new SHGUIframe(-2, -1, num + 3, 3, c));
 		AddSubView(blink);
-		this.text = blink.AddSubView(new SHGUItext(text, num / 2 - 1, 1, c2, false));
+		this.text = blink.AddSubView(new SHGUItext(text, num / 2 - text.Length / 2, 1, c2, false));
 		instructions2 = AddSubView(new SHGUItext(localized, 1, 3, 'z', false));
 		instructions2.hidden = true;
 		// Restricted instructions are drawn on the prompt's row, at an x equal to the message
