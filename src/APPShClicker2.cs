@@ -81,7 +81,7 @@ public class APPShClicker2 : SHGUIview
 			this.clicker = false;
 			this.DisplayNext();
 		}
-		if ( InControl.InputManager.ActiveDevice.RightBumper.WasPressed || InControl.InputManager.ActiveDevice.RightTrigger > 0.50f || InControl.InputManager.ActiveDevice.Action1.WasPressed )
+		if ( InControl.InputManager.ActiveDevice.RightBumper.WasPressed || InControl.InputManager.ActiveDevice.RightTrigger.WasPressed || InControl.InputManager.ActiveDevice.Action1.WasPressed )
 		{
 			this.clicker = true;
 			this.DisplayNext();
