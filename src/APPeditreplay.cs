@@ -28,7 +28,7 @@ public enum EditReplayMode
 public class APPeditreplay: SHGUIview
 {
 	public EditReplayMode currentMode = EditReplayMode.TurboFresh;
-	public EditReplayMode previousMode;
+	public EditReplayMode previousMode = (EditReplayMode)(-1);
 
 	private int timelineY = 18;
 	private char standardColor = 'w';
@@ -263,9 +263,13 @@ public class APPeditreplay: SHGUIview
 			|| currentMode == EditReplayMode.Uploading || currentMode == EditReplayMode.UploadComplete 
 			|| this.currentMode == EditReplayMode.UploadError)
 		{
-			// interactionBlocked is set here and is never cleared in this class.
+			// interactionBlocked is set here and cleared once the mode leaves these states.
 			interactionBlocked = true;
 			ShowBlinkMessage (null);
+        }
+        else
+        {
+            interactionBlocked = false;
         }
         // The timer counts down every frame. Terminal modes reset it to 2 s, so each lasts about 2
         // s, after which UploadError returns to TurboFresh.
