@@ -128,6 +128,7 @@ public class APPmorph : SHGUIview
                     distance = currDistance;
                     ret = goalPositions[i].postion;
                     targetChar = goalPositions[i].targetChar;
+                    targetColor = goalPositions[i].targetColor;
                     closestIndex = i;
                 }
             }
