@@ -30,6 +30,7 @@ public class APPspeaklab : SHGUIview {
 		currentWidths = new List<float>();
 		targetWidths = new List<float>();
 		volumeHistory = new List<float>();
+		volumeHistory.Add(0);
 		// One width slot per screen row. Update pins the first and last slots to -1.
 		for (int i=0;i<SHGUI.current.resolutionY;i++){
 			currentWidths.Add(0);
