@@ -27,6 +27,7 @@ public class APPuserlevel : SHGUIview
         if (downloader != null && downloader.assetBundle != null)
         {
             AssetBundle bundle = downloader.assetBundle;
+            downloader = null;
             Application.LoadLevel(sceneName);
         }
     }
