@@ -180,7 +180,7 @@ public class AppAsciiGame : SHGUIview
 				// The x is shifted left by 7, so the first columns land off screen; the y maps row
 				// 24 to 0 and row 1 to 23, flipping the texture vertically.
 				SHGUI.current.SetPixelFront(character, i + 1 - 8, (height - row + height - 1) % height, colorChar);
-				SHGUI.current.SetHiFiColorFront(new Color(pixel.r, pixel.g, pixel.b, 1f), i + 1 - 8, (height - row + height - 1) % height);
+				SHGUI.current.SetHiFiColorFront(new Color(pixel.r, pixel.g, pixel.b, pixel.a), i + 1 - 8, (height - row + height - 1) % height);
 				charIndex -= 3;
 				charIndex = Mathf.Clamp(charIndex, 0, asciiChars.Length - 1);
 			}
