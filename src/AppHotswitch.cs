@@ -175,8 +175,8 @@ public class AppHotswitch : SHGUIview
 		if (showInfoTime > Time.unscaledTime)
 		{
 			// The hint is drawn on both the top and bottom rows of the screen.
-			SHGUI.current.DrawText(this.infoText, SHGUI.current.resolutionX / 2 - 17 + this.infoText.Length / 2 + 1, 0, 'w', 1f, ' ', false, false);
-			SHGUI.current.DrawText(this.infoText, SHGUI.current.resolutionX / 2 - 17 + this.infoText.Length / 2 + 1, SHGUI.current.resolutionY - 1, 'w', 1f, ' ', false, false);
+			SHGUI.current.DrawText(this.infoText, SHGUI.current.resolutionX / 2 - 17 - this.infoText.Length / 2 + 1, 0, 'w', 1f, ' ', false, false);
+			SHGUI.current.DrawText(this.infoText, SHGUI.current.resolutionX / 2 - 17 - this.infoText.Length / 2 + 1, SHGUI.current.resolutionY - 1, 'w', 1f, ' ', false, false);
 		}
 	}
 
