@@ -36,9 +36,10 @@ public class INTERapp : SHGUIview
         base.Update();
 
         // While a sub-app is set, finished follows that sub-app's finished flag. The delay
-        // countdown and OnFinish are not used then.
+        // countdown is not used then, and OnFinish is called once the sub-app finishes.
         if (subInterApp != null)
         {
+            bool wasFinished = finished;
             if (subInterApp is INTERapp)
             {
                 finished = (subInterApp as INTERapp).finished;
@@ -50,6 +51,10 @@ public class INTERapp : SHGUIview
             else if (subInterApp is APPplayrecordedtext)
             {
                 finished = (subInterApp as APPplayrecordedtext).finished;
+            }
+            if (finished && !wasFinished)
+            {
+                OnFinish();
             }
         }
         else
