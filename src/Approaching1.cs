@@ -8,11 +8,9 @@ public class Approaching1 : ApproachingBase {
 	/// </summary>
 	void Start () {
 		InitTimeline();
-		InitTimeline();
 		InitSpeakLab();
 		AddPrompterToSpeakLab(LocalizationAccessHelperExtensions.T("Approaching1.01.ETUSEDTOSWITCHINGBODIESW4"));
 		EndSpeakLab();
-		AddNextLevelPhase();
 		AddNextLevelPhase();
 	}
 }
