@@ -15,6 +15,5 @@ public class Approaching7 : ApproachingBase {
 		AddChatToSpeakLab(LocalizationAccessHelperExtensions.T("Approaching7.03.I_WILL_HOTSWITCH_INTO_THE_PYRAMID"), true);
 		EndSpeakLab();
 		AddNextLevelPhase();
-		AddNextLevelPhase();
 	}
 }
