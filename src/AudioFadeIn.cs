@@ -24,6 +24,10 @@ public class AudioFadeIn : MonoBehaviour {
         {
             startTime = Time.realtimeSinceStartup;
         }
+        if(startTime == 0f)
+        {
+            return;
+        }
 
         // Linear ramp, e.g. 0.5 s into a 1 s fade toward 0.8 gives 0.4.
         audiosource.volume = (1f  - (startTime + fadeinTime - Time.realtimeSinceStartup) / fadeinTime) * desiredVolume;
