@@ -11,7 +11,7 @@ public class AudioOnSceneLPFilter : MonoBehaviour {
     float curr_cutoffFrequency;
     float start_cutoffFrequency;
     float cached_cutoffFrequency;
-    bool isIn = true;
+    bool isIn = false;
 
     float time;
     
@@ -47,6 +47,8 @@ public class AudioOnSceneLPFilter : MonoBehaviour {
         if (other.gameObject.tag == "Player")
         {
             isIn = false;
+            time = 0f;
+            start_cutoffFrequency = audioFilter.cutoffFrequency;
         }
     }
 	// Update is called once per frame
