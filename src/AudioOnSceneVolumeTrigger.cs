@@ -31,8 +31,11 @@ public class AudioOnSceneVolumeTrigger : MonoBehaviour
         if (aTFByName != string.Empty)
         {
             audioToFadeGO = GameObject.Find(aTFByName);
-            // Unlike the box version, a name that matches no object throws here.
-            audioToFade = audioToFadeGO.GetComponent<AudioSource>();
+            // A name that matches no object leaves audioToFade as it was, as in the box version.
+            if (audioToFadeGO != null)
+            {
+                audioToFade = audioToFadeGO.GetComponent<AudioSource>();
+            }
             Debug.Log(audioToFade);
             Debug.Log(aTFByName);
         }
