@@ -104,6 +104,7 @@ public class BodyPartMeshCutter : MonoBehaviour {
     /// </summary>
     public void Init(BodyMeshCutter parent, bool armor = false) {
         this.Parent = parent;
+        this.IsArmored = armor;
         this.SkinnedMeshRenderer = this.gameObject.GetComponent<SkinnedMeshRenderer>();
         this.RendererWrapper = this.gameObject.GetComponent<RendererWrapper>();
 
