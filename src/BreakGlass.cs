@@ -126,7 +126,8 @@ public class BreakGlass : MonoBehaviour
 			brokenGlassInstance.SetActive (true);
 			// Matching the pane's world scale keeps the pre-cut shards the same size as the pane
 			// they replace.
-			brokenGlassInstance.transform.localScale = transform.lossyScale;
+			if (brokenGlassInstance.transform.parent != transform)
+				brokenGlassInstance.transform.localScale = transform.lossyScale;
 			
 			if (shardMaterial == null)
 			{
@@ -194,10 +195,10 @@ public class BreakGlass : MonoBehaviour
 	        }
 	    }
 	    
-		brokenGlassInstance.SetActive (true);
-		
 		if (brokenGlassInstance != null)
 		{
+			brokenGlassInstance.SetActive (true);
+			
 			// Set Shattered Instance to this position and rotation
 			brokenGlassInstance.transform.position = gameObject.transform.position;
 			brokenGlassInstance.transform.rotation = gameObject.transform.rotation;
@@ -291,7 +292,7 @@ public class BreakGlass : MonoBehaviour
             return;
 		// Panes kept parented on Awake are moved to the debris folder only now, so the shards stop
 		// following the pane.
-		if(!UnParentOnAwake) {
+		if(!UnParentOnAwake && brokenGlassInstance != null) {
 			brokenGlassInstance.transform.parent = Folders.Debris;
 		} 
 		
