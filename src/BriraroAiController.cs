@@ -314,6 +314,10 @@ public class BriraroAiController : MonoBehaviour
 			}
 			if (status == Status.Failure)
 			{
+				if (controller.gunToPickup != null)
+				{
+					controller.gunToPickup.GetComponent<GunPickup>().IsReserved = false;
+				}
 				controller.gunToPickup = null;
 			}
 			return status;
