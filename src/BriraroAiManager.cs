@@ -293,9 +293,8 @@ public class BriraroAiManager : MonoBehaviour {
 				total += spawners[i].EnemiesLeft;
 			}
 			if(spawners[i].Endless) {
-				// An endless spawner adds int.MaxValue, so with any other positive count the int
-				// total wraps to a negative number.
-				total += int.MaxValue;
+				// An endless spawner makes the total int.MaxValue, whatever the other counts are.
+				return int.MaxValue;
 			}
 		}
 		return total + spawnQueue.Count;
