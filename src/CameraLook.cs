@@ -195,8 +195,6 @@ public class CameraLook : MonoBehaviour {
 				rotationY += mouseDeltaY;
 			}
 
-			rotationY += mouseDeltaY;
-
 			// Pitch is clamped to minimumY..maximumY, -60..60 by default. It is applied negated
 			// while the yaw is kept as it is.
 			rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
