@@ -163,9 +163,9 @@ public class CameraManager : MonoBehaviour
 	}
 	public void SetCamera(Camera camera, bool updateReplacedCam = false)
 	{
-		// StandardCamera is null during replacement, so passing the real camera only matches when
-		// no replacement is active.
-		if(camera == StandardCamera && isReplacingCamera)
+		// StandardCamera is null during replacement, so the real camera is compared through its
+		// backing field to return to it.
+		if(camera == _standardCamera && isReplacingCamera)
 		{
 			ReturnToStandardCamera();
 		}
