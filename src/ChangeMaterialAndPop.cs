@@ -47,6 +47,8 @@ public class ChangeMaterialAndPop : MonoBehaviour
 
 		isPopping = false;	
 		poppingDuration = 0.04f;
+		unscaledTime = 0;
+		scale = 1;
 		time = 0;	
 		this.timeToPop += UnityEngine.Random.Range(0, 1f);
 		realTimeToPop += UnityEngine.Random.Range(0, 1f);
