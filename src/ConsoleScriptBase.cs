@@ -111,10 +111,7 @@ public class ConsoleScriptBase : MonoBehaviour
 				list.Add(tags[i]);
 			}
 		}
-		SHGUIcommanderview result = this.AddMenuWithExploitSuggestion("EveryoneGetsSomethingDifferent.01.UPDATING_SUPERHOT_EXE_V0_51".T(), 0.1f, false, new System.Collections.Generic.List<int>
-		{
-			1
-		}, null, 1f);
+		SHGUIcommanderview result = this.AddMenuWithExploitSuggestion("EveryoneGetsSomethingDifferent.01.UPDATING_SUPERHOT_EXE_V0_51".T(), 0.1f, false, list, null, 1f);
 		return result;
 	}
 
