@@ -33,18 +33,22 @@ public class CutParent : MonoBehaviour {
 	{	
 		if(!cut)
 		{
-			// The once flag makes repeated Cut calls do nothing after the first.
+			// The once flag makes repeated Cut calls do nothing after the first that yields
+			// fragments.
 			if(once)  //patch
 			{
 				once = false;
 				
 				fragmentList = new System.Collections.Generic.List<GameObject>();
 				
-				// Retries the slice until it yields at least one fragment; this loop never exits
-				// if slicing always returns empty.
-				while(fragmentList == null || fragmentList.Count == 0)
+				// Slices once; if no fragments result, the cut is abandoned and a later Cut call
+				// may try again.
+				fragmentList = Cutinator.Slice(gameObject, 0f, false);
+				if(fragmentList == null || fragmentList.Count == 0)
 				{
-					fragmentList = Cutinator.Slice(gameObject, 0f, false);
+					fragmentList = null;
+					once = true;
+					return;
 				}
 				
 				forceFromBodyParts = Vector3.zero;
