@@ -612,9 +612,9 @@ public class EndlessControl : MonoBehaviour
 			}
 			if (CurrentMode == EndlessControl.EndlessMode.RaceToKillCount)
 			{
-				// A race time counts as a best only when exactly the target number of kills was
+				// A race time counts as a best only when the target number of kills was
 				// reached.
-				if (bestTime < LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.raceToKillBestTime && raceToKillCount - currentKillCount == 0)
+				if (bestTime < LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.raceToKillBestTime && raceToKillCount - currentKillCount <= 0)
 				{
 					LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.raceToKillBestTime = bestTime;
 				}
