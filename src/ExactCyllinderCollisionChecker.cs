@@ -34,9 +34,9 @@ public class ExactCyllinderCollisionChecker : MonoBehaviour {
 			// Destroyed bodies stay as null entries until FixedUpdate purges them.
 			if(_bodies[i] == null) continue; 
 				Vector3 bodyPos = _bodies[i].transform.position;
-				// Arguments are passed swapped relative to the parameter names; the test still
-				// compares the same two points.
-				if (CheckCapsuleCollision(bodyPos, checkerPos) && Tags.Any(_bodies[i].CompareTag)) {
+				// Arguments are passed in the order of the parameter names, so the centre
+				// offset is applied to the checker.
+				if (CheckCapsuleCollision(checkerPos, bodyPos) && Tags.Any(_bodies[i].CompareTag)) {
 					// Reports at most one body per frame and stops at the first match, including a
 					// disabled bullet.
 					if (_bodies[i].GetComponent<Bullet>() != null && !_bodies[i].GetComponent<Bullet>().enabled) return;
