@@ -21,7 +21,7 @@ public class FacePlayer : MonoBehaviour {
             temp = (temp0 - gameObject.transform.position).normalized;
         } else {
             // With no target it keeps the current heading; the offset below is still applied.
-            temp = transform.forward.normalized;
+            temp = (transform.rotation * Quaternion.Euler(0, -90, 0) * Vector3.forward).normalized;
         }
         Quaternion lookRot = Quaternion.LookRotation(temp);
         // The extra 90 degrees about Y is applied every frame, so the local X axis, not Z, ends up
