@@ -333,8 +333,8 @@ public class GunPickup : MonoBehaviour
 
         if (shatterOnNextFixedUpdate)
         {
-            ShatterInternal(shatterOnNextFixedUpdateCenter);
             shatterOnNextFixedUpdate = false;
+            ShatterInternal(shatterOnNextFixedUpdateCenter);
         }
 
         lastPosition = transform.position;
@@ -511,6 +511,14 @@ public class GunPickup : MonoBehaviour
             return;
         }
 
+        // With no Rigidbody and no enemy attachment, this only re-queues a shatter and returns
+        // before anything is shown or destroyed.
+        if (shatteredInstance != null && GetComponent<Rigidbody>() == null && !attachToEnemy)
+        {
+            Shatter();
+            return;
+        }
+
         LanridorThis thisGameObjectRecorder = GetComponentInChildren<LanridorThis>();
         if (thisGameObjectRecorder == null)
             Debug.LogError("warning! object: " + gameObject.name + " is not recorded, but should be!");
@@ -528,13 +536,6 @@ public class GunPickup : MonoBehaviour
             shatteredInstance.transform.parent = Folders.Debris;
 
             Rigidbody rb = GetComponent<Rigidbody>();
-            // With no Rigidbody and no enemy attachment, this only re-queues a shatter and returns
-            // without destroying anything.
-            if (rb == null && !attachToEnemy)
-            {
-                Shatter();
-                return;
-            }
 
             Vector3 v = rb != null ? rb.velocity : Vector3.zero;
             Vector3 diff;
