@@ -80,7 +80,7 @@ public class HandCuffsWeapon : MeleeWeapon {
             {
                 objectInFront = AttackGameObject(hits[i].collider.gameObject, trialCheck);
 
-                if (objectInFront != ObjectInFrontOfPlayerType.None)
+                if (objectInFront == ObjectInFrontOfPlayerType.InteractiveObject)
                 {
                     if (!trialCheck)
                     {
@@ -127,7 +127,7 @@ public class HandCuffsWeapon : MeleeWeapon {
     private ObjectInFrontOfPlayerType AttackGameObject(GameObject g, bool trialCheck)
     {
         // Returns InteractiveObject for an enabled, unused object that allows handcuffed use, and
-        // Null for anything else. The caller keeps searching while the result is not None.
+        // Null for anything else. The caller keeps searching while the result is Null.
         if (g.GetComponent<InteractiveObject>() != null && g.GetComponent<InteractiveObject>().enabled && !g.GetComponent<InteractiveObject>().Used && g.GetComponent<InteractiveObject>().CanBeUsedHandCuffed)
         {
             if (trialCheck)
