@@ -70,7 +70,7 @@ public class ImageTrigger : MonoBehaviour {
 				{
 					rect.width = Mathf.Round(rect.height * textureRatio);
 				}
-				break;
+				goto case ImageScreenMode.Stretch;
 			case ImageScreenMode.Fill:
 				if (screenRatio < textureRatio)
 				{
@@ -82,7 +82,7 @@ public class ImageTrigger : MonoBehaviour {
 				{
 					rect.height = Mathf.Round(Screen.width / textureRatio);
 				}
-				break;
+				goto case ImageScreenMode.Stretch;
 			case ImageScreenMode.Stretch:
 				rect.x = Mathf.Round((Screen.width - rect.width) / 2);
 				rect.y = Mathf.Round((Screen.height - rect.height) / 2);
