@@ -139,11 +139,11 @@ public class LevelInfo {
             killsChanged = false;
             return endlessInfo.EndlessKillInfo;
         }
-        // The cached field and the returned value are separate instances when nothing is saved, so
-        // edits to the returned KillInfo are not seen by SaveLevelKillInfo.
+        // With nothing saved, a fresh KillInfo is cached and returned, so edits to the returned
+        // KillInfo are seen by SaveLevelKillInfo.
         endlessInfo.EndlessKillInfo = new EndlessInfo.KillInfo();
         killsChanged = false;
-        return new EndlessInfo.KillInfo();
+        return endlessInfo.EndlessKillInfo;
     }
 	public int SecretsFound() {
 		int secretsUnlocked = 0;
