@@ -125,7 +125,7 @@ public class LevelTest77_HackerRoomFlowControlVariantEnding : LevelTimeline
 
                 // hit is only filled when the raycast succeeds, so a miss leaves hit.collider null
                 // here.
-                if (hit.collider.gameObject.layer == LayerMask.NameToLayer("Enemies"))
+                if (hit.collider != null && hit.collider.gameObject.layer == LayerMask.NameToLayer("Enemies"))
                 {
                     if (hit.collider.GetComponent<BriraroAiBodyPart>() != null
                     && hit.collider.GetComponent<BriraroAiBodyPart>().BodyPartMeshCutter.PartId == 0)
