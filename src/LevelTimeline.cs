@@ -66,8 +66,10 @@ public class LevelTimeline : MonoBehaviour
 
         public void Start()
         {
-            // Start rewinds the timer to minus the delay and clears finished before onStart runs.
-            this.Reset();
+            // Start clears finished and zeroes the timer before onStart runs; the delay has
+            // already elapsed by now.
+            this.finished = false;
+            this.timer = 0f;
             this.started = true;
             if (this.onStart != null)
             {
@@ -141,6 +143,7 @@ public class LevelTimeline : MonoBehaviour
         public LevelPhase Delay(float delay)
         {
             this.delay = delay;
+            this.timer = -delay;
             return this;
         }
 
@@ -1151,7 +1154,7 @@ public class LevelTimeline : MonoBehaviour
         // The timeline kills itself on finish. The phase ends when the SHGUI app reports
         // completion.
         timeline.DisplayFigletText(text, singleWordTime, delayBetweenWords, withOutline, font);
-        return RunSHApp(timeline, blockPlayersActions);
+        return RunSHApp(timeline, true, blockPlayersActions);
     }
 
     protected void DisplayFigletTextAndDontWait(string text, float singleWordTime = 0.4f, float delayBetweenWords = 0.3f, bool withOutline = false, FigletFontType font = FigletFontType.Banner3)
