@@ -79,7 +79,7 @@ public class LocationPicker
 			// Scoring runs only once every probe has been scanned; until then false is returned
 			// with the start location.
 			if (toI == environmentProbes.Count) {
-				_eligiblePoints.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, _startLocationCache) < Vector3.Distance(probe1.Position, _startLocationCache) ? -1 : 0);
+				_eligiblePoints.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, _startLocationCache).CompareTo(Vector3.Distance(probe1.Position, _startLocationCache)));
 
 				for (int i = 0; i < 10; ++i) {
 					EnvironmentProbe closestProbe = null;
@@ -158,11 +158,11 @@ public class LocationPicker
 			if (toI == environmentProbes.Count) {
 				if (_eligiblePoints.Count > 0) {
 					probe = _eligiblePoints[0];
-					// Scans all probes, not only eligible ones, so the result can be closer but
-					// skip the distance, utility and path filters.
-					for (var index = 0; index < environmentProbes.Count; index++)
+					// Scans only eligible probes, so the result passes the distance, utility and
+					// path filters.
+					for (var index = 0; index < _eligiblePoints.Count; index++)
 					{
-						var environmentProbe = environmentProbes[index];
+						var environmentProbe = _eligiblePoints[index];
 						if (Vector3.Distance(environmentProbe.Position, startLocation) < Vector3.Distance(probe.Position, startLocation) && !environmentProbe.IsTaken)
 						{
 							probe = environmentProbe;
