@@ -65,7 +65,7 @@ public class MachineGun : Gun
 
     protected override void Fire(Ray ray, LayerMask mask, Gun weapon = null)
     {
-        if (ShotId > 9)
+        if (++ShotId > 9)
             ShotId = 0;
         if (AchievementManager.Instance != null)
         {
