@@ -20,6 +20,7 @@ public class MaterialSwitchEffect : MonoBehaviour
 
     protected float prevProgress = 0f;
     protected float delay;
+    private bool inBlackUpdate;
 
     /// <summary>
     /// Advances this node; once past halfway it also drives every neighbour but the caller, so the
@@ -27,6 +28,11 @@ public class MaterialSwitchEffect : MonoBehaviour
     /// </summary>
     public void SwitchToBlackUpdate(MaterialSwitchEffect invoker = null)
     {
+        if (inBlackUpdate)
+        {
+            return;
+        }
+        inBlackUpdate = true;
         if (Renderer != null)
         {
             Progress += Manager.Speed * Time.unscaledDeltaTime;
@@ -50,11 +56,12 @@ public class MaterialSwitchEffect : MonoBehaviour
             }
 
             Renderer.material.SetFloat(Manager.BlackFocusValueHandle, BlackFocusProgress);
+            Renderer.material.SetFloat(Manager.HDRValueHandle, Manager.HDR.Evaluate(HDRProgress));
 
             prevProgress = Progress;
 
-            // The graph is not marked as visited, so a cycle longer than two nodes updates a node
-            // more than once per frame.
+            // Only nodes on the current call path are skipped, so a node reachable by more than one
+            // path may update more than once per frame.
             if (Progress > .5f)
             {
                 for (int i = 0; i < ConnectedEffects.Count; i++)
@@ -67,6 +74,7 @@ public class MaterialSwitchEffect : MonoBehaviour
                 }
             }
         }
+        inBlackUpdate = false;
     }
 
     /// <summary>
@@ -105,6 +113,7 @@ public class MaterialSwitchEffect : MonoBehaviour
                 delay += Manager.Speed * Time.deltaTime;
             }
             Renderer.material.SetFloat(Manager.BlackFocusValueHandle, BlackFocusProgress);
+            Renderer.material.SetFloat(Manager.HDRValueHandle, Manager.HDR.Evaluate(HDRProgress));
         }
 
         // Recursion stops at depthMax, so nodes more than depthMax links away are never reached.
