@@ -78,7 +78,7 @@ public class MeleeTrailBuilder : TrailBuilder
         // While inactive, both edges collapse to one point, so new quads have no width.
         if (!isActive)
         {
-            Vector3 trailCenter = (parentA.localPosition - parentB.localPosition)/2;
+            Vector3 trailCenter = (parentA.localPosition + parentB.localPosition)/2;
 
             a = trailCenter;
             b = trailCenter;
