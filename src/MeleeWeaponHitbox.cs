@@ -18,10 +18,10 @@ public class MeleeWeaponHitbox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This fires on exit rather than enter, so it runs once the blade has passed through the
-	/// object.
+	/// This fires on enter, so it runs when the blade first touches the object, while contact
+	/// points are still available.
 	/// </summary>
-	private void OnCollisionExit(Collision col) {
+	private void OnCollisionEnter(Collision col) {
 		weapon.Hit(col);
 		if (weapon.breakGlass && col.gameObject.GetComponent<BreakGlass>() != null) {
 			if (col.contacts.Count() > 0) {
