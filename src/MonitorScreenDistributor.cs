@@ -37,6 +37,11 @@ public class MonitorScreenDistributor : MonoBehaviour
         updateNextFrame = false;
     }
 
+    void OnEnable()
+    {
+        updateNextFrame = true;
+    }
+
     // Use this for initialization
     void Start()
     {
@@ -45,7 +50,7 @@ public class MonitorScreenDistributor : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The flag is private and only ever cleared, so distribution runs once per component.
+        // The flag is set on enable and cleared after distributing, so distribution runs once per enable.
         if (updateNextFrame)
         {
             updateNextFrame = false;
