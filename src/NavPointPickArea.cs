@@ -16,8 +16,8 @@ public class NavPointPickArea : MonoBehaviour {
 
         NavMeshHit h	;
         // Area mask 1 searches only area 0.
-        NavMesh.SamplePosition(point, out h, this.Margin, 1);
-        point = h.position;
+        if (NavMesh.SamplePosition(point, out h, this.Margin, 1))
+            point = h.position;
 
         return point;
     }
