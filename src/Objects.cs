@@ -25,7 +25,7 @@ public class moveObject : MonoBehaviour
 
 	private bool isLerpingForwards = true;
 
-	private bool isLerpingBackwards = true;
+	private bool isLerpingBackwards = false;
 
 	private Vector3 initPos;
 
