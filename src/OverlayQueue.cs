@@ -403,7 +403,10 @@ public class OverlayQueue : MonoBehaviour
                   .SetMovie(movie)
                   .SetColor(color)
                   .SetMaterial(material)
-                  .SetMovieScreenMode(mode);
+                  .SetMovieScreenMode(mode)
+                  .SetFade(fade)
+                  .SetAudio(audio)
+                  .SetMute(false);
         Load(new OverlayObject[] { obj });
     }
     
@@ -535,11 +538,14 @@ public class OverlayQueue : MonoBehaviour
     
     private void DisplayObject()
     {
+        var shown = currentObject;
         switch (currentObject.type) {
             case OverlayType.Text:  DisplayText();  break;
             case OverlayType.Image: DisplayImage(); break;
             case OverlayType.Movie: DisplayMovie(); break;
         }
+        if (currentObject != shown)
+            return;
         // fadeColor takes its RGB from the object here. UpdateFade then changes only its alpha
         // every frame.
         fadeColor = currentObject.color;
@@ -778,6 +784,7 @@ public class OverlayQueue : MonoBehaviour
     private void ClearDisplay()
     {
         ClearText();
+        textDisplay.text = "";
         // Only the reference is dropped. For text it points at the texture made by
         // GUITextToTexture.Render.
         currentObject.texture = null;
