@@ -1257,7 +1257,7 @@ public class PlayerActions : MonoBehaviour
         player.transform.rotation = two;       
         // cameras[1] gets the pitch, so the player needs at least two CameraLook components in its
         // children.
-        cameras[1].rotationY = one.eulerAngles.y;
+        cameras[1].rotationY = -Mathf.DeltaAngle(0f, one.eulerAngles.x);
     }
 
 
@@ -1315,7 +1315,7 @@ public class PlayerActions : MonoBehaviour
             // expects at least two CameraLook components in the player's children, with the
             // vertical one second.
             HOTween.To(cameras[1], duration / 1.4f,
-                new TweenParms().Prop("rotationY", one.eulerAngles.y).Delay((duration / 8)).UpdateType(UpdateType.TimeScaleIndependentUpdate).Ease(EaseType.EaseOutExpo).AutoKill(true));
+                new TweenParms().Prop("rotationY", -Mathf.DeltaAngle(0f, one.eulerAngles.x)).Delay((duration / 8)).UpdateType(UpdateType.TimeScaleIndependentUpdate).Ease(EaseType.EaseOutExpo).AutoKill(true));
         }
 
         

@@ -111,6 +111,13 @@ namespace UnityEngine
             return Clamp(t - Floor(t / length) * length, 0f, length);
         }
 
+        // The shortest turn from current to target, in -180..180 degrees.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         // Gradient noise on the integer lattice, in [0, 1]; 0.5 at every lattice point.
         public static float PerlinNoise(float x, float y)
         {
