@@ -31,7 +31,7 @@ public class PlayerLookater : MonoBehaviour
     {
         // Creating a MonoBehaviour with new gives an object with no GameObject, so any Transform
         // use on it will fail.
-        if (Instance == null) Instance = new PlayerLookater() ;
+        if ((object)Instance == null) Instance = new PlayerLookater() ;
 
         return Instance ;
     }
