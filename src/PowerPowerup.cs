@@ -2,9 +2,12 @@ using UnityEngine;
 
 public class PowerPowerup : Powerup
 {
+    bool initialModifierValue;
+
     protected override void OnPowerupStart()
     {
 		TextManager.DisplayQuick("/ULTRA",0.4f) ;
+        initialModifierValue = GameplayModifiers.CURRENT.POWER;
         GameplayModifiers.CURRENT.POWER = true;
         PlayerActions.CURRENT.ULTRA = true;
     }
@@ -12,7 +15,8 @@ public class PowerPowerup : Powerup
     protected override void OnPowerupEnd()
     {
         TextManager.DisplayQuick("/POWER;down", 0.4f);
-        // POWER is not reset here, so it stays set after the powerup ends.
+        // POWER goes back to its value from before the powerup.
+        GameplayModifiers.CURRENT.POWER = initialModifierValue;
         PlayerActions.CURRENT.ULTRA = false;
     }
 }
