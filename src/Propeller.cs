@@ -12,6 +12,6 @@ public class Propeller : MonoBehaviour
 	{
 		// AngularSpeed is in degrees per second. It scales with deltaTime, so it stops when
 		// timeScale is zero.
-		this.transform.Rotate(this.transform.up, AngularSpeed * Time.deltaTime);
+		this.transform.Rotate(Vector3.up, AngularSpeed * Time.deltaTime);
 	}
 }
