@@ -16,7 +16,7 @@ public class RealFixedUpdater : MonoBehaviour
 
 	void Awake()
 	{
-		lastUpdate = 0;
+		lastUpdate = Time.realtimeSinceStartup;
 		THIS = this;
 		actions = new List<Action>();
 		delta = timeBetweenUpdates;
@@ -37,8 +37,8 @@ public class RealFixedUpdater : MonoBehaviour
 
 	void RealFixedUpdate()
 	{
-		// Catches up with every step owed since the last call; lastUpdate starts at 0, so the
-		// first call runs one step for each timeBetweenUpdates since startup.
+		// Catches up with every step owed since the last call; lastUpdate starts at the time of Awake, so the
+		// first call runs one step for each timeBetweenUpdates since this component awoke.
 		while(lastUpdate < Time.realtimeSinceStartup)
 		{
 			lastUpdate += timeBetweenUpdates;
