@@ -38,6 +38,7 @@ public class SHGUIHotswitchReadyview : SHGUIview
 		readyText = readyText.BreakTextForLineLength(SHGUI.current.resolutionX);
 		readyText.overrideFadeOutSpeed = 20f;
 		tempView.AddSubView(readyText);
+		AddSubView(tempView);
 		currTime = showTime;
 	}
 
