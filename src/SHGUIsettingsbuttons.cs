@@ -419,7 +419,7 @@ public class SHGUIResolutionButton : SHGUISettingsButton
 
 	public override string Value()
 	{
-		StringBuilder stringBuilder = new StringBuilder(dataObject.width.ToString() + dataObject.height.ToString());
+		StringBuilder stringBuilder = new StringBuilder(dataObject.width.ToString() + "x" + dataObject.height.ToString());
 		suffixView.text = stringBuilder.ToString();
 		suffixView.fade = 0f;
 		suffixView.fadingIn = true;
