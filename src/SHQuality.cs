@@ -19,7 +19,7 @@ public class SHQuality : MonoBehaviour
     {
         get
         {
-            if (instance == null)
+            if (ReferenceEquals(instance, null))
                 instance = new SHQuality();
             return instance;
         }
