@@ -51,9 +51,9 @@ namespace SHReplays
 			if (LevelSetup.IsEndless)
 			{
 				mimicComponent.ParticleSystem.Simulate(Time - SimulationStartTime, false, true);
-				// When prevParticles is true the result goes into Particles, otherwise into
-				// PrevParticles.
-				ActiveParticles = mimicComponent.ParticleSystem.GetParticles(prevParticles ? mimicComponent.Particles : mimicComponent.PrevParticles);
+				// When prevParticles is true the result goes into PrevParticles, otherwise into
+				// Particles.
+				ActiveParticles = mimicComponent.ParticleSystem.GetParticles(prevParticles ? mimicComponent.PrevParticles : mimicComponent.Particles);
 			}
 			else
 			{
@@ -78,6 +78,10 @@ namespace SHReplays
 			if (prevKeyFrame == null)
 			{
 				movementVector = MovementVector;
+				if (!LevelSetup.IsEndless)
+				{
+					System.Array.Copy(Particles, mimicComponent.Particles, ActiveParticles);
+				}
 			}
 			else
 			{
@@ -107,14 +111,14 @@ namespace SHReplays
 
 			if (mimicComponent.SimulationSpace == ParticleSystemSimulationSpace.Local)
 			{
-				// With no previous keyframe the cached Particles array is offset directly.
-				// Otherwise the interpolated component buffer is offset.
-				ApplyMovementVector(movementVector, prevKeyFrame == null ? Particles : mimicComponent.Particles, time);
+				// The component buffer holds this keyframe's particles (or the interpolated ones)
+				// and is the one offset.
+				ApplyMovementVector(movementVector, mimicComponent.Particles, time);
 			}
 
 			// Uses the same buffer choice as above, so the offset particles are the ones written
 			// back.
-			mimicComponent.ParticleSystem.SetParticles(prevKeyFrame == null ? Particles : mimicComponent.Particles, ActiveParticles);
+			mimicComponent.ParticleSystem.SetParticles(mimicComponent.Particles, ActiveParticles);
 		}
 
 		protected void ApplyMovementVector(Vector3 movementVector, ParticleSystem.Particle[] particles, float time)
@@ -172,7 +176,7 @@ namespace SHReplays
 		}
 
 		/// <summary>
-		/// Copies only SimulationStartTime. The movement vector, the particle buffer and the
+		/// Copies SimulationStartTime and the movement vector. The particle buffer and the
 		/// resimulate flag keep their defaults, so the flag stays true.
 		/// </summary>
 		protected virtual void CopyData(SHParticleSystemTimeKeyFrame target)
@@ -180,6 +184,7 @@ namespace SHReplays
 			base.CopyData(target);
 
 			target.SimulationStartTime = this.SimulationStartTime;
+			target.MovementVector = this.MovementVector;
 		}
 	}
 }
