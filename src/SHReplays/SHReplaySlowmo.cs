@@ -34,7 +34,7 @@ namespace SHReplays
         /// </summary>
         public void Record(float targetSlowmo, float time, float duration, float slowmoInterpolationTime = SlowmoInterpolationTime)
         {
-            if (DelayedKeyFrame0 != null && DelayedKeyFrame0.Time < time)
+            if (DelayedKeyFrame0 != null && DelayedKeyFrame0.Time > time)
             {
                 Timeline.Remove(DelayedKeyFrame0);
                 Timeline.Remove(DelayedKeyFrame1);
@@ -88,7 +88,7 @@ namespace SHReplays
             if (Timeline.Count > 0)
             {
                 LinkedListNode<SHReplaySlowmoKeyFrame> node = Timeline.First;
-                slowmo = node.Value.Slowmo;
+                slowmo = 1f / Timeline.Last.Value.Slowmo;
 
                 while (node.Next != null)
                 {
@@ -98,8 +98,8 @@ namespace SHReplays
                         SHReplaySlowmoKeyFrame prevKeyFrame = node.Previous.Value;
                         SHReplaySlowmoKeyFrame nextKeyFrame = node.Value;
                         // Returns the reciprocal of the blended factor, e.g. halfway between 1 and
-                        // 0.5 gives 1/0.75. Before the first key and after the last, the raw value
-                        // is returned.
+                        // 0.5 gives 1/0.75. After the last key, the reciprocal of its value is
+                        // returned.
                         slowmo = 1f / Interpolate.Ease(Interpolate.EaseType.Linear)(prevKeyFrame.Slowmo, nextKeyFrame.Slowmo, (time - prevKeyFrame.Time) / (nextKeyFrame.Time - prevKeyFrame.Time), 1f);
                         break;
                     }
