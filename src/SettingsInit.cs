@@ -149,7 +149,15 @@ public class SettingsInit : MonoBehaviour
         request.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
         request.Timeout = 400; //400ms
 
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+        HttpWebResponse response;
+        try
+        {
+            response = (HttpWebResponse)request.GetResponse();
+        }
+        catch (WebException)
+        {
+            return GetLocalDate();
+        }
         if (response.StatusCode == HttpStatusCode.OK)
         {
             StreamReader stream = new StreamReader(response.GetResponseStream());
