@@ -152,10 +152,11 @@ public class Shatterable : MonoBehaviour
 		if (this.state == CachedExplosionState.Preparing)
 		{
 			this.fragmentList = new List<GameObject>();
-			// Retries the first slice until it yields pieces.
-			while (this.fragmentList == null || this.fragmentList.Count == 0)
+			// Tries the first slice once; if it yields no pieces, FixedUpdate keeps retrying across frames.
+			this.fragmentList = Cutinator.Slice(base.gameObject, 0f, false);
+			if (this.fragmentList == null || this.fragmentList.Count == 0)
 			{
-				this.fragmentList = Cutinator.Slice(base.gameObject, 0f, false);
+				return;
 			}
 			for (int i = 0; i < this.desiredCutAttempts; i++)
 			{
