@@ -587,6 +587,7 @@ public class SimpleAIEnemy : MonoBehaviour
 
 		hand.SetActive(true);
 		agent.enabled = true;
+		agent.Resume();
 		mesh.GetComponent<Renderer>().material = standardMaterial;
 	}
 

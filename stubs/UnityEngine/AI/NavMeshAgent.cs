@@ -58,6 +58,11 @@ namespace UnityEngine
         {
             isStopped = true;
         }
+
+        public void Resume()
+        {
+            isStopped = false;
+        }
     }
 
     public class NavMeshObstacle : Behaviour
