@@ -177,8 +177,8 @@ public class StaticDecals : MonoBehaviour {
                         decalsMesh.AddProjector(projector);
 
                         
-                        Matrix4x4 worldToLocal = colliderArray[i].GetComponent<Renderer>().transform.worldToLocalMatrix;
-                        Matrix4x4 localToWorld = colliderArray[i].GetComponent<Renderer>().transform.localToWorldMatrix;
+                        Matrix4x4 worldToLocal = colliderArray[i].transform.worldToLocalMatrix;
+                        Matrix4x4 localToWorld = colliderArray[i].transform.localToWorldMatrix;
 
                         decalsMesh.Add(mesh, worldToLocal, localToWorld);
 
