@@ -62,6 +62,10 @@ public class StaticParticles : MonoBehaviour
 	public static GameObject InstantiateParticles(GameObject ParticlesPrefab, Vector3 Position, Quaternion Rotation, Transform Parent = null)
 	{
 		GameObject go = InstantiateParticlesInternal(ParticlesPrefab, Position, Rotation, Parent);
+		if (go == null)
+		{
+			return null;
+		}
 		PoolableObject poolable = go.GetComponent<PoolableObject>();
 		poolable.StartRecording();
 		return go;
