@@ -114,13 +114,13 @@ public class TeleportPower : MonoBehaviour
 						TextManager.SetStaticSubtitle(LocalizationManager.Instance.GetLocalized("HOTSWITCH_INPUT"), false);
 					}
 				}
-				if (this.hotswitchActiveSound != null && this.hotswitchActiveSound.gameObject != null)
+				if (this.isNotificationVisible && this.hotswitchActiveSound != null && this.hotswitchActiveSound.gameObject != null)
 				{
 					AudioManager.Instance.FadeoutAndDestroy(this.hotswitchActiveSound.gameObject, 0.1f);
 				}
-				// Enemy targets always restart the enemy sound. Other targets start the pyramid
-				// sound only when no handle is held.
-				if (GameObject.GetComponent<BriraroAiController>() != null)
+				// Enemy targets restart the enemy sound when the prompt was just shown or no handle
+				// is held. Other targets start the pyramid sound only when no handle is held.
+				if ((this.isNotificationVisible || this.hotswitchActiveSound == null) && GameObject.GetComponent<BriraroAiController>() != null)
 				{
 					this.hotswitchActiveSound = AudioManager.Instance.PlayClip(AudioManager.AudioClips["HOTSWITCH_ACTIVE"], default(Vector3?), 0.2f, AudioManager.Instance.mixerSfxUnscaledEnvironment, 50, true, true, true);
 				}
@@ -204,7 +204,7 @@ public class TeleportPower : MonoBehaviour
 				{
 				}
 				// Targets are highlighted only while the power is ready.
-				if (this.time < 0f)
+				if (this.time < 0f && component != null)
 				{
 					component.AvailableHotswitchEffectFadeIn();
 				}
