@@ -109,9 +109,11 @@ public class TheyAreYourTools_C_2FlowControlVariantDog2 : LevelTimeline
 
         Interpolator("StaticPunch");
 
-        // Not wrapped in ExecuteFunction, so this clip plays as soon as Start reaches this line
-        // rather than when the timeline reaches this point.
-        AudioManager.Instance.PlayClip(AudioManager.AudioClips[@"Sounds/Source/R_Glitch_0"], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, true, false, false);
+        // Wrapped in ExecuteFunction, so this clip plays when the timeline reaches this point.
+        ExecuteFunction(() =>
+        {
+            AudioManager.Instance.PlayClip(AudioManager.AudioClips[@"Sounds/Source/R_Glitch_0"], null, 1f, AudioManager.Instance.mixerInterfaceSFX, 128, true, false, false);
+        });
 
         ExecuteFunction(() =>
         {
