@@ -51,8 +51,9 @@ public class TrailBuilder : MonoBehaviour {
 		trail2 = transform.Find("Second Pass").gameObject;
 		transform.Find("First Pass").GetComponent<MeshFilter>().mesh = mesh;
 		transform.Find("Second Pass").GetComponent<MeshFilter>().mesh = mesh2;
-		// Tables are sized once, from the value of sides at this point. With 4 sides and 50
-		// fragments that is 200 vertices and 4*6*49 = 1176 triangle indices.
+		// Tables are sized from the value of sides at this point, and again if ChangeSettings
+		// changes it. With 4 sides and 50 fragments that is 200 vertices and 4*6*49 = 1176
+		// triangle indices.
 		CreateTables();
 		tempV3 = Vector3.zero;
 		originalPosition = base.transform.position;
@@ -97,10 +98,24 @@ public class TrailBuilder : MonoBehaviour {
 	}
 
 	public void ChangeSettings(int sides, float circumradius, float sectionLength, float fragmentLifetime) {
+		bool resize = vertices != null && sides != this.sides;
 		this.sides = sides;
 		this.circumradius = circumradius;
 		this.sectionLength = sectionLength;
 		this.fragmentLifetime = fragmentLifetime;
+		if (resize) {
+			CreateTables();
+			vertIndex = 0;
+			triIndex = 0;
+			uvIndex = 0;
+			normIndex = 0;
+			centIndex = 0;
+			if (this.parent != null) {
+				this.CreateFragment();
+				this.CreateFragment();
+				this.LinkFragment();
+			}
+		}
 	}
 
 	protected virtual void CreateFragment() {
