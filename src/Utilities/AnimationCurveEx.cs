@@ -81,8 +81,8 @@ namespace Utilities
 			deltaTimeSign = -1;
 			if (State == AnimationCurveExState.Stopped)
 			{
-				// Starts from 1, not from Duration, unless the curve ends at time 1.
-				elapsedTime = 1;
+				// Starts from the end of the curve.
+				elapsedTime = Duration;
 			}
 			State = AnimationCurveExState.PlayingReversed;
 		}
