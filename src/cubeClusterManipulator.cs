@@ -59,7 +59,7 @@ public class cubeClusterManipulator : MonoBehaviour
 
 	private GameObject pickRandomCube()
 	{
-		GameObject result = listOfCubes[Random.Range(1, listOfCubes.Count)];
+		GameObject result = listOfCubes[Random.Range(0, listOfCubes.Count)];
 		return result;
 	}
 }
