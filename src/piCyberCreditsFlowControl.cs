@@ -75,17 +75,17 @@ public class piCyberCreditsFlowControl : LevelTimeline
                 renderers[i].material = cyberMaterial;
                 center += renderers[i].bounds.center;
                 Debug.Log(renderers[i].bounds.center);
-                if (-renderers[i].bounds.min.x < min.x)
+                if (renderers[i].bounds.min.x < min.x)
                 {
                     min.x = renderers[i].bounds.min.x;
                 }
 
-                if (-renderers[i].bounds.min.y < min.y)
+                if (renderers[i].bounds.min.y < min.y)
                 {
                     min.y = renderers[i].bounds.min.y;
                 }
 
-                if (-renderers[i].bounds.min.z < min.z)
+                if (renderers[i].bounds.min.z < min.z)
                 {
                     min.z = renderers[i].bounds.min.z;
                 }
