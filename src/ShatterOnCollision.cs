@@ -22,13 +22,8 @@ public class ShatterOnCollision : MonoBehaviour
 		{
 			// Destroying the component first keeps further contacts from re-running the shatter.
 			UnityEngine.Object.Destroy(this);
-			List<GameObject> list = new List<GameObject>();
-			// Retries until the first slice yields pieces; loops forever if Slice never returns
-			// any.
-			while (list == null || list.Count == 0)
-			{
-				list = Cutinator.Slice(base.gameObject, 0f, false);
-			}
+			// Slices once; when that yields no pieces, the rounds below have nothing to cut.
+			List<GameObject> list = Cutinator.Slice(base.gameObject, 0f, false);
 			for (int i = 0; i < 10; i++)
 			{
 				list = this.CutAllItemsInList(list, base.gameObject.transform.position, UnityEngine.Random.insideUnitSphere);
