@@ -32,6 +32,10 @@ public class AudioFadeOut : MonoBehaviour {
         {
             startTime = Time.realtimeSinceStartup;
         }
+        if(startTime == 0f)
+        {
+            return;
+        }
 
         // Target plus the remaining fraction of the span: halfway from 0.8 to 0.2 gives 0.5.
         audiosource.volume = Mathf.Clamp01((startTime + fadeoutTime - Time.realtimeSinceStartup) / fadeoutTime * originalVolume) + fadeOutVolume;
