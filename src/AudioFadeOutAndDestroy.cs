@@ -38,6 +38,10 @@ public class AudioFadeOutAndDestroy : MonoBehaviour
         {
             startTime = Time.realtimeSinceStartup;
         }
+        if (startTime == 0f)
+        {
+            return;
+        }
 
         audiosource.volume = Mathf.Clamp01((startTime + fadeoutTime - Time.realtimeSinceStartup) / fadeoutTime * originalVolume) + fadeOutVolume;
 
