@@ -19,9 +19,9 @@ public class AlphaEndingIntermission : MonoBehaviour {
 	void Update () {
 		// Unscaled time keeps counting while the game's time scale is changed.
 		time += Time.unscaledDeltaTime;
-		// Any of the back button, right bumper or a right trigger past halfway leaves for the
+		// Any of the back button, right bumper or a press of the right trigger leaves for the
 		// menu.
-		if (InputManager.ActiveDevice.GetControl(InputControlType.Action2).WasPressed || InputManager.ActiveDevice.RightBumper.WasPressed || InputManager.ActiveDevice.RightTrigger > 0.5f) {
+		if (InputManager.ActiveDevice.GetControl(InputControlType.Action2).WasPressed || InputManager.ActiveDevice.RightBumper.WasPressed || InputManager.ActiveDevice.RightTrigger.WasPressed) {
 
 			TextManager.THIS.ShowSubtitle(string.Empty);
 			
