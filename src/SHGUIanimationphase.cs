@@ -36,7 +36,8 @@ public class SHGUIanimationphase
 
 	public void Start()
 	{
-		this.Reset();
+		this.finished = false;
+		this.timer = 0f;
 		this.started = true;
 		if ( this.onStart != null )
 		{
