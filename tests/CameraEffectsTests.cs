@@ -93,4 +93,14 @@ public class CameraEffectsTests
         }
         Assert.Single(OverlayQueue.THIS.GetComponentsInChildren<GUIText>());
     }
+
+    // An object with nothing to show is skipped: the next one's shutter sound plays once, not twice.
+    [Fact]
+    public void AnEmptyOverlayIsSkippedAndTheNextPlaysItsSoundOnce()
+    {
+        Start();
+        OverlayQueue.Load(new[] { new OverlayObject(), new OverlayObject().SetText("ONE") });
+        AudioClip shutter = AudioManager.AudioClips["Sounds/Source/R_Migawka"];
+        Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.clip == shutter);
+    }
 }

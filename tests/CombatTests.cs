@@ -132,6 +132,38 @@ public class CombatTests
         Assert.True(pickup == null);
     }
 
+    // One frame of the look keys turns the view up as far as it turns it sideways.
+    [Fact]
+    public void LookingUpTurnsThePitchAsFarAsLookingSidewaysTurnsTheYaw()
+    {
+        Level("LevelTest#59 LabEndless2");
+        Transform body = CameraLook.CameraLookX.transform;
+        float yaw = body.eulerAngles.y;
+        Input.SetKey(KeyCode.L, true);
+        TestSetup.Run(1f / 60f);
+        Input.SetKey(KeyCode.L, false);
+        float pitch = CameraLook.CameraLookY.rotationY;
+        Input.SetKey(KeyCode.I, true);
+        TestSetup.Run(1f / 60f);
+        Input.SetKey(KeyCode.I, false);
+        float turned = Mathf.DeltaAngle(yaw, body.eulerAngles.y);
+        Assert.True(turned > 0f);
+        Assert.Equal(turned, CameraLook.CameraLookY.rotationY - pitch, 3);
+    }
+
+    // Glass without a prototype, whose first cut yields no pieces (the mesh cutter cuts nothing here): it is added
+    // without holding the game up, and keeps waiting for its pieces.
+    [Fact]
+    public void GlassThatYieldsNoPiecesDoesNotHoldTheGameUp()
+    {
+        Level("LevelTest#59 LabEndless2");
+        GameObject glass = new GameObject("Glass");
+        System.Threading.Tasks.Task<Shatterable> adding = System.Threading.Tasks.Task.Run(() => glass.AddComponent<Shatterable>());
+        Assert.True(adding.Wait(5000));
+        TestSetup.Run(0.1f);
+        Assert.Equal(CachedExplosionState.Preparing, adding.Result.state);
+    }
+
     [Fact]
     public void ABulletShattersGlassAndGoesBackToThePool()
     {
@@ -352,6 +384,44 @@ public class CombatTests
         Assert.True(ai.IsDead);
     }
 
+    // A level script turns the player toward a point above him: the view's pitch rises to it, 45 degrees.
+    [Fact]
+    public void MakePlayerLookAtRaisesTheViewToAPointAbove()
+    {
+        Level("LevelTest#59 LabEndless2");
+        Transform player = PlayerActions.CURRENT.transform;
+        Transform target = new GameObject("LookAt").transform;
+        target.position = player.position + new Vector3(0f, 10f, 10f);
+        Assets.Scripts.Levels.LevelFlowControl.Instance.MakePlayerLookAt(target);
+        TestSetup.Run(3f);
+        Assert.Equal(45f, player.GetComponentsInChildren<CameraLook>()[1].rotationY, 1);
+    }
+
+    // A one-way mover (noLerping) goes its distance once and stays there.
+    [Fact]
+    public void AOneWayMoverGoesItsDistanceOnceAndStops()
+    {
+        TestSetup.FreshScene();
+        moveObject mover = new GameObject("Mover").AddComponent<moveObject>();
+        mover.newPosY = 2f;
+        mover.timeDuringJourney = 1f;
+        mover.noLerping = true;
+        TestSetup.Run(3f);
+        Assert.Equal(2f, mover.transform.position.y, 2);
+    }
+
+    // The ULTRA powerup's POWER modifier lasts as long as the powerup.
+    [Fact]
+    public void ThePowerModifierEndsWithItsPowerup()
+    {
+        Level("LevelTest#59 LabEndless2");
+        new GameObject("Powerup").AddComponent<PowerPowerup>().duration = 0.5f;
+        TestSetup.Run(0.1f);
+        Assert.True(GameplayModifiers.CURRENT.POWER);
+        TestSetup.Run(1f);
+        Assert.False(GameplayModifiers.CURRENT.POWER);
+    }
+
     // A blast as a level holds it (Explosion on a renderer) reaches the enemy beside it and not the one 6 m away.
     [Fact]
     public void ABlastKillsTheEnemyWithinItsRadiusAndNotTheOneBeyond()
@@ -389,6 +459,26 @@ public class CombatTests
         Press(KeyCode.F);
         Assert.NotNull(Object.FindObjectOfType<TrailController>());
         Assert.Equal(CachedExplosionState.Finished, glass.state);
+    }
+
+    // Handcuffed, the attack key reaches past a wall in reach to the terminal that allows cuffed use behind it.
+    [Fact]
+    public void HandcuffsUseTheTerminalBehindAWallInReach()
+    {
+        Level("LevelTest#59 LabEndless2");
+        HandCuffsWeapon cuffs = Add<HandCuffsWeapon>(Prefabs(), "HandCuffs");
+        Add<Transform>(cuffs.gameObject, "Container");
+        cuffs.attackingPlaneRange = 2f;
+        HandManager.THIS.Pickup(null, cuffs.gameObject, null);
+        TestSetup.Run(1f);
+        Ray ray = CameraManager.Instance.GetCrosshairRay();
+        new GameObject("Wall").AddComponent<BoxCollider>().transform.position = ray.GetPoint(0.5f);
+        InteractiveObject terminal = new GameObject("Terminal").AddComponent<InteractiveObject>();
+        terminal.gameObject.AddComponent<BoxCollider>();
+        terminal.transform.position = ray.GetPoint(1.5f);
+        terminal.CanBeUsedHandCuffed = true;
+        Press(KeyCode.F);
+        Assert.True(terminal.Used);
     }
 
     [Fact]

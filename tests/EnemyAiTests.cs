@@ -96,5 +96,8 @@ public class EnemyAiTests
 		manager.controllers[0].Kill();
 		Run(50);
 		Assert.Single(manager.controllers);
+		// An endless spawner never runs out: the count that a level's phase waits on stays at its top.
+		spawner.Endless = true;
+		Assert.Equal(int.MaxValue, manager.GetEnemyCountWithSpawners());
 	}
 }

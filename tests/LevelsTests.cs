@@ -285,4 +285,16 @@ public class LevelsTests
         Run(8f);
         Assert.Empty(subtitles);
     }
+
+    // An approaching scene says its line, then launches the next level once, from one timeline.
+    [Fact]
+    public void ApproachingLaunchesTheNextLevelOnce()
+    {
+        Start("Approaching1");
+        SHGUI gui = SHGUI.current;
+        Run(20f, () => loaded.Count > 1);
+        Assert.Equal("DogEatDog2_C", loaded[1]);
+        Assert.Single(gui.views, v => v is SHGUIanimationtimeline);
+        Assert.Single(gui.views, v => v is APPlaunchlevel);
+    }
 }

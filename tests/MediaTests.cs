@@ -145,6 +145,22 @@ public class MediaTests
         player.StopPlayback();
     }
 
+    // F5 opens the replay editor with no clip marked, in TurboFresh: its prompts show from the first frames.
+    [Fact]
+    public void TheReplayEditorShowsItsPromptsWhenItOpens()
+    {
+        Load("BeltatixDarkAlley_P");
+        TimeControl.forcedTimeScale = 1f;
+        Run(2f);
+        Assets.Scripts.Levels.LevelFlowControl.Instance.PlaybackMostRecentReplayForCurrentLevel();
+        Run(1f);
+        Input.PressKey(KeyCode.F5);
+        Run(0.5f);
+        Assert.True(BralarixPlayer.Current.Editing);
+        Assert.Contains("EDITREPLAY_PRESSAGAINFORFULL_INPUT".T(), Screen());
+        BralarixPlayer.Current.StopPlayback();
+    }
+
     static string Screen()
     {
         return SHGUI.current.GetComponent<Text>().text;
@@ -301,6 +317,43 @@ public class MediaTests
         gun.Attack(new Ray(Vector3.zero, Vector3.forward), new LayerMask());
         Assert.Equal(count + 1, craft.cubes.Count);
         Assert.Equal(new Vector3(2f, 4f, -1f), craft.GetCube(4, 8, -2).cube.transform.position);
+    }
+
+    // The switcher turns the room's monitors to one feed, then another, then back: the screens show the first again.
+    [Fact]
+    public void MonitorsSwitchedBackShowTheFirstFeedAgain()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        GameObject monitors = new GameObject("Monitors");
+        MonitorScreenDistributorSwitcher switcher = monitors.AddComponent<MonitorScreenDistributorSwitcher>();
+        foreach (string feed in new[] { "CameraFeed", "GuruMeditation" })
+        {
+            MonitorScreenDistributor distributor = monitors.AddComponent<MonitorScreenDistributor>();
+            distributor.distributorName = feed;
+            distributor.textureOnScreen = new Texture2D(1, 1) { name = feed };
+        }
+        MeshRenderer screen = Add<MeshRenderer>(monitors, "Screen");
+        screen.material = new Material((Shader)null);
+        screen.gameObject.AddComponent<MonitorScreenController>();
+        foreach (string feed in new[] { "CameraFeed", "GuruMeditation", "CameraFeed" })
+        {
+            switcher.SwitchDistributor(feed);
+            Run(0.1f);
+        }
+        Assert.Equal("CameraFeed", screen.material.GetTexture(Shader.PropertyToID("_MainTex")).name);
+    }
+
+    // A sign that faces the player, in a scene with no player, keeps the heading it was placed with.
+    [Fact]
+    public void AFacePlayerSignWithNoPlayerKeepsItsHeading()
+    {
+        EngineLoop.Reset();
+        EngineLoop.RethrowExceptions = true;
+        FacePlayer sign = new GameObject("Sign").AddComponent<FacePlayer>();
+        sign.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
+        Run(0.1f);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 30f, 0f), sign.transform.rotation) < 0.1f);
     }
 
     static System.Collections.Generic.List<Vector3> Places(Transform parent)

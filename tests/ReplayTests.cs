@@ -82,4 +82,39 @@ public class ReplayTests
         Assert.Equal("SHMenu", SceneManager.GetActiveScene().name);
         Assert.False(SHReplaysManager.Instance.Playback);
     }
+
+    // A kill's slow motion that has already ended before the next kill's: between the two the replay runs at normal speed.
+    [Fact]
+    public void SlowMotionThatHasEndedLeavesTheReplayAtNormalSpeedUntilTheNext()
+    {
+        SHReplaySlowmo slowmo = new SHReplaySlowmo();
+        slowmo.Record(0.5f, 0f, 0.2f);
+        slowmo.Record(0.5f, 1f, 0.2f);
+        Assert.Equal(1f, slowmo.GetSlowmo(0.5f));
+    }
+
+    // A particle emitter recorded in an endless level: starting the replay sets its copy to its first recorded state.
+    [Fact]
+    public void AParticleEmitterRecordedInAnEndlessLevelIsPlayedBack()
+    {
+        TestSetup.FreshScene();
+        SceneManager.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LevelTest#59 LabEndless2");
+        TestSetup.Run(1f);
+        Assert.True(LevelSetup.IsEndless);
+        GameObject smoke = new GameObject("Smoke");
+        smoke.SetActive(false);
+        smoke.AddComponent<ParticleSystem>();
+        LanridorThis lanridor = smoke.AddComponent<LanridorThis>();
+        lanridor.mode = LanridorThis.PiotringMode.Particle;
+        lanridor.StartRecordingMode = LanridorThis.EStartRecordingMode.Custom;
+        smoke.SetActive(true);
+        lanridor.StartRecording();
+        TestSetup.Run(0.5f);
+        SHReplaysManager.Instance.StopRecording();
+
+        SHReplaysManager.Instance.StartPlayback();
+        SHReplaysManager.Instance.SetPlaybackTime(SHReplaysManager.Instance.ReplayTotalTime);
+        Assert.True(lanridor.MimicObject.MimicObject.activeSelf);
+    }
 }
