@@ -82,7 +82,7 @@ public class DynamicDecals : MonoBehaviour
 
 	public void SpawnDecal(string materialName, Collision collision, ContactPoint contact, Vector3 normal)
 	{
-		if ((float)decalProjectors.Count >= 100f)
+		if (decalProjectors.Count >= decalProjectorLimit)
 		{
 			DecalProjector oldestProjector = decalProjectors[0];
 			decalProjectors.RemoveAt(0);
@@ -90,7 +90,7 @@ public class DynamicDecals : MonoBehaviour
 		}
 		// Moves the projector back along the difference of the two normals by half a unit, so the
 		// projection volume covers the surface around the contact.
-		Vector3 position = contact.point - (normal - contact.normal) * 0.5f;
+		Vector3 position = contact.point - (normal - contact.normal) * decalProjectorOffset;
 		Quaternion rotation = ProjectorRotationUtility.ProjectorRotation(normal - contact.normal, Vector3.up);
 		// A random spin around the projector's up axis keeps neighbouring holes from looking
 		// alike.
@@ -113,7 +113,7 @@ public class DynamicDecals : MonoBehaviour
 		// An unknown material name falls back to UV rectangle 0; a known one picks one of its
 		// variants at random.
 		decalIndex = (materialTable.ContainsKey(materialName) ? materialTable[materialName][Random.Range(0, materialTable[materialName].Count)] : 0);
-		DecalProjector decalProjector = new DecalProjector(position, rotation, decalScale, 90f, 0.001f, decalIndex, decalIndex);
+		DecalProjector decalProjector = new DecalProjector(position, rotation, decalScale, cullingAngle, meshOffset, decalIndex, decalIndex);
 		decalProjectors.Add(decalProjector);
 		decalsMesh.AddProjector(decalProjector);
 		Matrix4x4 worldToLocalMatrix = collision.gameObject.transform.worldToLocalMatrix;
