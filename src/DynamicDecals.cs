@@ -96,16 +96,16 @@ public class DynamicDecals : MonoBehaviour
 		// alike.
 		Quaternion quaternion = Quaternion.Euler(0f, Random.Range(0f, 360f), 0f);
 		rotation *= quaternion;
-		MeshCollider component = collision.gameObject.GetComponent<MeshCollider>();
-		MeshFilter component2 = collision.gameObject.GetComponent<MeshFilter>();
+		MeshCollider meshCollider = collision.gameObject.GetComponent<MeshCollider>();
+		MeshFilter meshFilter = collision.gameObject.GetComponent<MeshFilter>();
 		// Only a MeshCollider or MeshFilter mesh can be cut. Without one, no decal is added, and
 		// the slot freed above stays empty.
-		if (component == null && component2 == null)
+		if (meshCollider == null && meshFilter == null)
 		{
 			return;
 		}
 		// The collider mesh is used first and the render mesh only as a fallback.
-		Mesh mesh = ((component != null) ? component.sharedMesh : component2.sharedMesh);
+		Mesh mesh = ((meshCollider != null) ? meshCollider.sharedMesh : meshFilter.sharedMesh);
 		if (mesh == null)
 		{
 			return;
