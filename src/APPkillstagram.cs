@@ -28,9 +28,9 @@ public class APPkillstagram : SHGUIview
 		_container.y = SHGUI.current.resolutionY / 2 - 4;
 		_container.AddSubView(new SHGUIrect(0, 0, num, 4, '0'));
 		_container.AddSubView(new SHGUIframe(0, 0, num, 4, 'r'));
-		_container.AddSubView(new SHGUItext(text, 3, 2));
+		_container.AddSubView(new SHGUItext(text, 3, TextOffset));
 		// Text spans columns 3 to Length+2, so the indicator sits after one blank column.
-		_container.AddSubView(new SHGUILoadingIndicator(text.Length + 2 + 2, 2, 0.05f));
+		_container.AddSubView(new SHGUILoadingIndicator(text.Length + TextOffset + 2, TextOffset, 0.05f));
 		_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4).GoFromRight());
 		KillstagramIdManager.Instance.AcquireKillstagramIdAsync();
 	}
@@ -63,7 +63,7 @@ public class APPkillstagram : SHGUIview
 				_container.y = SHGUI.current.resolutionY / 2 - 4;
 				_container.AddSubView(new SHGUIrect(0, 0, num, 4, '0'));
 				_container.AddSubView(new SHGUIframe(0, 0, num, 4, 'r'));
-				_container.AddSubView(new SHGUItext(text, 3, 2));
+				_container.AddSubView(new SHGUItext(text, 3, TextOffset));
 				_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4).GoFromRight());
 			}
 			else
