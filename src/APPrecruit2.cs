@@ -432,7 +432,7 @@ public class APPrecruitredirect : SHGUIview
             _container.y = SHGUI.current.resolutionY / 2 - 4;
             _container.AddSubView(new SHGUIrect(0, 0, containerWidth, 4, '0'));
             _container.AddSubView(new SHGUIframe(0, 0, containerWidth, 4, 'r'));
-            _container.AddSubView(new SHGUItext(text, 3, 2, stringformatting: false));
+            _container.AddSubView(new SHGUItext(text, 3, TextOffset, stringformatting: false));
             _container.AddSubView(new SHGUItext (LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), containerWidth - 3, 4, stringformatting: false).GoFromRight());
 		}
 	}
