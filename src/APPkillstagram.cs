@@ -22,16 +22,16 @@ public class APPkillstagram : SHGUIview
 		string text = "APPkillstagram.commandText.01.OPENING_KILLSTAGRAM".T();
 		// Box width is the text plus 3 columns before it and 4 after; a 20-character text gives
 		// 27.
-		int num = text.Length + 3 + 4;
+		int containerWidth = text.Length + 3 + 4;
 		_container = AddSubView(new SHGUIview());
-		_container.x = SHGUI.current.resolutionX / 2 - num / 2;
+		_container.x = SHGUI.current.resolutionX / 2 - containerWidth / 2;
 		_container.y = SHGUI.current.resolutionY / 2 - 4;
-		_container.AddSubView(new SHGUIrect(0, 0, num, 4, '0'));
-		_container.AddSubView(new SHGUIframe(0, 0, num, 4, 'r'));
+		_container.AddSubView(new SHGUIrect(0, 0, containerWidth, 4, '0'));
+		_container.AddSubView(new SHGUIframe(0, 0, containerWidth, 4, 'r'));
 		_container.AddSubView(new SHGUItext(text, 3, TextOffset));
 		// Text spans columns 3 to Length+2, so the indicator sits after one blank column.
 		_container.AddSubView(new SHGUILoadingIndicator(text.Length + TextOffset + 2, TextOffset, 0.05f));
-		_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4).GoFromRight());
+		_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), containerWidth - 3, 4).GoFromRight());
 		KillstagramIdManager.Instance.AcquireKillstagramIdAsync();
 	}
 
@@ -57,14 +57,14 @@ public class APPkillstagram : SHGUIview
 				_failedToReachServer = true;
 				string text = "APPkillstagram.commandText.02.FAILED_TO_REACH_SERVER".T();
 				// A 20-character message gives a 25-column box.
-				int num = text.Length + 4 + 1;
+				int containerWidth = text.Length + 4 + 1;
 				_container = AddSubView(new SHGUIview());
-				_container.x = SHGUI.current.resolutionX / 2 - num / 2;
+				_container.x = SHGUI.current.resolutionX / 2 - containerWidth / 2;
 				_container.y = SHGUI.current.resolutionY / 2 - 4;
-				_container.AddSubView(new SHGUIrect(0, 0, num, 4, '0'));
-				_container.AddSubView(new SHGUIframe(0, 0, num, 4, 'r'));
+				_container.AddSubView(new SHGUIrect(0, 0, containerWidth, 4, '0'));
+				_container.AddSubView(new SHGUIframe(0, 0, containerWidth, 4, 'r'));
 				_container.AddSubView(new SHGUItext(text, 3, TextOffset));
-				_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4).GoFromRight());
+				_container.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), containerWidth - 3, 4).GoFromRight());
 			}
 			else
 			{
