@@ -109,7 +109,7 @@ public class AppRaycast : SHGUIappbase
 					num = num2;
 					// Stops testing further triangles once the hit is close enough that its shade
 					// index is above 14.
-					int num3 = "░░░░░░░░░▒▒▒▓▓▓███".Length - 1 - Mathf.Clamp((int)(num2 / 2f), 0, "░░░░░░░░░▒▒▒▓▓▓███".Length - 1);
+					int num3 = shading.Length - 1 - Mathf.Clamp((int)(num2 / 2f), 0, shading.Length - 1);
 					if (num3 > 14)
 					{
 						break;
@@ -120,8 +120,8 @@ public class AppRaycast : SHGUIappbase
 					// Shading uses the squared distance, so brightness falls off quickly: a hit at
 					// 4 gives 16 and an index of 17 - 8 = 9.
 					num *= num;
-					int num4 = "░░░░░░░░░▒▒▒▓▓▓███".Length - 1 - Mathf.Clamp((int)(num / 2f), 0, "░░░░░░░░░▒▒▒▓▓▓███".Length - 1);
-					char c = "░░░░░░░░░▒▒▒▓▓▓███"[num4];
+					int num4 = shading.Length - 1 - Mathf.Clamp((int)(num / 2f), 0, shading.Length - 1);
+					char c = shading[num4];
 					// The colour digit is the shade index minus 9, clamped to the range 1 to 9.
 					num4 = Mathf.Clamp(num4 - 9, 1, 9);
 					char c2 = num4.ToString()[0];
