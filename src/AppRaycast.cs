@@ -189,39 +189,39 @@ public class AppRaycast : SHGUIappbase
 	/// </summary>
 	private float IntersectTriangle(ref VrPolygon triangle, Ray direction, float closestDistance = float.MaxValue)
 	{
-		Vector3 vector = triangle.Vertices[0];
-		Vector3 vector2 = triangle.Vertices[1];
-		Vector3 vector3 = triangle.Vertices[2];
+		Vector3 v0 = triangle.Vertices[0];
+		Vector3 v1 = triangle.Vertices[1];
+		Vector3 v2 = triangle.Vertices[2];
 		Vector3 origin = direction.origin;
 		Vector3 vector4 = direction.direction;
-		Vector3 vector5 = vector2 - vector;
-		Vector3 rhs = vector3 - vector;
-		Vector3 lhs = Vector3.Cross(vector4, rhs);
-		Vector3 vector6, vector7;
-		float num = Vector3.Dot(vector5, lhs);
+		Vector3 edge1 = v1 - v0;
+		Vector3 edge2 = v2 - v0;
+		Vector3 pvec = Vector3.Cross(vector4, edge2);
+		Vector3 qvec, tvec;
+		float det = Vector3.Dot(edge1, pvec);
 		// Rejects triangles lying nearly parallel to the ray, using a tolerance of 0.1.
-		if (num > -0.1f && num < 0.1f)
+		if (det > -0.1f && det < 0.1f)
 		{
 			return -1f;
 		}
-		float num2 = 1f / num;
-		vector7 = origin - vector;
-		float num3 = Vector3.Dot(vector7, lhs) * num2;
-		if (num3 < 0f || num3 > 1f)
+		float invDet = 1f / det;
+		tvec = origin - v0;
+		float u = Vector3.Dot(tvec, pvec) * invDet;
+		if (u < 0f || u > 1f)
 		{
 			return -1f;
 		}
-		vector6 = Vector3.Cross(vector7, vector5);
-		float num4 = Vector3.Dot(vector4, vector6) * num2;
-		if (num4 < 0f || num3 + num4 > 1f)
+		qvec = Vector3.Cross(tvec, edge1);
+		float v = Vector3.Dot(vector4, qvec) * invDet;
+		if (v < 0f || u + v > 1f)
 		{
 			return -1f;
 		}
-		float num5 = Vector3.Dot(rhs, vector6) * num2;
+		float t = Vector3.Dot(edge2, qvec) * invDet;
 		// Hits closer than 0.1 are dropped so that surfaces right at the camera are ignored.
-		if (num5 > 0.1f)
+		if (t > 0.1f)
 		{
-			return num5;
+			return t;
 		}
 		return -1f;
 	}
