@@ -101,22 +101,22 @@ public class LevelSetup : MonoBehaviour
         {
             // float.Parse uses the current culture, so a decimal point may be misread on machines
             // whose locale uses a comma separator.
-            levelInfo.realTimePar = float.Parse(element.Attribute("rt").Value.ToString());
+            levelInfo.realTimePar = float.Parse(element.Attribute("rt").Value);
         }
 
         if (element.Attribute("gt") != null)
         {
-            levelInfo.gameTimePar = float.Parse(element.Attribute("gt").Value.ToString());
+            levelInfo.gameTimePar = float.Parse(element.Attribute("gt").Value);
         }
 
         if (element.Attribute("ht") != null)
         {
-            levelInfo.hotswitchTimePar = float.Parse(element.Attribute("ht").Value.ToString());
+            levelInfo.hotswitchTimePar = float.Parse(element.Attribute("ht").Value);
         }
 
         if (element.Attribute("mt") != null)
         {
-            levelInfo.modTimePar = float.Parse(element.Attribute("mt").Value.ToString());
+            levelInfo.modTimePar = float.Parse(element.Attribute("mt").Value);
         }	
 		
         levelInfo.Tags = element.Value.T().Split(',');
