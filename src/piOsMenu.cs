@@ -222,7 +222,7 @@ public class piOsMenu : MonoBehaviour
 					}
 					else
 					{
-						string value = node.Attribute("type").Value.ToString();
+						string value = node.Attribute("type").Value;
 						text4 = LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString();
 						while (text4.Length < 12)
 						{
@@ -290,8 +290,8 @@ public class piOsMenu : MonoBehaviour
 							text = text8 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.LaunchUserLevel(node.Attribute("bundle").Value.ToString(), node.Attribute("scene").Value.ToString());
-							}).SetListLink(shguicommanderview).SetData("launches user level: " + node.Attribute("bundle").Value.ToString());
+								SHGUI.current.LaunchUserLevel(node.Attribute("bundle").Value, node.Attribute("scene").Value);
+							}).SetListLink(shguicommanderview).SetData("launches user level: " + node.Attribute("bundle").Value);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "mod")
@@ -305,18 +305,18 @@ public class piOsMenu : MonoBehaviour
 						else if (value == "app")
 						{
 							string text9 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							string appname = node.Attribute("appclass").Value.ToString();
+							string appname = node.Attribute("appclass").Value;
 							text4 += "│";
 							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							text = text9 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SaveManager.Instance.SetValue(appname + "unlocked", true);
-								SHGUI.current.LaunchAppByName(node.Attribute("appclass").Value.ToString());
+								SHGUI.current.LaunchAppByName(node.Attribute("appclass").Value);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderbutton.SetLocked(false);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
-							if (node.Attribute("appclass").Value.ToString() == "APPquit")
+							if (node.Attribute("appclass").Value == "APPquit")
 							{
 								shguicommanderbutton.IsQuitButton = true;
 							}
@@ -329,7 +329,7 @@ public class piOsMenu : MonoBehaviour
 							text = text10 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.LaunchLuaAppByScriptName(node.Attribute("luafile").Value.ToString());
+								SHGUI.current.LaunchLuaAppByScriptName(node.Attribute("luafile").Value);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -432,7 +432,7 @@ public class piOsMenu : MonoBehaviour
 							text = text15 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowVideo(node.Attribute("vidname").Value.ToString());
+								SHGUI.current.ShowVideo(node.Attribute("vidname").Value);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -444,7 +444,7 @@ public class piOsMenu : MonoBehaviour
 							text = text16 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowWiresSchem(node.Attribute("wirname").Value.ToString());
+								SHGUI.current.ShowWiresSchem(node.Attribute("wirname").Value);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -456,7 +456,7 @@ public class piOsMenu : MonoBehaviour
 							text = text17 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value.ToString(), false);
+								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value, false);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -468,7 +468,7 @@ public class piOsMenu : MonoBehaviour
 							text = text18 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value.ToString(), true);
+								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value, true);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
