@@ -232,7 +232,7 @@ public class piOsMenu : MonoBehaviour
 						{
 							text4 += "│";
 							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
+							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
 							if (node.Attribute("align") != null)
 							{
@@ -257,7 +257,7 @@ public class piOsMenu : MonoBehaviour
 							string text6 = string.Empty;
 							if (xattribute != null)
 							{
-								text6 = LocalizationAccessHelperExtensions.T(xattribute.Value).ToString();
+								text6 = LocalizationAccessHelperExtensions.T(xattribute.Value);
 							}
 							StringBuilder stringBuilder = new StringBuilder();
 							stringBuilder.Append(text6);
@@ -298,7 +298,7 @@ public class piOsMenu : MonoBehaviour
 						{
 							text4 += "│";
 							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + "\n\n" + LocalizationAccessHelperExtensions.T(node.Value).ToString() + StringScrambler.longfiller + StringScrambler.longfiller);
+							text = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + "\n\n" + LocalizationAccessHelperExtensions.T(node.Value) + StringScrambler.longfiller + StringScrambler.longfiller);
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -456,7 +456,7 @@ public class piOsMenu : MonoBehaviour
 							text = text17 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value, false);
+								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value), node.Attribute("artname").Value, false);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
@@ -468,7 +468,7 @@ public class piOsMenu : MonoBehaviour
 							text = text18 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
 							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
 							{
-								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value, true);
+								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value), node.Attribute("artname").Value, true);
 							}).SetListLink(shguicommanderview).SetData(text);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
