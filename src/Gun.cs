@@ -286,12 +286,12 @@ public abstract class Gun : Weapon
 		ClearAnimationTweens();
 		// The kick takes the first half of the scaled delay and the return the second half, e.g.
 		// attackDelay 0.4 gives 0.2 + 0.2.
-		float num2 = attackDelay * durationScale;
-		Tweener tween = HOTween.To(Container, num2 / 2f, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
+		float duration = attackDelay * durationScale;
+		Tweener tween = HOTween.To(Container, duration / 2f, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
 			.Prop("localPosition", defaultContainerPosition + new Vector3(0.1f * amountScale, 0.15f * amountScale, -0.1f))
 			.Prop("localRotation", Quaternion.Euler((0f - 30f) * amountScale, 0f * amountScale, UnityEngine.Random.Range((0f - 20f) * amountScale, 20f * amountScale)) * defaultContainerRotation));
 		animationTweens.Add(tween);
-		tween = HOTween.To(Container, num2 / 2f, new TweenParms().AutoKill(true).Ease(EaseType.EaseInOutBack).Delay(num2 / 2f)
+		tween = HOTween.To(Container, duration / 2f, new TweenParms().AutoKill(true).Ease(EaseType.EaseInOutBack).Delay(duration / 2f)
 			.Prop("localPosition", defaultContainerPosition)
 			.Prop("localRotation", defaultContainerRotation));
 		animationTweens.Add(tween);
@@ -302,15 +302,15 @@ public abstract class Gun : Weapon
 		PlayerActions.ShakeGlowReaction(2f);
 		LaunchAnimationTrigger("Attack");
 		ClearAnimationTweens();
-		float num2 = attackDelay * durationScale;
+		float duration = attackDelay * durationScale;
 		// The kick takes 1/15 of the duration and the return the rest, e.g. 0.6 gives 0.04 + 0.56.
-		float num3 = num2 / 15f;
-		float time = num2 - num3;
-		Tweener tween = HOTween.To(Container, num3, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
+		float kickTime = duration / 15f;
+		float time = duration - kickTime;
+		Tweener tween = HOTween.To(Container, kickTime, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
 			.Prop("localPosition", defaultContainerPosition + new Vector3(0f, 0f, -0.5f * amountScale))
 			.Prop("localRotation", Quaternion.Euler(3f * amountScale, 0f * amountScale, UnityEngine.Random.Range((0f - 20f) * amountScale, 20f * amountScale)) * defaultContainerRotation));
 		animationTweens.Add(tween);
-		tween = HOTween.To(Container, time, new TweenParms().AutoKill(true).Ease(EaseType.EaseOutBack).Delay(num3)
+		tween = HOTween.To(Container, time, new TweenParms().AutoKill(true).Ease(EaseType.EaseOutBack).Delay(kickTime)
 			.Prop("localPosition", defaultContainerPosition)
 			.Prop("localRotation", defaultContainerRotation));
 		animationTweens.Add(tween);
@@ -321,15 +321,15 @@ public abstract class Gun : Weapon
 		LaunchAnimationTrigger("Attack");
 		ClearAnimationTweens();
 		// The machine-gun rotation ignores amountScale; only the z pull-back scales with it.
-		float num = 1f;
-		float num2 = attackDelay * durationScale;
-		float num3 = num2 / 15f;
-		float time = num2 - num3;
-		Tweener tween = HOTween.To(Container, num3, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
+		float rotationScale = 1f;
+		float duration = attackDelay * durationScale;
+		float kickTime = duration / 15f;
+		float time = duration - kickTime;
+		Tweener tween = HOTween.To(Container, kickTime, new TweenParms().AutoKill(true).Ease(EaseType.Linear).Delay(0f)
 			.Prop("localPosition", defaultContainerPosition + new Vector3(0f, UnityEngine.Random.Range(0f, 0.02f), -0.1f * amountScale))
-			.Prop("localRotation", Quaternion.Euler(1f * num, 0f * num, UnityEngine.Random.Range((0f - 5f) * num, 5f * num)) * defaultContainerRotation));
+			.Prop("localRotation", Quaternion.Euler(1f * rotationScale, 0f * rotationScale, UnityEngine.Random.Range((0f - 5f) * rotationScale, 5f * rotationScale)) * defaultContainerRotation));
 		animationTweens.Add(tween);
-		tween = HOTween.To(Container, time, new TweenParms().AutoKill(true).Ease(EaseType.EaseInOutExpo).Delay(num3)
+		tween = HOTween.To(Container, time, new TweenParms().AutoKill(true).Ease(EaseType.EaseInOutExpo).Delay(kickTime)
 			.Prop("localPosition", defaultContainerPosition)
 			.Prop("localRotation", defaultContainerRotation));
 		animationTweens.Add(tween);
