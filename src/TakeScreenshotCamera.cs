@@ -61,7 +61,7 @@ public class TakeScreenshotCamera : MonoBehaviour
                     // This is a running mean. Render i gets 1/(i+1), so the third render (i=2)
                     // gets 1/3 and the previous average 2/3, and every render ends up weighted
                     // equally.
-                    var mixing = (float)1 / (i + 1);
+                    var mixing = 1f / (i + 1);
                     pixel = pixel * mixing + originPixel * (1 - mixing);
 
                     tex.SetPixel(x, y, pixel);
