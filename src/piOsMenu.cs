@@ -112,10 +112,10 @@ public class piOsMenu : MonoBehaviour
 
 	private void CreateViewFromNode(XElement e = null, List<int> allowedTags = null, List<int> downloadedTags = null, float downloadSpeed = 1f, bool isChallenge = false)
 	{
-		bool flag = false;
+		bool isRoot = false;
 		if (e == null)
 		{
-			flag = true;
+			isRoot = true;
 			e = this.DATA.Root;
 		}
 		// After the story is finished, saved tags plus 0 and 1 replace any caller tags; before
@@ -146,12 +146,12 @@ public class piOsMenu : MonoBehaviour
 		}
 		SHGUIcommanderview shguicommanderview = new SHGUIcommanderview();
 		this.createdView = shguicommanderview;
-		shguicommanderview.isRoot = flag;
+		shguicommanderview.isRoot = isRoot;
 		SHGUIcommanderbutton shguicommanderbutton = null;
 		string text = string.Empty;
 		string text2 = LocalizationAccessHelperExtensions.T("piOsMenu.directory.01.DIRECTORY");
 		string text3 = LocalizationAccessHelperExtensions.T("piOsMenu.goUp.02.GO_UP");
-		if (!flag)
+		if (!isRoot)
 		{
 			shguicommanderbutton = new SHGUIcommanderbutton("/..         │" + LocalizationAccessHelperExtensions.T("MENU_UPFOL8CHARS"), 'w', delegate(SHGUIcommanderbutton x)
 			{
