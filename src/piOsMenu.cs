@@ -148,16 +148,16 @@ public class piOsMenu : MonoBehaviour
 		this.createdView = shguicommanderview;
 		shguicommanderview.isRoot = isRoot;
 		SHGUIcommanderbutton shguicommanderbutton = null;
-		string text = string.Empty;
-		string text2 = LocalizationAccessHelperExtensions.T("piOsMenu.directory.01.DIRECTORY");
-		string text3 = LocalizationAccessHelperExtensions.T("piOsMenu.goUp.02.GO_UP");
+		string description = string.Empty;
+		string directoryWord = LocalizationAccessHelperExtensions.T("piOsMenu.directory.01.DIRECTORY");
+		string goUpWord = LocalizationAccessHelperExtensions.T("piOsMenu.goUp.02.GO_UP");
 		if (!isRoot)
 		{
 			shguicommanderbutton = new SHGUIcommanderbutton("/..         │" + LocalizationAccessHelperExtensions.T("MENU_UPFOL8CHARS"), 'w', delegate(SHGUIcommanderbutton x)
 			{
 				SHGUI.current.PopView();
 				GameplayModifiers.ResetChallenge();
-			}).SetListLink(shguicommanderview).SetData(text2 + " " + text3);
+			}).SetListLink(shguicommanderview).SetData(directoryWord + " " + goUpWord);
 			shguicommanderview.AddButtonView(shguicommanderbutton);
 			SHGUIcommanderview shguicommanderview2 = SHGUI.current.GetInteractableView() as SHGUIcommanderview;
 			if (shguicommanderview2 != null)
@@ -176,36 +176,36 @@ public class piOsMenu : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				XElement node = enumerator.Current;
-				string text4 = string.Empty;
+				string label = string.Empty;
 				if (this.ShouldBeShown(node, allowedTags))
 				{
 					if (node.Name.ToString() != "item")
 					{
-						text4 = node.Name.ToString().ToUpper();
+						label = node.Name.ToString().ToUpper();
 						// Names are padded to 12 columns so the "│" column lines up; longer names
 						// are not cut here.
-						while (text4.Length < 12)
+						while (label.Length < 12)
 						{
-							text4 += " ";
+							label += " ";
 						}
-						text4 += "│";
-						text4 += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
-						text = text2 + text4;
-						if (global::Settings.GoToSettings && text4.Contains("settings".ToUpper()))
+						label += "│";
+						label += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
+						description = directoryWord + label;
+						if (global::Settings.GoToSettings && label.Contains("settings".ToUpper()))
 						{
 							this.settingsNode = node;
 						}
-						string text5 = text;
+						string shownDescription = description;
 						// For German the first space of the description is removed, joining
 						// "directory" and the name.
 						if (Settings.Instance.CurrentLanguage == LocalizationLanguageSelector.AvailableLanguage.DEU)
 						{
-							text5 = text.Remove(text.IndexOf(' '), 1);
+							shownDescription = description.Remove(description.IndexOf(' '), 1);
 						}
-						shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+						shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 						{
 							this.CreateViewFromNode(node, null, null, 1f, false);
-						}).SetListLink(shguicommanderview).SetData(text5);
+						}).SetListLink(shguicommanderview).SetData(shownDescription);
 						// The folder called ENDLESS shows a "new" badge while fresh endless levels
 						// are unlocked; the button is kept so opening endlesslevels can remove the
 						// badge.
@@ -223,17 +223,17 @@ public class piOsMenu : MonoBehaviour
 					else
 					{
 						string value = node.Attribute("type").Value;
-						text4 = LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString();
-						while (text4.Length < 12)
+						label = LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString();
+						while (label.Length < 12)
 						{
-							text4 += " ";
+							label += " ";
 						}
 						if (value == "readme")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description);
 							if (node.Attribute("align") != null)
 							{
 								if (node.Attribute("align").Value == "left")
@@ -266,29 +266,29 @@ public class piOsMenu : MonoBehaviour
 								stringBuilder.Append('-');
 							}
 							stringBuilder.Append("│--------");
-							text = string.Empty;
+							description = string.Empty;
 							shguicommanderbutton = new SHGUIcommanderbutton(stringBuilder.ToString(), 'w', delegate(SHGUIcommanderbutton x)
 							{
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderbutton.SetLocked(true);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "level")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text7 = LocalizationAccessHelperExtensions.T("piOsMenu.level.03.LEVEL");
-							text = text7 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
+							description = text7 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "userlevel")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text8 = LocalizationAccessHelperExtensions.T("piOsMenu.userlevel.04.USERLEVEL");
-							text = text8 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text8 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchUserLevel(node.Attribute("bundle").Value, node.Attribute("scene").Value);
 							}).SetListLink(shguicommanderview).SetData("launches user level: " + node.Attribute("bundle").Value);
@@ -296,24 +296,24 @@ public class piOsMenu : MonoBehaviour
 						}
 						else if (value == "mod")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + "\n\n" + LocalizationAccessHelperExtensions.T(node.Value) + StringScrambler.longfiller + StringScrambler.longfiller);
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + "\n\n" + LocalizationAccessHelperExtensions.T(node.Value) + StringScrambler.longfiller + StringScrambler.longfiller);
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "app")
 						{
 							string text9 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
 							string appname = node.Attribute("appclass").Value;
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = text9 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = text9 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SaveManager.Instance.SetValue(appname + "unlocked", true);
 								SHGUI.current.LaunchAppByName(node.Attribute("appclass").Value);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderbutton.SetLocked(false);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 							if (node.Attribute("appclass").Value == "APPquit")
@@ -323,24 +323,24 @@ public class piOsMenu : MonoBehaviour
 						}
 						else if (value == "lua")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text10 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text10 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text10 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchLuaAppByScriptName(node.Attribute("luafile").Value);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "exploit" && !this.dontShowExploit)
 						{
 							this.exploitExists = true;
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text11 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text11 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text11 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.viewQueue.RemoveAll((SHGUIview v) => v is SHGUIcommanderview);
 								APPmorph appmorph = new APPmorph();
@@ -354,7 +354,7 @@ public class piOsMenu : MonoBehaviour
 								};
 								SHGUI.current.AddViewOnTop(appmorph);
 								SHGUI.current.views.RemoveAll((SHGUIview v) => v is SHGUIcommanderview);
-							}).SetListLink(shguicommanderview).SetData(text).SetRightPanelView(this.CreateExploitUpdatingView());
+							}).SetListLink(shguicommanderview).SetData(description).SetRightPanelView(this.CreateExploitUpdatingView());
 							shguicommanderbutton.ButtonText = shguicommanderbutton.prefix + "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							shguicommanderbutton.RefreshText();
 							shguicommanderbutton.AddDescriptionLikeUpdatedOrNew();
@@ -362,28 +362,28 @@ public class piOsMenu : MonoBehaviour
 						}
 						else if (value == "reboot")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text12 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text12 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text12 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SaveManager.Instance.ResetStory();
 								SHGUI.current.LaunchLevelViaApp("FirstLaunch");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "endless")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text13 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text13 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text13 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SaveManager.Instance.ResetStory();
 								SHGUI.current.LaunchLevelAppTunnels("LevelTest#59 LabEndless2", true, 1f);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "last")
@@ -418,7 +418,7 @@ public class piOsMenu : MonoBehaviour
 								// except in queue mode.
 								if (!this.AddToQueueMode)
 								{
-									shguicommanderbutton.ButtonText = text4;
+									shguicommanderbutton.ButtonText = label;
 								}
 								shguicommanderbutton.RefreshText();
 								shguicommanderview.AddButtonView(shguicommanderbutton);
@@ -426,50 +426,50 @@ public class piOsMenu : MonoBehaviour
 						}
 						if (value == "vid")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text15 = LocalizationAccessHelperExtensions.T("piOsMenu.vid.06.VID");
-							text = text15 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text15 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.ShowVideo(node.Attribute("vidname").Value);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "wir")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text16 = LocalizationAccessHelperExtensions.T("piOsMenu.wir.07.WIR");
-							text = text16 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text16 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.ShowWiresSchem(node.Attribute("wirname").Value);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "art")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text17 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text17 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text17 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value), node.Attribute("artname").Value, false);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "artcent")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 							string text18 = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
-							text = text18 + " " + text4 + " " + UnityEngine.Random.Range(0, 3000).ToString();
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							description = text18 + " " + label + " " + UnityEngine.Random.Range(0, 3000).ToString();
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value), node.Attribute("artname").Value, true);
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						else if (value == "storylevels")
@@ -508,10 +508,10 @@ public class piOsMenu : MonoBehaviour
 						}
 						if (value == "deactivate")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text).SetOnActivate(delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description).SetOnActivate(delegate(SHGUIcommanderbutton x)
 							{
 								// Turns off every modifier button in the current view, saves once,
 								// then shows the plain description again.
@@ -550,9 +550,9 @@ public class piOsMenu : MonoBehaviour
 						if (value == "web")
 						{
 							string text19 = LocalizationAccessHelperExtensions.T("piOsMenu.link.08.LINK");
-							text4 += text19;
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
+							label += text19;
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderbutton.Url = node.Attribute("url").Value;
 							if (shguicommanderbutton != null && shguicommanderbutton.Url.Contains("[USER_ID]"))
 							{
@@ -562,112 +562,112 @@ public class piOsMenu : MonoBehaviour
 						}
 						if (value == "softReset")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPSoftReset");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "hideUI")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply("Hide UI:" + ((!MainDebug.hideUI) ? " OFF" : " ON"));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply("Hide UI:" + ((!MainDebug.hideUI) ? " OFF" : " ON"));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								MainDebug.hideUI = !MainDebug.hideUI;
 								x.SetData("Hide UI: " + ((!MainDebug.hideUI) ? "OFF" : "ON"));
 								x.RefreshRightPanel();
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "Controls")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPControlsSettings");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "Graphics")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPGraphicsSettings");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "Physic")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPPhysicSettings");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "Audio")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("AppAudioSettings");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "defaultGodmode")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply("GodMode:" + ((!MainDebug.defaultGodmode) ? " OFF" : " ON"));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply("GodMode:" + ((!MainDebug.defaultGodmode) ? " OFF" : " ON"));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								MainDebug.defaultGodmode = !MainDebug.defaultGodmode;
 								x.SetData("GodMode : " + ((!MainDebug.defaultGodmode) ? "OFF" : "ON"));
 								x.RefreshRightPanel();
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "settingReset")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPResetStory");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "settingUnlock")
 						{
-							text4 += "│";
-							text4 += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', delegate(SHGUIcommanderbutton x)
+							label += "│";
+							label += LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', delegate(SHGUIcommanderbutton x)
 							{
 								SHGUI.current.LaunchAppByName("APPUnlockEverything");
-							}).SetListLink(shguicommanderview).SetData(text);
+							}).SetListLink(shguicommanderview).SetData(description);
 							shguicommanderview.AddButtonView(shguicommanderbutton);
 						}
 						if (value == "attracktMode")
 						{
-							text4 += "│>------<";
-							text = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
-							shguicommanderbutton = new SHGUIcommanderbutton(text4, 'w', null).SetListLink(shguicommanderview).SetData(text);
+							label += "│>------<";
+							description = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value));
+							shguicommanderbutton = new SHGUIcommanderbutton(label, 'w', null).SetListLink(shguicommanderview).SetData(description);
 							SHGUIcommanderbutton lastSHGUIButton = shguicommanderbutton;
 							shguicommanderbutton.SetOnActivate(delegate(SHGUIcommanderbutton x)
 							{
