@@ -80,10 +80,10 @@ public class piOsMenu : MonoBehaviour
 		{
 			return true;
 		}
-		int num = int.Parse(xattribute.Value);
+		int folderTag = int.Parse(xattribute.Value);
 		for (int i = 0; i < allowedTags.Count; i++)
 		{
-			if (num == allowedTags[i])
+			if (folderTag == allowedTags[i])
 			{
 				return true;
 			}
@@ -99,10 +99,10 @@ public class piOsMenu : MonoBehaviour
 		{
 			return false;
 		}
-		int num = int.Parse(xattribute.Value);
+		int folderTag = int.Parse(xattribute.Value);
 		for (int i = 0; i < downloadedTags.Count; i++)
 		{
-			if (num == downloadedTags[i])
+			if (folderTag == downloadedTags[i])
 			{
 				return true;
 			}
