@@ -18,18 +18,18 @@ public class APPResetStory : SHGUIview
 	public APPResetStory()
 	{
 		dontDrawViewsBelow = false;
-		int num = 32;
-		int num2 = 1;
+		int width = 32;
+		int margin = 1;
 		SHGUIview sHGUIview = AddSubView(new SHGUIview());
-		sHGUIview.x = SHGUI.current.resolutionX / 2 - num / 2;
+		sHGUIview.x = SHGUI.current.resolutionX / 2 - width / 2;
 		sHGUIview.y = SHGUI.current.resolutionY / 2 - 4;
-		sHGUIview.AddSubView(new SHGUIrect(0, 0, num, 4, '0', ' ', 2));
-		sHGUIview.AddSubView(new SHGUIframe(0, 0, num, 4, 'w'));
-		infoText = new SHGUItext(LocalizationAccessHelperExtensions.T("APPResetStory.01.RESETTING_STORY_IN_PROGRESS"), 1 + num2, 2, 'w', false);
+		sHGUIview.AddSubView(new SHGUIrect(0, 0, width, 4, '0', ' ', 2));
+		sHGUIview.AddSubView(new SHGUIframe(0, 0, width, 4, 'w'));
+		infoText = new SHGUItext(LocalizationAccessHelperExtensions.T("APPResetStory.01.RESETTING_STORY_IN_PROGRESS"), 1 + margin, 2, 'w', false);
 		sHGUIview.AddSubView(infoText);
-		indicator = new SHGUILoadingIndicator(29 + num2, 2, 0.05f, 'w');
+		indicator = new SHGUILoadingIndicator(29 + margin, 2, 0.05f, 'w');
 		sHGUIview.AddSubView(indicator);
-		sHGUIview.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4, 'w', false).GoFromRight());
+		sHGUIview.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), width - 3, 4, 'w', false).GoFromRight());
 	}
 
 	public override void Update()
