@@ -46,13 +46,13 @@ public class APPtunnel : SHGUIappbase
 
 	public override void Redraw(int offx, int offy)
 	{
-		int num = SHGUI.current.resolutionX / 2;
-		int num2 = SHGUI.current.resolutionY / 2;
+		int centerX = SHGUI.current.resolutionX / 2;
+		int centerY = SHGUI.current.resolutionY / 2;
 		// Drawn from largest to smallest so each inner rectangle overwrites the middle of the
 		// previous one; the other order would leave only the outer rectangle visible.
 		for (int num3 = pattern.Length - 1; num3 >= 0; num3--)
 		{
-			DrawRect(num, num2, num3 * 4, num3, pattern[GetPatternIndex(num3)], 'z');
+			DrawRect(centerX, centerY, num3 * 4, num3, pattern[GetPatternIndex(num3)], 'z');
 		}
 		// Unscaled time keeps the scroll moving while timeScale is zero.
 		timer -= Time.unscaledDeltaTime;
