@@ -59,13 +59,13 @@ public class AppLoadingTunnel : SHGUIappbase
 	public override void Redraw(int offx, int offy)
 	{
 		this.angle += 45f * Time.unscaledDeltaTime;
-		int num = SHGUI.current.resolutionX / 2;
-		int num2 = SHGUI.current.resolutionY / 2;
+		int centerX = SHGUI.current.resolutionX / 2;
+		int centerY = SHGUI.current.resolutionY / 2;
 		this.timeout -= Time.unscaledDeltaTime;
 		// After the timeout only a solid box of 60 by 22 cells is drawn.
 		if (this.timeout <= 0f)
 		{
-			this.DrawRect(num, num2, 30, 11, '█', 't', true, 0);
+			this.DrawRect(centerX, centerY, 30, 11, '█', 't', true, 0);
 			base.RedrawAppGui(offx, offy);
 		}
 		else
@@ -78,11 +78,11 @@ public class AppLoadingTunnel : SHGUIappbase
 				// glyphs in 'z'.
 				if (this.pattern[this.GetPatternIndex(i)] != 'x')
 				{
-					this.DrawRect(num, num2, i * 4, i * 2, this.pattern[this.GetPatternIndex(i)], 'z', false, 0);
+					this.DrawRect(centerX, centerY, i * 4, i * 2, this.pattern[this.GetPatternIndex(i)], 'z', false, 0);
 				}
 				else
 				{
-					this.DrawRect(num, num2, i * 4, i * 2, this.pattern[this.GetPatternIndex(i)], 't', true, 0);
+					this.DrawRect(centerX, centerY, i * 4, i * 2, this.pattern[this.GetPatternIndex(i)], 't', true, 0);
 				}
 			}
 			this.timer -= Time.unscaledDeltaTime;
