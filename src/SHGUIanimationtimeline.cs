@@ -172,25 +172,25 @@ public class SHGUIanimationtimeline : SHGUIview
 		{
 			this.subtitle.Kill();
 		}
-		int num = 0;
-		int num2 = 0;
+		int lineLength = 0;
+		int longestLine = 0;
 		for ( int i = 0; i < content.Length; i++ )
 		{
-			if ( num > num2 )
+			if ( lineLength > longestLine )
 			{
-				num2 = num;
+				longestLine = lineLength;
 			}
 			if ( content[ i ] == '\n' )
 			{
-				num = 0;
+				lineLength = 0;
 			}
 			else
 			{
-				num++;
+				lineLength++;
 			}
 		}
 		// Centres on column 32 using the longest line; "AB\nCDEF" gives 4, so x is 30.
-		this.subtitle = ( this.AddSubView( new SHGUItext( content, 32 - num2 / 2, 18, color, false ) ) as SHGUItext );
+		this.subtitle = ( this.AddSubView( new SHGUItext( content, 32 - longestLine / 2, 18, color, false ) ) as SHGUItext );
 	}
 
 	public override void Redraw( int offx, int offy )
