@@ -132,7 +132,7 @@ public class SHGUIanimationtimeline : SHGUIview
 			return;
 		}
 		SHGUIanimationphase sHGUIanimationphase = this.phases[ this.phase ];
-		bool flag = false;
+		bool skipped = false;
 		// Each skipped phase runs Start, Skip and End in order, so its callbacks still fire.
 		while ( this.phase < this.SkipToPhase )
 		{
@@ -141,10 +141,10 @@ public class SHGUIanimationtimeline : SHGUIview
 			sHGUIanimationphase.Skip();
 			sHGUIanimationphase.End();
 			this.phase++;
-			flag = true;
+			skipped = true;
 		}
 		// After a skip, the next phase first updates on the following frame.
-		if ( flag )
+		if ( skipped )
 		{
 			return;
 		}
