@@ -24,10 +24,10 @@ public class EndlessWaveManager : MonoBehaviour
 		int count = BriraroAiManager.CURRENT.controllers.Count;
 		if (count < this.EnemiesLastFrame)
 		{
-			int num = this.EnemiesLastFrame - count;
+			int killedSinceLastFrame = this.EnemiesLastFrame - count;
 			this.EnemiesKilledThisWave += this.EnemiesLastFrame - count;
 			string str = "EndlessWaveManager.02.".T();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < killedSinceLastFrame; i++)
 			{
 				this.TotalKilled++;
 				str = this.TotalKilled + string.Empty;
@@ -40,8 +40,8 @@ public class EndlessWaveManager : MonoBehaviour
 				}
 			}
 			// The number of kills needed grows with the square: wave 1 needs 4 and wave 2 needs 9.
-			int num2 = (this.CurrentWave + 1) * (this.CurrentWave + 1);
-			if (this.EnemiesKilledThisWave >= num2)
+			int waveKillTarget = (this.CurrentWave + 1) * (this.CurrentWave + 1);
+			if (this.EnemiesKilledThisWave >= waveKillTarget)
 			{
 				this.EnemiesKilledThisWave = 0;
 				if (this.CurrentWave != 0 && !this.isNotStandardEndless)
