@@ -111,10 +111,10 @@ public class moveObject : MonoBehaviour
 
 	private void Snapping()
 	{
-		float num = Time.time - timeStartedLerping;
-		float num2 = num / timeDuringJourney;
-		base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, num2);
-		if (num2 >= 1f)
+		float elapsed = Time.time - timeStartedLerping;
+		float fraction = elapsed / timeDuringJourney;
+		base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, fraction);
+		if (fraction >= 1f)
 		{
 			base.gameObject.transform.position = initPos;
 			initialize(newPosX, newPosY, newPosZ);
@@ -125,10 +125,10 @@ public class moveObject : MonoBehaviour
 	{
 		if (isLerpingForwards)
 		{
-			float num = Time.time - timeStartedLerping;
-			float num2 = num / timeDuringJourney;
-			base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, num2);
-			if (num2 >= 1f && !noLerping)
+			float elapsed = Time.time - timeStartedLerping;
+			float fraction = elapsed / timeDuringJourney;
+			base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, fraction);
+			if (fraction >= 1f && !noLerping)
 			{
 				isLerpingForwards = false;
 				isLerpingBackwards = true;
@@ -138,10 +138,10 @@ public class moveObject : MonoBehaviour
 		}
 		if (isLerpingBackwards)
 		{
-			float num3 = Time.time - timeStartedLerping;
-			float num4 = num3 / timeDuringJourney;
-			base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, num4);
-			if (num4 >= 1f)
+			float elapsed = Time.time - timeStartedLerping;
+			float fraction = elapsed / timeDuringJourney;
+			base.gameObject.transform.position = Vector3.Lerp(currentPos, newPos, fraction);
+			if (fraction >= 1f)
 			{
 				isLerpingForwards = true;
 				isLerpingBackwards = false;
