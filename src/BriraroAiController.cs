@@ -3239,7 +3239,7 @@ public class BriraroAiController : MonoBehaviour
 		_animator.LookAtIK.StopLooking();
 	}
 
-	private KeepDistanceToPlayerOption KDTPO = KeepDistanceToPlayerOption.None;
+	private KeepDistanceToPlayerOption keepDistanceToPlayerOption = KeepDistanceToPlayerOption.None;
 
 	enum KeepDistanceToPlayerOption
 	{
