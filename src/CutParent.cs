@@ -39,8 +39,6 @@ public class CutParent : MonoBehaviour {
 			{
 				once = false;
 				
-				fragmentList = new System.Collections.Generic.List<GameObject>();
-				
 				// Slices once; if no fragments result, the cut is abandoned and a later Cut call
 				// may try again.
 				fragmentList = Cutinator.Slice(gameObject, 0f, false);

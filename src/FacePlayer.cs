@@ -20,7 +20,7 @@ public class FacePlayer : MonoBehaviour {
             Vector3 temp0 = target.transform.position;
             temp = (temp0 - gameObject.transform.position).normalized;
         } else {
-            // With no target it keeps the current heading; the offset below is still applied.
+            // With no target it keeps the current heading: the offset below is undone here first.
             temp = (transform.rotation * Quaternion.Euler(0, -90, 0) * Vector3.forward).normalized;
         }
         Quaternion lookRot = Quaternion.LookRotation(temp);

@@ -151,7 +151,6 @@ public class Shatterable : MonoBehaviour
 	{
 		if (this.state == CachedExplosionState.Preparing)
 		{
-			this.fragmentList = new List<GameObject>();
 			// Tries the first slice once; if it yields no pieces, FixedUpdate keeps retrying across frames.
 			this.fragmentList = Cutinator.Slice(base.gameObject, 0f, false);
 			if (this.fragmentList == null || this.fragmentList.Count == 0)

@@ -86,8 +86,8 @@ public class SimpleAINavpoints : MonoBehaviour
         // One random nav point is tested per frame, so visibility flags lag behind.
         NavpointInfo info = navPoints[UnityEngine.Random.Range(0, navPoints.Count)];
         RaycastHit hit;
-        // Both ends are raised 1.4 units, so the offsets cancel in the direction.
-        Ray ray = new Ray(info.Navpoint.position+new Vector3(0, 1.4f, 0), (player.transform.position+new Vector3(0, 1.4f, 0)) - (info.Navpoint.position+new Vector3(0, 1.4f, 0)));
+        // Both ends are raised 1.4 units, so the direction is the plain difference of the two.
+        Ray ray = new Ray(info.Navpoint.position+new Vector3(0, 1.4f, 0), player.transform.position - info.Navpoint.position);
         if (!Physics.Raycast(ray, out hit, 100.0f))
         {
             info.IsPlayerVisible = false;

@@ -323,8 +323,7 @@ public class MediaTests
     [Fact]
     public void MonitorsSwitchedBackShowTheFirstFeedAgain()
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
+        FreshScene();
         GameObject monitors = new GameObject("Monitors");
         MonitorScreenDistributorSwitcher switcher = monitors.AddComponent<MonitorScreenDistributorSwitcher>();
         foreach (string feed in new[] { "CameraFeed", "GuruMeditation" })
@@ -348,8 +347,7 @@ public class MediaTests
     [Fact]
     public void AFacePlayerSignWithNoPlayerKeepsItsHeading()
     {
-        EngineLoop.Reset();
-        EngineLoop.RethrowExceptions = true;
+        FreshScene();
         FacePlayer sign = new GameObject("Sign").AddComponent<FacePlayer>();
         sign.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
         Run(0.1f);
