@@ -20,10 +20,6 @@ public class APPsplash : SHGUIview {
 		// as plain text. For '%' and '$' the second character 's' picks SUPER, and 'h' (or, for
 		// '%', anything else) picks HOT.
 		textQueue = new List<string>();
-		for (int i=0;i<50000;i++){
-			textQueue.Add("%supersmall");
-			textQueue.Add("%hotsmall");
-		}
 		textQueue.Add("super");
 		textQueue.Add("hot");
 		textQueue.Add("SUPER");
@@ -57,6 +53,10 @@ public class APPsplash : SHGUIview {
 			textQueue.Add("%h");
 			textQueue.Add("%s");
 			textQueue.Add("%h");
+		}
+		for (int i=0;i<50000;i++){
+			textQueue.Add("%supersmall");
+			textQueue.Add("%hotsmall");
 		}
 
 		allowCursorDraw = false;

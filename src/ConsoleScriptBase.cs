@@ -12,7 +12,7 @@ public class ConsoleScriptBase : MonoBehaviour
 	/// </summary>
 	protected void FullscreenMessage(string message, float time = 3f, char frameColor = 'z', char textColor = 'w')
 	{
-		SHGUI.current.AddViewToQueue(new APPmessage().SetTimeOut(time));
+		SHGUI.current.AddViewToQueue(new APPmessage(message).SetTimeOut(time));
 	}
 
 	/// <summary>

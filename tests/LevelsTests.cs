@@ -286,6 +286,24 @@ public class LevelsTests
         Assert.Empty(subtitles);
     }
 
+    // Console levels launched from the menu: WhatNow's full-screen message shows its own words, and the splash opens
+    // with its words, a tick each, before its SUPER HOT chant.
+    [Fact]
+    public void ConsoleLevelsShowTheirOwnMessageAndTheSplashItsWordsFirst()
+    {
+        Start("SHMenu");
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("WhatNow", -1));
+        Run(20f, () => loaded.Count > 1 && SHGUI.current.forgroundText.text.Contains("Incoming Message"));
+        Assert.Contains("Incoming Message", SHGUI.current.forgroundText.text);
+
+        Start("SHMenu");
+        SHGUI.current.LaunchLevelViaApp(LevelSetup.GetLevelInfoBySceneFileName("Splash", -1));
+        Run(20f, () => loaded.Count > 1);
+        Run(10f, () => SHGUI.current.forgroundText.text.Contains("super"));
+        Assert.Contains("super", SHGUI.current.forgroundText.text);
+        Assert.Empty(shown);
+    }
+
     // An approaching scene says its line, then launches the next level once, from one timeline.
     [Fact]
     public void ApproachingLaunchesTheNextLevelOnce()
