@@ -61,6 +61,7 @@ public class AppFrame : SHGUIappbase {
 				// as it is wide.
 				int distance = (int)new Vector2(i - centerX, (j - centerY) * 2).magnitude;
 				char character = pattern[GetPatternIndex(distance)];
+				SHGUI.current.SetPixelFront(character, i, j, 'z');
 			}
 		}
 		timer -= Time.unscaledDeltaTime;

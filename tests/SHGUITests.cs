@@ -114,6 +114,17 @@ public class SHGUITests
         Assert.StartsWith(" What did you see?", Row(gui, 1));
     }
 
+    // The frame app fills the screen with its pattern of dots and commas.
+    [Fact]
+    public void TheFrameAppDrawsItsPattern()
+    {
+        FreshScene();
+        SHGUI gui = NewTerminal();
+        gui.LaunchAppByName("AppFrame");
+        Run(1f);
+        Assert.Contains(gui.forgroundText.text, c => c == '.' || c == ',');
+    }
+
     [Fact]
     public void AScrollConsoleShowsItsLinesInOrder()
     {
