@@ -82,9 +82,9 @@ public class MaterialSwitchEffectManager : MonoBehaviour
         for(int i = 0; i < MaterialSwitchEffects.Count; i++)
         {
             MaterialSwitchEffect msw = MaterialSwitchEffects[i];
-            // Reset leaves Progress at 0.01, so after any start or stop this stays true until a
-            // reset to zero.
-            if(msw.Progress > 0 || msw.HDRProgress > 0)
+            // Reset leaves Progress at 0.01, so after any start or stop this stays true until the
+            // effect's progress reaches 1.
+            if((msw.Progress > 0 && msw.Progress < 1) || msw.HDRProgress > 0)
             {
                 anyActive = true;
                 break;

@@ -75,12 +75,12 @@ public class TransformObject : MonoBehaviour
 
 	private void rotateObjectAroundX()
 	{
-		base.transform.Rotate(0f, rotationSpeed * Time.deltaTime, 0f);
+		base.transform.Rotate(rotationSpeed * Time.deltaTime, 0f, 0f);
 	}
 
 	private void rotateObjectAroundyY()
 	{
-		base.transform.Rotate(rotationSpeed * Time.deltaTime, 0f, 0f);
+		base.transform.Rotate(0f, rotationSpeed * Time.deltaTime, 0f);
 	}
 
 	private void rotateObjectAroundyZ()

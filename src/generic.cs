@@ -148,14 +148,14 @@ public class ConcreteCrystalController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The resets must come before the SetActive calls, because Focus and FocusHotswitch switch
-	/// back to crystal first.
+	/// The resets must come before the flag and the SetActive calls, because Focus and
+	/// FocusHotswitch switch back to crystal first.
 	/// </summary>
 	public void MakeConcrete()
 	{
-		this.IsCrystal = false;
 		this.FocusHotswitch(false);
 		this.Focus(false);
+		this.IsCrystal = false;
 		this.ConcreteContainer.SetActive(true);
 		this.CrystalContainer.SetActive(false);
 	}

@@ -382,6 +382,10 @@ public class CombatTests
         Input.SetKey(KeyCode.W, true);
         TestSetup.Run(1f);
         Assert.True(ai.IsDead);
+        // The body's switch back from the host's look runs its course, and then is no longer under way.
+        MaterialSwitchEffectManager look = ai.Body.GetComponent<MaterialSwitchEffectManager>();
+        TestSetup.Run(5f, () => !look.IsSwitchingEffect);
+        Assert.False(look.IsSwitchingEffect);
     }
 
     // A level script turns the player toward a point above him: the view's pitch rises to it, 45 degrees.
@@ -408,6 +412,38 @@ public class CombatTests
         mover.noLerping = true;
         TestSetup.Run(3f);
         Assert.Equal(2f, mover.transform.position.y, 2);
+    }
+
+    // A prop spinning on X alone turns about X; one on Y alone about Y.
+    [Fact]
+    public void ASpinnerTurnsAboutTheAxisItIsGiven()
+    {
+        TestSetup.FreshScene();
+        TransformObject onX = new GameObject("OnX").AddComponent<TransformObject>();
+        onX.rotationX = true;
+        onX.rotationSpeed = 45f;
+        TransformObject onY = new GameObject("OnY").AddComponent<TransformObject>();
+        onY.rotationY = true;
+        onY.rotationSpeed = 45f;
+        TestSetup.Run(1f);
+        Assert.True(Vector3.Distance(Vector3.right, onX.transform.right) < 0.01f);
+        Assert.True(Vector3.Distance(Vector3.up, onY.transform.up) < 0.01f);
+        Assert.True(Mathf.Abs(onX.transform.up.z) > 0.5f && Mathf.Abs(onY.transform.forward.x) > 0.5f);
+    }
+
+    // A crystal made concrete shows the concrete and says it is no longer crystal.
+    [Fact]
+    public void ACrystalMadeConcreteIsNoLongerCrystal()
+    {
+        TestSetup.FreshScene();
+        ConcreteCrystalController swap = new GameObject("Swap").AddComponent<ConcreteCrystalController>();
+        swap.ConcreteContainer = TestSetup.Add<Transform>(swap.gameObject, "Concrete").gameObject;
+        swap.CrystalContainer = TestSetup.Add<Transform>(swap.gameObject, "Crystal").gameObject;
+        TestSetup.Run(0.1f);
+        swap.MakeCrystal();
+        swap.MakeConcrete();
+        Assert.False(swap.IsCrystal);
+        Assert.True(swap.ConcreteContainer.activeSelf && !swap.CrystalContainer.activeSelf);
     }
 
     // The ULTRA powerup's POWER modifier lasts as long as the powerup.
