@@ -362,8 +362,12 @@ public class AIEnvironment : MonoBehaviour {
                 }
             }
         }
-        // Sorted nearest first. Throws
-        // if no probe qualifies.
+        // When no probe qualifies, the agent stays put and its probe is cleared, as in PickGoodLocation.
+        if (pathFreeProbes.Count == 0) {
+            probe = null;
+            return startLocation;
+        }
+        // Sorted nearest first.
         pathFreeProbes.Sort((environmentProbe, probe1) => Vector3.Distance(environmentProbe.Position, startLocation).CompareTo(Vector3.Distance(probe1.Position, startLocation)));
         probe = pathFreeProbes[0];
         return probe.Position;

@@ -106,7 +106,11 @@ public class SimpleAINavpoints : MonoBehaviour
     public Vector3 GetNavpointWithVisiblePlayer()
     {
         List<NavpointInfo> visibleNavpoints = navPoints.Where(x => x.IsPlayerVisible).ToList();
-        // With no visible nav point the list is empty and the index throws.
+        // With no visible nav point, any nav point is chosen instead.
+        if (visibleNavpoints.Count == 0)
+        {
+            return GetRandomNavPoint().position;
+        }
         NavpointInfo info = visibleNavpoints[UnityEngine.Random.Range(0, visibleNavpoints.Count)];
         return info.Navpoint.position;
     }

@@ -100,4 +100,24 @@ public class EnemyAiTests
 		spawner.Endless = true;
 		Assert.Equal(int.MaxValue, manager.GetEnemyCountWithSpawners());
 	}
+
+	// Asked for a place where none qualifies, the finders keep the enemy where he is or send him to any nav point: no
+	// cover probe lies far enough from the player, and no nav point sees him.
+	[Fact]
+	public void WithNothingToFindTheLocationQueriesStillAnswer()
+	{
+		Scene();
+		Run(1);
+		EnvironmentProbe probe = null;
+		Vector3 start = new Vector3(1f, 0f, 2f);
+		Assert.Equal(start, AIEnvironment.Instance.PickNearestGoodLocation(start, ref probe, 1000f, Vector3.zero));
+		Assert.Null(probe);
+
+		SimpleAINavpoints navpoints = new GameObject("Navpoints").AddComponent<SimpleAINavpoints>();
+		Transform point = TestSetup.Add<Transform>(navpoints.gameObject, "Point");
+		point.position = new Vector3(5f, 0f, 5f);
+		Run(2);
+		Assert.Equal(point.position, navpoints.GetNavpointWithVisiblePlayer());
+	}
+
 }
