@@ -119,5 +119,4 @@ public class EnemyAiTests
 		Run(2);
 		Assert.Equal(point.position, navpoints.GetNavpointWithVisiblePlayer());
 	}
-
 }
